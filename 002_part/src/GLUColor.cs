@@ -1,0 +1,100 @@
+using UnityEngine;
+using System;
+
+/*
+GLUColor is a serializable colour (r, g, b, a in 0..1) that converts to the engine colour.
+Text form: "(r,g,b,a)", as its twin GLUColorOperand writes it.
+*/
+[Serializable]
+public struct GLUColor
+{
+	public float r;
+	public float g;
+	public float b;
+	public float a;
+
+	public GLUColor(float gray, float a = 1.0f)
+	{
+		this.r = this.g = this.b = gray;
+		this.a = a;
+	}
+
+	public GLUColor(float r, float g, float b, float a = 1.0f)
+	{
+		this.r = r;
+		this.g = g;
+		this.b = b;
+		this.a = a;
+	}
+
+	public GLUColor(Color color)
+	{
+		r = color.r;
+		g = color.g;
+		b = color.b;
+		a = color.a;
+	}
+
+	[System.Xml.Serialization.XmlIgnore]
+	public Color unityColor
+	{
+		get { return new Color(r, g, b, a); }
+	}
+
+	/// <summary>
+	/// Reads "(r,g,b,a)"; a component that does not parse stays 0. Returns false only when the
+	/// text cannot be split into words at all.
+	/// </summary>
+	public bool TryParseColor(string s)
+	{
+		int pos = 0;
+		try {
+			float.TryParse(GLUString.GetWord(ref pos, s, "(, "), out r);
+			float.TryParse(GLUString.GetWord(ref pos, s, ", "), out g);
+			float.TryParse(GLUString.GetWord(ref pos, s, ", "), out b);
+			float.TryParse(GLUString.GetWord(ref pos, s, "), "), out a);
+		} catch {
+			return false;
+		}
+		return true;
+	}
+
+	public static bool TryParse(string s, ref GLUColor c)
+	{
+		if (string.IsNullOrEmpty(s)) return false;
+		return c.TryParseColor(s);
+	}
+
+	public static implicit operator GLUColor(string s)
+	{
+		GLUColor c = new GLUColor(0f, 0f, 0f, 0f);
+		TryParse(s, ref c);
+		return c;
+	}
+
+	public static bool operator ==(GLUColor a, GLUColor b)
+	{
+		return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
+	}
+
+	public static bool operator !=(GLUColor a, GLUColor b)
+	{
+		return !(a == b);
+	}
+
+	public override bool Equals(object obj)
+	{
+		if (obj is GLUColor) return this == (GLUColor)obj;
+		return false;
+	}
+
+	public override int GetHashCode()
+	{
+		return unityColor.GetHashCode();
+	}
+
+	public override string ToString()
+	{
+		return "(" + r + "," + g + "," + b + "," + a + ")";
+	}
+}
