@@ -1,0 +1,88 @@
+using UnityEngine;
+using System.IO;
+using System.Reflection;
+using System.Xml.Serialization;
+
+/// <summary>
+/// The save: one instance, made before the first scene and kept across scene loads. Awake loads
+/// the GameSave file from Application.persistentDataPath; Zapisz writes it back. The fields that
+/// GameSave does not hold (niePytajOcloud, reklamaBylaWSesji, tenPoziomDosw) last for the session.
+/// </summary>
+public class ZapisGry : MonoBehaviour {
+
+	public static ZapisGry zapisGry;
+
+	public int doswiadczenie, punktyWNieskonczonym, doswiadczenieOnline, poziom = 1;
+	public string imieOnline, nazwaPokoju;
+	public int kraj;
+	public bool soundOn = true, musicOn = true;
+	public bool skrzynia2pokazana, skrzynia3pokazana, skrzynia4pokazana, skrzynia5pokazana,
+	skrzynia6pokazana, skrzynia7pokazana, skrzynia8pokazana;
+	public int przegranePoKolei, zastrzykiIlosc;
+	public int chiggenzUbitych, deadboomzUbitych, spitterUbitych, vomitterUbitych, boomspitUbitych,
+	infectoidUbitych, bombaUbitych, deadmamazUbitych;
+	public int fejsBylPoziom;
+	public bool bezReklam, widok2, otwarteOnline;
+	public bool[] poziomGrany = new bool[102];
+
+	public bool niePytajOcloud, reklamaBylaWSesji;
+	public int tenPoziomDosw;
+
+	public static string Plik { get { return Path.Combine (Application.persistentDataPath, "GameSave.xml"); } }
+
+	private void Awake()
+	{
+		if (zapisGry != null && zapisGry != this)
+		{
+			Destroy (gameObject);
+			return;
+		}
+		zapisGry = this;
+		DontDestroyOnLoad (gameObject);
+		Wczytaj ();
+	}
+
+	/// <summary>
+	/// No file means a fresh game: the fields keep their starting values.
+	/// </summary>
+	public void Wczytaj()
+	{
+		if (!File.Exists (Plik))
+		{
+			return;
+		}
+		using (FileStream plik = File.OpenRead (Plik))
+		{
+			Wpisz ((GameSave)new XmlSerializer (typeof(GameSave)).Deserialize (plik));
+		}
+	}
+
+	public void Zapisz()
+	{
+		using (FileStream plik = File.Create (Plik))
+		{
+			new XmlSerializer (typeof(GameSave)).Serialize (plik, Zrob ());
+		}
+	}
+
+	/// <summary>
+	/// GameSave's fields and the save's share their names.
+	/// </summary>
+	private GameSave Zrob()
+	{
+		GameSave zapis = new GameSave ();
+		foreach (FieldInfo pole in typeof(GameSave).GetFields ())
+		{
+			pole.SetValue (zapis, typeof(ZapisGry).GetField (pole.Name).GetValue (this));
+		}
+		return zapis;
+	}
+
+	private void Wpisz(GameSave zapis)
+	{
+		foreach (FieldInfo pole in typeof(GameSave).GetFields ())
+		{
+			typeof(ZapisGry).GetField (pole.Name).SetValue (this, pole.GetValue (zapis));
+		}
+	}
+}
