@@ -226,8 +226,8 @@ public class GLUCalendarStyle : GLULayeredControlStyle
 			calendarStyle.name + "_monthLabel",
 			new GLUPadding (0),
 			new GLUTextStyle ((GLUFont)"arial", 12, FontStyle.Normal, new GLUColor (0, 1f), false),
-			alignment : GLUHorizontalAlignment.center,
-			verticalAlignment : GLUVerticalAlignment.middle);
+			textAlignment : GLUHorizontalAlignment.center,
+			textVerticalAlignment : GLUVerticalAlignment.middle);
 
 		GLUStyleSheet.defaultSheet.AddStyle (calendarStyle.monthLabelStyle);
 

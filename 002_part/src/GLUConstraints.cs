@@ -107,6 +107,10 @@ public struct GLUConstraints
 	{
 		Add(value, value);
 	}
+	public void Add(int value)
+	{
+		Add(new GLUNumber(value), new GLUNumber(value));
+	}
 	public void Add(float value)
 	{
 		Add(new GLUNumber(value), new GLUNumber(value));

@@ -546,17 +546,17 @@ public class GLUControlsList<T> : GLUControl, IGLUControlsList, IGLUSerializable
 			}
 		// Anchored sides keep relative coordinates in step with the new parent size; unanchored
 		// absolute coordinates scale by the whole-number factor.
-		if(_anchors.left)
+		if(anchors.left)
 			{
 			if(_x.relative) _x.value = (float)_x.result/(float)parentWidth;
 			}
-		else if (_anchors.right)
+		else if (anchors.right)
 			{if(_x.relative) _x.value = (float)((_x.result+dx)/(float)parentWidth);}
 		else if (!_x.relative) _x.value = Mathf.RoundToInt(xn * _x.value);
 		
-		if(_anchors.top)
+		if(anchors.top)
 			{ if(_y.relative) _y.value = (float)_y.result/(float)parentHeight;}
-		else if (_anchors.bottom)
+		else if (anchors.bottom)
 			{ if(_y.relative) _y.value = (float)((_y.result+dy)/(float)parentHeight);}
 		else if (!_y.relative) _y.value = Mathf.RoundToInt(yn * _y.value);
 

@@ -69,7 +69,7 @@ public class GLUFormStyle : GLULayeredControlStyle {
 		style.layerStyles.Add(image as GLUStyle);
 		
 			GLUInternalTextStyle text = new GLUInternalTextStyle(GLUStyleSheet.defaultSheet, style.name + "_text");
-			text.objectName = "text"; text.textStyle = new GLUTextStyle("arial", 14, FontStyle.Bold, new GLUColor(1));
+			text.objectName = "text"; text.textStyle = new GLUTextStyle("arial", 14, FontStyle.Bold, new GLUColor(1), false);
 			text.alignment = GLUHorizontalAlignment.client; text.verticalAlignment = GLUVerticalAlignment.top;
 			text.textAlignment = GLUHorizontalAlignment.left; text.textVerticalAlignment = GLUVerticalAlignment.middle;
 			text.height = new GLUNumber(style.titleHeight); text.padding = new GLUPadding(8, 8, 2, 2);
@@ -84,7 +84,7 @@ public class GLUFormStyle : GLULayeredControlStyle {
 																 new GLUNumber(16), new GLUNumber(16),
 																 "GLU/Controls/Textures/Forms/closebutton_normal",
 																 "GLU/Controls/Textures/Forms/closebutton_hover",
-																 "GLU/Controls/Textures/Forms/closebutton_pressed");
+																 "GLU/Controls/Textures/Forms/closebutton_pressed", new GLUBorders(0), new GLUPadding(0));
 			style.closeButtonStyle = styleCloseButton;
 			GLUStyleSheet.defaultSheet.AddStyle(styleCloseButton);
 		styleCloseButton.AddLayerStylesToSheet(GLUStyleSheet.defaultSheet);

@@ -113,7 +113,7 @@ public class GLUMessageDialog : GLUForm
 	{
 		GLUMessageDialog dialog = new GLUMessageDialog(GLUMessageDialogType.yesNo, title, message, yesText, noText, closeHandler);
 		dialog.ShowModal(true);
-		dialog.ControlByName("yes").SetFocus();
+		dialog.ControlByName("yes", true).SetFocus();
 		return dialog;
 	}
 
@@ -121,7 +121,7 @@ public class GLUMessageDialog : GLUForm
 	{
 		GLUMessageDialog dialog = new GLUMessageDialog(GLUMessageDialogType.Ok, title, message, OkText, closeHandler, width);
 		dialog.ShowModal(true);
-		dialog.ControlByName("ok").SetFocus();
+		dialog.ControlByName("ok", true).SetFocus();
 		return dialog;
 	}
 }

@@ -105,7 +105,7 @@ public class GLUQueryDialog : GLUForm
 		dialog.ShowModal();
 		// ShowModal runs before the lookup because the "yes" child exists only for the text type;
 		// any other type would make ControlByName return no control here.
-		dialog.ControlByName("yes").SetFocus();
+		dialog.ControlByName("yes", true).SetFocus();
 	}
 		
 }

@@ -669,7 +669,7 @@ public class GLUEditableTextStyle : GLULayeredControlStyle
 
 	public static GLUEditableTextStyle CreateDefault()
 	{
-		GLUEditableTextStyle textStyle = new GLUEditableTextStyle("editableText", new GLUTextStyle("arial", 12, FontStyle.Normal, new GLUColor(0, 1)), GLUHorizontalAlignment.left);
+		GLUEditableTextStyle textStyle = new GLUEditableTextStyle("editableText", new GLUTextStyle("arial", 12, FontStyle.Normal, new GLUColor(0, 1), false), GLUHorizontalAlignment.left);
 		
 		textStyle.selectionMeshMaterial = new GLUMaterial("GLU/GLU Image Shader", "GLU/Controls/Textures/Text/selection", new GLUColor(1, 1));
 

@@ -81,7 +81,7 @@ public class GLUTerminal : GLUBaseTerminal {
 		// A focused stayOnTop parent is tested first, so its children win over any other control
 		// at the same point, even while a modal control is shown.
 		if (focusedParentControl != null) if (focusedParentControl.visible && focusedParentControl.stayOnTop) if (focusedParentControl.Contains(coord)) {
-			c = focusedParentControl.ChildByCoord(coord);
+			c = focusedParentControl.ChildByCoord(coord, true);
 			if (c != null) return c;
 		}
 		// Both drawOrder passes walk backwards, so the control drawn last, the topmost, is hit
@@ -90,18 +90,18 @@ public class GLUTerminal : GLUBaseTerminal {
 			for (int i = drawOrder.Count-1; i >= 0; i--) {
 				d = drawOrder[i];
 				if (d.visible) if (d.stayOnTop) if (d.enabled) if (d.Contains(coord)) {
-					c = d.ChildByCoord(coord);
+					c = d.ChildByCoord(coord, true);
 					if (c != null) return c;
 				}
 			}
 			for (int i = drawOrder.Count-1; i >= 0; i--) {
 				d = drawOrder[i];
 				if (d.visible) if (!d.stayOnTop) if (d.enabled) if (d.Contains(coord)) {
-					c = d.ChildByCoord(coord);
+					c = d.ChildByCoord(coord, true);
 					if (c != null) return c;
 				}
 			}
-		} else if (modalControl != null) return modalControl.ChildByCoord(coord);
+		} else if (modalControl != null) return modalControl.ChildByCoord(coord, true);
 		return null;
 	}
 	//! Activate the terminal to get messages.
@@ -175,7 +175,7 @@ public class GLUTerminal : GLUBaseTerminal {
 				if (input.anyButtonDown) {
 					bool br = input.leftButtonReleased;
 					input.leftButtonReleased = true;
-					focusedControl.InputReleased(localCoord);
+					focusedControl.InputReleased(localCoord, false);
 					input.leftButtonReleased = br;
 				}
 				focusedControl = null;
@@ -193,24 +193,24 @@ public class GLUTerminal : GLUBaseTerminal {
 	protected override void ProcessControlInput(GLUControl c) {
 		Vector3 localCoord = c.WorldToParent(input.cursorPosition);
 		if (!c.enabled) {
-			if (input.wheelDelta != 0) c.WheelRotated(localCoord, input.wheelDelta);
+			if (input.wheelDelta != 0) c.WheelRotated(localCoord, input.wheelDelta, false);
 			// A disabled control still ends a running drag, so dragControlMode never stays stuck
 			// after a release over it.
-			if (input.anyButtonReleased) if (dragControlMode) { dragControlMode = false; if (draggedControl != c) draggedControl = null; c.EndDrag(hoveredControl); if (hoveredControl != null) if (hoveredControl != c) hoveredControl.Drop(c); }
+			if (input.anyButtonReleased) if (dragControlMode) { dragControlMode = false; if (draggedControl != c) draggedControl = null; c.EndDrag(hoveredControl, false); if (hoveredControl != null) if (hoveredControl != c) hoveredControl.Drop(c, false); }
 		} else {
-			if (input.anyButtonPressed) { lastPressedControl = c; c.InputPressed(c.WorldToParent(input.cursorPosition)); }
+			if (input.anyButtonPressed) { lastPressedControl = c; c.InputPressed(c.WorldToParent(input.cursorPosition), false); }
 			if (input.anyButtonDown) {
-				c.InputDown(localCoord);
+				c.InputDown(localCoord, false);
 				// The drag starts only on the press frame, and dragDelta is reset so
 				// focus-on-release can tell a click from a drag.
-				if (!dragControlMode) if (input.anyButtonPressed) { dragControlMode = true; startDragPosition = input.cursorPosition; dragDelta = 0; draggedControl = c; c.StartDrag(localCoord); }
+				if (!dragControlMode) if (input.anyButtonPressed) { dragControlMode = true; startDragPosition = input.cursorPosition; dragDelta = 0; draggedControl = c; c.StartDrag(localCoord, false); }
 			}
 			if (input.inputMoved) {
-				c.InputMove(localCoord);
+				c.InputMove(localCoord, false);
 				if (!dragControlMode) {
-				} else { dragDelta = (input.cursorPosition - startDragPosition).magnitude; c.Drag(localCoord); }
+				} else { dragDelta = (input.cursorPosition - startDragPosition).magnitude; c.Drag(localCoord, false); }
 			}
-			if (input.wheelDelta != 0) c.WheelRotated(localCoord, input.wheelDelta);
+			if (input.wheelDelta != 0) c.WheelRotated(localCoord, input.wheelDelta, false);
 			if (input.anyButtonReleased) {
 				// A release counts only on the control that got the press, or on its ancestor or
 				// descendant, so pressing on one widget and releasing on another never clicks or
@@ -220,14 +220,14 @@ public class GLUTerminal : GLUBaseTerminal {
 					// Focus changes only if the pointer moved less than focusDelta since the
 					// press, so a drag never steals focus.
 					if ((c != focusedControl) && ((c.disableContainingCheck)?true:c.Contains(localCoord)) && (dragDelta < focusDelta)) if (c.visible) c.SetFocus();
-					c.InputReleased(localCoord);
+					c.InputReleased(localCoord, false);
 				}
-				if (dragControlMode) { dragControlMode = false; dragControlMoving = false; c.EndDrag(hoveredControl); if (hoveredControl != null) if (hoveredControl != c) hoveredControl.Drop(c); }
+				if (dragControlMode) { dragControlMode = false; dragControlMoving = false; c.EndDrag(hoveredControl, false); if (hoveredControl != null) if (hoveredControl != c) hoveredControl.Drop(c, false); }
 			}
 			// A double click needs the same control for both the last click and the press,
 			// otherwise the event is an ordinary click.
-			if ((input.anyButtonDoubleClick) && (lastClickedControl == c) && (lastPressedControl == c)) { GLUDebug.Log("Double click detected"); c.DoubleClick(localCoord); }
-			else if ((input.anyButtonClick) && (lastPressedControl == c)) { c.Click(localCoord); lastClickedControl = c; }
+			if ((input.anyButtonDoubleClick) && (lastClickedControl == c) && (lastPressedControl == c)) { GLUDebug.Log("Double click detected"); c.DoubleClick(localCoord, false); }
+			else if ((input.anyButtonClick) && (lastPressedControl == c)) { c.Click(localCoord, false); lastClickedControl = c; }
 		}
 	}
 	//! Controls processing function.
@@ -422,10 +422,10 @@ public class GLUTerminal : GLUBaseTerminal {
 	public override void FocusControl(GLUControl c) {
 		// UnFocus is skipped when the new target is inside the focused control, so a container
 		// keeps its focused state while focus moves to one of its children.
-		if (focusedControl != null) if (!focusedControl.HasChild(c)) focusedControl.UnFocus(focusedControl, c);
+		if (focusedControl != null) if (!focusedControl.HasChild(c)) focusedControl.UnFocus(focusedControl, c, false);
 		GLUControl of = focusedControl;
 		_focusedControl = c;
-		if (c != null) c.Focus(of);
+		if (c != null) c.Focus(of, false);
 	}
 	//! Set the specified control as focused and bring it to modal surface.
 	public override void SetControlFocus(GLUControl c) {

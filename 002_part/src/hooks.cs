@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public delegate void GLUKeyboardEvent(GLUControl sender, KeyCode key);
 
-public delegate void GLUMaterialEvent(GLUMaterial m);
+// GLUMaterialEvent is declared once, beside GLUMaterial (GLUMaterial.cs).
 
 [System.Serializable]
 public delegate void GLUObjectEvent(GLUObject sender);

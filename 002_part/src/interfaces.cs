@@ -156,3 +156,12 @@ public interface IGLUTransformable
 	Vector3 localDrawOffset{get; set;}
 	Quaternion localDrawRotation{get; set;}
 }
+
+/// <summary>
+/// A scroll bar: a value between minValue and maxValue that a thumbnail shows and drags.
+/// </summary>
+public interface IGLUScrollBar
+{
+	float scrollBarPosition{get; set;}
+	void SetPosition(float position);
+}
