@@ -234,17 +234,17 @@ public class GLUButtonsView : GLUControlsList<GLUButton> {
 	}
 
 	/// <summary>
-	/// Builds a GLUButtonsList, not a GLUButtonsView.
+	/// Builds a GLUButtonsView from its node.
 	/// </summary>
-	public static GLUButtonsList Deserialize(XmlNode n)
+	public static GLUButtonsView Deserialize(XmlNode n)
 	{
-		GLUButtonsList r = new GLUButtonsList();
+		GLUButtonsView r = new GLUButtonsView();
 		r.Parse(n);
 		return r;
 	}
 
 	static public GLUButtonsView CreateDefault(GLUObject parent, string name, GLUNumber x, GLUNumber y)
 	{
-		return new GLUButtonsView(parent, name, x, y, new GLUNumber(100), new GLUNumber(100), true, "buttonsView", new GLUListItem[] {});
+		return new GLUButtonsView(parent, name, x, y, new GLUNumber(100), new GLUNumber(100), true, "buttonView", new GLUListItem[] {});
 	}
 }

@@ -1862,7 +1862,7 @@ public void GenerateBorder(GLUMesh m,Rect rect, float borderWidth)
                     //Hint
             tmp = n.Attributes["hint"]; if (tmp != null) _hint = (tmp as XmlNode).Value;
 
-            tmp = n.Attributes["hintTextStyle"]; if (tmp != null) _hintStyle = (GLUHintStyle)(GLUStyle)(tmp as XmlNode).Value;
+            tmp = n.Attributes["hintStyle"]; if (tmp != null) _hintStyle = (GLUHintStyle)(GLUStyle)(tmp as XmlNode).Value;
 
             tmp = n.Attributes["popup"]; if (tmp != null) popupId = (tmp as XmlNode).Value;
                     //visible

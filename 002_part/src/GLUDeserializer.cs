@@ -234,7 +234,7 @@ public class GLUDeserializer
 	{
 		if (node.Attributes != null)
 		{
-			XmlNode typeNode = node.Attributes["xsi:type"] ;
+			XmlNode typeNode = node.Attributes["type"] ?? node.Attributes["xsi:type"];
 			if (typeNode != null)
 				return typeNode.Value;
 		}

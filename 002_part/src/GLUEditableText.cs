@@ -55,7 +55,7 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
             // The default selection material is created on first use from the terminal's image
             // shader.
             if (_selectionMeshMaterial == null)
-                _selectionMeshMaterial = new GLUMaterial(GLU.terminal.imageMaterial.shader.name, "@GLU/Controls/Textures/Text/selection", new GLUColor(1.0f, 1.0f));
+                _selectionMeshMaterial = new GLUMaterial(GLU.terminal.imageMaterial.shader.name, "GLU/Controls/Textures/Text/selection", new GLUColor(1.0f, 1.0f));
             return _selectionMeshMaterial;
         }
         set
@@ -581,7 +581,7 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
             }
         }
 
-        if ((i >= 32 && i <= 182) || (i >= 1040 && i <= 1105) || i == GLU.returnChar || i == GLU.returnChar)
+        if ((i >= 32 && i <= 182) || (i >= 1040 && i <= 1105) || i == GLU.returnChar || i == GLU.newLineChar)
         {
             if (selectedRows.Count > 0)
                 if (startChar != null && endChar != null)

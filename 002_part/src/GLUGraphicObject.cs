@@ -194,7 +194,7 @@ public class GLUGraphicObject : GLUObject
                 if (_widthConstraints != GLUConstraints.zero)
                     node.Attributes.Append(doc.CreateAttribute("widthConstraints")).Value = _widthConstraints.ToString();
                 if (_heightConstraints != GLUConstraints.zero)
-                    node.Attributes.Append(doc.CreateAttribute("heightConstrains")).Value = _heightConstraints.ToString();
+                    node.Attributes.Append(doc.CreateAttribute("heightConstraints")).Value = _heightConstraints.ToString();
                 if (autoSize == true)
                     node.Attributes.Append(doc.CreateAttribute("autoSize")).Value = "True";
 

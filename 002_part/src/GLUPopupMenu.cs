@@ -254,10 +254,10 @@ public class GLUPopupMenu : GLULayeredControl, IGLUPopupMenu
 	{
 		// Reuses the current style when it already matches this control; otherwise a new one is
 		// built and added to the sheet.
-		if (style is GLUComboBoxStyle) 
-			if ((style as GLUComboBoxStyle).CheckObject(this,true)) return style;
+		if (style is GLUPopupMenuStyle) 
+			if ((style as GLUPopupMenuStyle).CheckObject(this,true)) return style;
 			
-		GLUComboBoxStyle result = new GLUComboBoxStyle();
+		GLUPopupMenuStyle result = new GLUPopupMenuStyle();
 		result.name = name;
 		FillStyleContent(result, sheet);
 		

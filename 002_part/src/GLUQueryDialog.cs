@@ -75,11 +75,9 @@ public class GLUQueryDialog : GLUForm
 			textEdit = AddChild(new GLUTextEdit(this, "textEdit", new GLUNumber(20), new GLUNumber(messageLabel.y + messageLabel.height + 4), new GLUNumber(clientWidth - 40), new GLUNumber(24), true, content as string)) as GLUTextEdit;
 			// "Yes" button
 			GLUButton yesButton = AddChild(new GLUButton(this, "yes", new GLUNumber(20), new GLUNumber(clientHeight - 36), new GLUNumber(100), new GLUNumber(24), true, yesText)) as GLUButton;
-			AddChild(yesButton);
 			yesButton.OnPress += YesButtonPress;
 			// "No" button
 			GLUButton noButton = AddChild(new GLUButton(this, "no", new GLUNumber(clientWidth - 120), new GLUNumber(clientHeight - 36), new GLUNumber(100), new GLUNumber(24), true, noText)) as GLUButton;
-			AddChild(noButton);
 			noButton.OnPress += NoButtonPress;
 			break;
 		}

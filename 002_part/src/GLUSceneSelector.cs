@@ -100,15 +100,15 @@ public class GLUSceneSelector : GLULayeredControl {
     }
 
     /// <summary>
-    /// Reuses the current style only if it is a GLULabelStyle that still matches this control;
+    /// Reuses the current style only if it is a GLUSceneSelectorStyle that still matches this control;
     /// otherwise it builds a new style and adds it to the sheet.
     /// </summary>
     public override GLUStyle GetStyle(GLUStyleSheet sheet, string name) {
-        if (style is GLULabelStyle)
-            if ((style as GLULabelStyle).CheckObject(this))
+        if (style is GLUSceneSelectorStyle)
+            if ((style as GLUSceneSelectorStyle).CheckObject(this))
                 return style;
 
-        GLULabelStyle labelStyle = new GLULabelStyle();
+        GLUSceneSelectorStyle labelStyle = new GLUSceneSelectorStyle();
         labelStyle.name = name;
 
         FillStyleContent(labelStyle, sheet);

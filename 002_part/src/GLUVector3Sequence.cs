@@ -150,9 +150,9 @@ public class GLUVector3Sequence : GLUKeySequence
         if (attr != null) zCurve = new GLUCurve(attr.Value);
         base.Parse(n);
     }
-    public static GLUKeySequence Deserialize(XmlNode n)
+    public static GLUVector3Sequence Deserialize(XmlNode n)
     {
-        GLUKeySequence val = new GLUKeySequence();
+        GLUVector3Sequence val = new GLUVector3Sequence();
         val.Parse(n);
         return val;
     }
