@@ -116,6 +116,7 @@ public static partial class Host
 				string text = c is UnityEngine.UI.Text ? ((UnityEngine.UI.Text)c).text : c is TextMesh ? ((TextMesh)c).text : null;
 				if (text != null) s.AppendLine(go.name + ": " + text.Replace("\n", "\\n"));
 			}
+		s.AppendLine("shown: " + string.Join(", ", Engine.SceneObjects.Where(o => o.setActive == true && o.activeInHierarchy).Select(o => o.name)));
 		s.AppendLine("wrog: " + GameObject.FindGameObjectsWithTag("wrog").Length + ", sojusz: " + GameObject.FindGameObjectsWithTag("sojusz").Length);
 		ZapisGry z = ZapisGry.zapisGry;
 		s.AppendLine("save: " + string.Join(", ", typeof(ZapisGry).GetFields().Where(f => !f.IsStatic && !f.FieldType.IsArray && f.FieldType != typeof(string))

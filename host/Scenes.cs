@@ -50,6 +50,7 @@ public static partial class Host
 		if (setup != null) setup(go);
 		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) Fill(mb, go, publicFields);
 		go.SetActive(true);
+		go.setActive = null;
 		return go;
 	}
 

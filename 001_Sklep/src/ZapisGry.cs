@@ -1,5 +1,8 @@
 using UnityEngine;
 using System.IO;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
 using System.Reflection;
 using System.Xml.Serialization;
 
@@ -57,12 +60,47 @@ public class ZapisGry : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// Writes the save, and its cloud copy too while a user is signed in.
+	/// </summary>
 	public void Zapisz()
 	{
-		using (FileStream plik = File.Create (Plik))
+		MemoryStream dane = new MemoryStream ();
+		new XmlSerializer (typeof(GameSave)).Serialize (dane, Zrob ());
+		File.WriteAllBytes (Plik, dane.ToArray ());
+		if (Social.localUser.authenticated)
 		{
-			new XmlSerializer (typeof(GameSave)).Serialize (plik, Zrob ());
+			ISavedGameClient chmura = PlayGamesPlatform.Instance.SavedGame;
+			chmura.OpenWithAutomaticConflictResolution ("GameSave", DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime,
+			(status, plik) => {
+				if (status == SavedGameRequestStatus.Success)
+				{
+					chmura.CommitUpdate (plik, new SavedGameMetadataUpdate.Builder ().Build (), dane.ToArray (), (s, p) => {});
+				}
+			});
 		}
+	}
+
+	/// <summary>
+	/// Replaces the save with its cloud copy, if there is one, and writes it.
+	/// </summary>
+	public void WpiszCloud()
+	{
+		ISavedGameClient chmura = PlayGamesPlatform.Instance.SavedGame;
+		chmura.OpenWithAutomaticConflictResolution ("GameSave", DataSource.ReadNetworkOnly, ConflictResolutionStrategy.UseLongestPlaytime,
+		(status, plik) => {
+			if (status != SavedGameRequestStatus.Success)
+			{
+				return;
+			}
+			chmura.ReadBinaryData (plik, (s, dane) => {
+				if (s == SavedGameRequestStatus.Success && dane.Length > 0)
+				{
+					Wpisz ((GameSave)new XmlSerializer (typeof(GameSave)).Deserialize (new MemoryStream (dane)));
+					Zapisz ();
+				}
+			});
+		});
 	}
 
 	/// <summary>

@@ -180,12 +180,13 @@ namespace UnityEngine
 	public class RequireComponent : Attribute { public Type type; public RequireComponent(Type t) { type = t; } }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	public partial class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool dontDestroy, prefab;
+		/// <summary>What a script last asked of SetActive, if anything (the host shows it).</summary>
+		public bool? setActive;
 		private bool _active = true;
 		public string tag = "Untagged";
 		public int layer;
@@ -216,6 +217,7 @@ namespace UnityEngine
 		/// <summary>Turning an object off stops the coroutines of its scripts and of its children's; turning it on wakes scripts not yet awake.</summary>
 		public void SetActive(bool value)
 		{
+			setActive = value;
 			if (_active == value) return;
 			_active = value;
 			foreach (GameObject go in SelfAndChildren())
