@@ -60,18 +60,29 @@ namespace UnityEngine
 				{
 					Behaviour b = c as Behaviour;
 					if (b == null || go.destroyed || !go.activeInHierarchy) continue;
-					if (b.enabled) b.FrameUpdate();
+					if (b.enabled) Guard(b.FrameUpdate);
 				}
 			}
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.activeInHierarchy)
 					foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray()) mb.StepCoroutines();
-			if (OnFrameEnd != null) OnFrameEnd();
+			if (OnFrameEnd != null) Guard(OnFrameEnd);
 			EndOfFrame();
 			Time.frameCount++;
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += Time.fixedDeltaTime;
 			if (levelToLoad != null) LoadScene(levelToLoad);
+		}
+
+		/// <summary>As the engine does, an exception in a script is logged and the frame goes on.</summary>
+		internal static void Guard(Action a)
+		{
+			try { a(); }
+			catch (Exception e)
+			{
+				while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+				Debug.LogException(e);
+			}
 		}
 
 		/// <summary>Runs frames for that much game time (at least one frame).</summary>
@@ -569,7 +580,9 @@ namespace UnityEngine
 			while (c.stack.Count > 0 && !c.done)
 			{
 				IEnumerator top = c.stack.Peek();
-				if (!top.MoveNext()) { c.stack.Pop(); continue; }
+				bool more = false;
+				Engine.Guard(() => more = top.MoveNext());
+				if (!more) { c.stack.Pop(); continue; }
 				object y = top.Current;
 				if (y is WaitForSeconds) c.waitUntil = Time.time + ((WaitForSeconds)y).seconds;
 				else if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
@@ -717,7 +730,7 @@ namespace UnityEngine
 		public static void Log(object m) { Console.WriteLine(m); }
 		public static void LogWarning(object m) { Console.WriteLine("Warning: " + m); }
 		public static void LogError(object m) { Console.WriteLine("Error: " + m); }
-		public static void LogException(Exception e) { Console.WriteLine("Error: " + e); }
+		public static void LogException(Exception e) { Console.WriteLine("Error: " + e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0].Trim()); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
