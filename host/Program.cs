@@ -77,9 +77,19 @@ public static partial class Host
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	/// <summary>What a button's click does: the public method on the first active script of the scene that has it.</summary>
+	/// <summary>The button that a method's click comes from, where a script greys that button out
+	/// (Button.interactable): set by the scene builders, as the scene holds its buttons' clicks.</summary>
+	public static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>();
+
+	/// <summary>What a button's click does: the public method on the first active script of the scene
+	/// that has it. A greyed-out button's click does nothing.</summary>
 	public static void Press(string method, int? arg = null)
 	{
+		string name;
+		GameObject button;
+		if (Buttons.TryGetValue(method, out name) && (button = GameObject.Find(name)) != null
+			&& button.GetComponents<UnityEngine.UI.Button>().Any(b => !b.interactable))
+			throw new InvalidOperationException(name + " is greyed out: " + method + " is not called");
 		foreach (GameObject go in Engine.SceneObjects.ToArray())
 		{
 			if (!go.activeInHierarchy) continue;
@@ -117,6 +127,7 @@ public static partial class Host
 				if (text != null) s.AppendLine(go.name + ": " + text.Replace("\n", "\\n"));
 			}
 		s.AppendLine("shown: " + string.Join(", ", Engine.SceneObjects.Where(o => o.setActive == true && o.activeInHierarchy).Select(o => o.name)));
+		s.AppendLine("greyed: " + string.Join(", ", Engine.SceneObjects.Where(o => o.activeInHierarchy && o.GetComponents<UnityEngine.UI.Button>().Any(b => !b.interactable)).Select(o => o.name)));
 		s.AppendLine("wrog: " + GameObject.FindGameObjectsWithTag("wrog").Length + ", sojusz: " + GameObject.FindGameObjectsWithTag("sojusz").Length);
 		ZapisGry z = ZapisGry.zapisGry;
 		s.AppendLine("save: " + string.Join(", ", typeof(ZapisGry).GetFields().Where(f => !f.IsStatic && !f.FieldType.IsArray && f.FieldType != typeof(string))

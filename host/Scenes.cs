@@ -130,6 +130,7 @@ public static partial class Host
 	static void Menu()
 	{
 		PlaceCamera(typeof(proporcjeEkranu));
+		MenuServices();
 		Place("MenuProg", typeof(MenuProg));
 		Place("zoom", typeof(Zoomuj));
 	}

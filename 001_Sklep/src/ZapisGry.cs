@@ -5,6 +5,9 @@ using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using System.Reflection;
 using System.Xml.Serialization;
+using System.Collections.Generic;
+using Soomla.Store;
+using Soomla.Store.Sklep;
 
 /// <summary>
 /// The save: one instance, made before the first scene and kept across scene loads. Awake loads
@@ -43,6 +46,42 @@ public class ZapisGry : MonoBehaviour {
 		zapisGry = this;
 		DontDestroyOnLoad (gameObject);
 		Wczytaj ();
+		// The shop's catalogue is registered once, with the save. The handler is static, so a save
+		// made again in the same run doesn't subscribe it twice.
+		SoomlaStore.Initialize (new JalvizoAssets ());
+		StoreEvents.OnMarketPurchase -= Kupiono;
+		StoreEvents.OnMarketPurchase += Kupiono;
+	}
+
+	/// <summary>
+	/// Credits a paid purchase: the eggs, elixirs, waves or the online unlock it stands for. Any
+	/// purchase also turns the ads off. Then the save is written.
+	/// </summary>
+	private static void Kupiono(PurchasableVirtualItem towar, string payload, Dictionary<string, string> dodatki)
+	{
+		switch (towar.ItemId)
+		{
+		case JalvizoAssets.EGGZ_1000_ID:
+			zapisGry.doswiadczenie += 1000;
+			break;
+		case JalvizoAssets.EGGZ_5000_ID:
+			zapisGry.doswiadczenie += 5000;
+			break;
+		case JalvizoAssets.EGGZ_10000_ID:
+			zapisGry.doswiadczenie += 10000;
+			break;
+		case JalvizoAssets.ELIXIRS_6_ID:
+			zapisGry.zastrzykiIlosc += 6;
+			break;
+		case JalvizoAssets.SKIP_10_WAVES_ID:
+			zapisGry.poziom += 10;
+			break;
+		case JalvizoAssets.UNLOCKING_ONLINE_ID:
+			zapisGry.otwarteOnline = true;
+			break;
+		}
+		zapisGry.bezReklam = true;
+		zapisGry.Zapisz ();
 	}
 
 	/// <summary>
