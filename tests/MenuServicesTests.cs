@@ -72,6 +72,20 @@ public class MenuServicesTests
 		Assert.True(Clickable("fejsElixirPrzycisk"));
 	}
 
+	/// <summary>At 6 elixirs the post is not offered, also while the level is below the last post's
+	/// (a new game stores 200).</summary>
+	[Fact]
+	public void AtSixElixirsNoPostIsOffered()
+	{
+		MenuTests.Save("menu");
+		ZapisGry.zapisGry.zastrzykiIlosc = 6;
+		ZapisGry.zapisGry.fejsBylPoziom = 200;
+		Host.Execute("press DarmoweZastrzyki");
+		Host.Execute("wait 0.5");
+		Assert.Equal("YOU HAVE MAX OF 6 EL.", Label("fejsElixirPrzycisk"));
+		Assert.False(Clickable("fejsElixirPrzycisk"));
+	}
+
 	[Fact]
 	public void CloudButtonShowsOnceSignedInAndTheNoticeCloses()
 	{

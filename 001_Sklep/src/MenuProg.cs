@@ -472,13 +472,12 @@ public class MenuProg : MonoBehaviour
 				doneTesting = false;
 			}
 			
-            // && binds tighter than ||, so this reads (below 6 and more than 4 levels since the
-            // post) or (difference negative). A negative difference takes this branch whatever the
-            // elixir count. The reset in TakGrajNowa stores 200, so the difference stays negative
+            // Below 6 elixirs, and either more than 4 levels since the post or a negative
+            // difference. The reset in TakGrajNowa stores 200, so the difference stays negative
             // until the level reaches 200.
             if (ZapisGry.zapisGry.zastrzykiIlosc < 6 &&
-			    ZapisGry.zapisGry.poziom - ZapisGry.zapisGry.fejsBylPoziom > 4 ||
-			    ZapisGry.zapisGry.poziom - ZapisGry.zapisGry.fejsBylPoziom < 0)
+			    (ZapisGry.zapisGry.poziom - ZapisGry.zapisGry.fejsBylPoziom > 4 ||
+			    ZapisGry.zapisGry.poziom - ZapisGry.zapisGry.fejsBylPoziom < 0))
 			{
 				// The button is enabled only when the network is reachable. When it is not, the
 				// label still changes and interactable keeps its previous value.
@@ -489,8 +488,8 @@ public class MenuProg : MonoBehaviour
 				fejsElixirPrzycisk.GetComponentInChildren<Text>().text = "FACEBOOK POST: 2 EL.";
 			}
 			else if (ZapisGry.zapisGry.zastrzykiIlosc == 6 &&
-			         ZapisGry.zapisGry.poziom - ZapisGry.zapisGry.fejsBylPoziom > 4 ||
-			         ZapisGry.zapisGry.poziom - ZapisGry.zapisGry.fejsBylPoziom < 0)
+			         (ZapisGry.zapisGry.poziom - ZapisGry.zapisGry.fejsBylPoziom > 4 ||
+			         ZapisGry.zapisGry.poziom - ZapisGry.zapisGry.fejsBylPoziom < 0))
 			{
 			
 					fejsElixirPrzycisk.GetComponent<Button>().interactable = false;
