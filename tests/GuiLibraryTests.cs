@@ -41,4 +41,54 @@ public class GuiLibraryTests
 		Assert.Equal(new[] { "normal", "hovered", "pressed", "text" }, b.layers.ConvertAll(l => l.name).ToArray());
 		Assert.Equal("OK", (b.GetLayerByName("text") as GLUInternalText).text);
 	}
+
+	[Fact]
+	public void FormSavedAndLoadedKeepsItsControls()
+	{
+		Screen();
+		GLUForm form = new GLUForm("order", 40, 30, 420, 360, true, "Order");
+		form.AddChild(new GLUButton(form, "send", 10, 10, 100, 28, true, "Send") { id = "sendButton" });
+		form.AddChild(new GLULabel(form, "caption", 120, 10, 150, 24, true, "Quantity"));
+		form.AddChild(new GLUTextEdit(form, "amount", 10, 50, 200, 24, true, "12"));
+		form.AddChild(new GLUListBox(form, "fruits", 10, 90, 180, 100, true, false, false, null,
+			new GLUListItem("apple", null), new GLUListItem("pear", null)));
+		form.AddChild(new GLUComboBox(form, "size", 200, 90, 120, 24, true, "small", null,
+			new GLUListItem("small", null), new GLUListItem("large", null)));
+		form.AddChild(new GLUCalendar(form, "day", 10, 200, true, new DateTime(2024, 5, 17)));
+		string file = TempFile("order.xml");
+		string layout = Layout(form);
+		form.Save(file);
+		GLUObject.Destroy(form);
+
+		GLUForm loaded = GLUObject.Load(file) as GLUForm;
+		Assert.NotNull(loaded);
+		Assert.Equal("order", loaded.name);
+		Assert.Equal(new[] { "send", "caption", "amount", "fruits", "size", "day" }, Names(loaded));
+		Assert.Equal(new[] { typeof(GLUButton), typeof(GLULabel), typeof(GLUTextEdit), typeof(GLUListBox), typeof(GLUComboBox), typeof(GLUCalendar) },
+			Array.ConvertAll(Names(loaded), n => loaded.ControlByName(n, false).GetType()));
+		Assert.Equal(layout, Layout(loaded));
+		Assert.Same(loaded.ControlByName("send", false), GLUObject.GetObjectByID("sendButton"));
+		Assert.Equal("Send", (loaded.ControlByName("send", false) as GLUButton).text);
+		Assert.Equal("Quantity", (loaded.ControlByName("caption", false) as GLULabel).text);
+		Assert.Equal("12", (loaded.ControlByName("amount", false) as GLUTextEdit).text);
+		Assert.Equal(new[] { "apple", "pear" }, (loaded.ControlByName("fruits", false) as GLUListBox).items.ConvertAll(i => i.text).ToArray());
+		Assert.Equal("small", (loaded.ControlByName("size", false) as GLUComboBox).text);
+		Assert.Equal(new DateTime(2024, 5, 17), (loaded.ControlByName("day", false) as GLUCalendar).date);
+	}
+
+	/// <summary>Each child's name and bounds in the parent, as "name x y w h".</summary>
+	static string Layout(GLUControl c)
+	{
+		List<string> rows = new List<string>();
+		foreach (GLUControl child in c.children)
+			if (!child.internalChild) rows.Add(child.name + " " + child.bounds.xMin + " " + child.bounds.yMin + " " + child.bounds.width + " " + child.bounds.height);
+		return string.Join("; ", rows);
+	}
+
+	static string[] Names(GLUControl c)
+	{
+		List<string> names = new List<string>();
+		foreach (GLUControl child in c.children) if (!child.internalChild) names.Add(child.name);
+		return names.ToArray();
+	}
 }

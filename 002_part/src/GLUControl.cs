@@ -1685,8 +1685,9 @@ public void GenerateBorder(GLUMesh m,Rect rect, float borderWidth)
 	/// </summary>
 	public virtual void RemoveChild(GLUControl child)
 	{
-		orderList.Remove(child);
-		_children.Remove(child);
+		// A destroyed control has no lists left; its parts still let go of their children.
+		if(orderList!=null) orderList.Remove(child);
+		if(_children!=null) _children.Remove(child);
 	}
 	/// <summary>
 	///Resets the complete control, from render caches, to processed styles, to prefab-states. For example: Removing  a style link window will internally refresh() and reset visuals, hovering states, and reset a set of parsed properties to defaults etc.

@@ -76,7 +76,8 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
 	 * The destructor should not activated manualy.
 	 */
 	public static void Destroy(GLUObject obj) {
-		if (obj!=null) obj.Destroy();
+		// An object reached twice (a part that is also a child) is destroyed once.
+		if (obj!=null && !obj.destroyed) obj.Destroy();
 	}
 
 	[XmlIgnore] protected GLUPadding _padding = new GLUPadding(new GLUNumber(4, false));
@@ -1377,6 +1378,8 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
 	protected virtual void Destroy() {
 		_parent = null;
 		tag = null;
+		// The id is released too, so a saved copy of the object can be loaded again.
+		id = "";
 		destroyed = true;
 	}
 

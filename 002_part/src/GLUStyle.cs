@@ -89,7 +89,7 @@ public class GLUStyle
 	public static implicit operator GLUStyle(string name)
 	{
 		GLUStyle s = Find(name);
-		if (s == null && !string.IsNullOrEmpty(name)) GLUDebug.LogWarning("Style not found: " + name);
+		if (s == null && GLU.debug) GLUDebug.LogWarning("Style not found: " + name);
 		return s;
 	}
 
