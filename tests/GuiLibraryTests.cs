@@ -76,6 +76,28 @@ public class GuiLibraryTests
 		Assert.Equal(new DateTime(2024, 5, 17), (loaded.ControlByName("day", false) as GLUCalendar).date);
 	}
 
+	[Fact]
+	public void DefaultStyleSheetSavesAndLoads()
+	{
+		Screen();
+		GLUStyleSheet sheet = GLUStyleSheet.defaultSheet;
+		foreach (Type control in new[] { typeof(GLUButton), typeof(GLUCheckBox), typeof(GLULabel), typeof(GLUTextEdit), typeof(GLUListBox),
+			typeof(GLUComboBox), typeof(GLUCalendar), typeof(GLUForm), typeof(GLUVScrollBar), typeof(GLUHScrollBar), typeof(GLUPopupMenu), typeof(GLUDecoratedLabel) })
+			Assert.NotEmpty(sheet.GetApplicableStyles(control));
+		string file = TempFile("ui");
+		sheet.Save(file);
+
+		GLUStyleSheet loaded = GLUDeserializer.Load<GLUStyleSheet>(file + ".glustylesheet.xml");
+		loaded.CompleteDeserialization();
+		Assert.Equal(new SortedSet<string>(sheet.items.Keys), new SortedSet<string>(loaded.items.Keys));
+		GLUButtonStyle button = (GLUButtonStyle)loaded.items["button"];
+		Assert.Same(loaded, button.stylesSheet);
+		Assert.Equal(new[] { "button_normal", "button_hovered", "button_pressed", "button_text" }, button.layerStyles.ConvertAll(l => l.styleName).ToArray());
+		Assert.Equal("<arial, 12, Bold, (1,1,1,1), False>", button.textStyle.ToString());
+		Assert.Equal(new GLUBorders(5), ((GLUInternalImageStyle)loaded.items["button_normal"]).borders);
+		Assert.Equal(24, ((GLUFormStyle)loaded.items["form"]).titleHeight);
+	}
+
 	/// <summary>Each child's name and bounds in the parent, as "name x y w h".</summary>
 	static string Layout(GLUControl c)
 	{

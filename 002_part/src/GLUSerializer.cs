@@ -63,7 +63,8 @@ public class GLUSerializer {
 		object item = null;
 
 		IGLUCustomSerializer ce = GLUCustomSerializerAttribute.GetSerializer(t);
-		if (ce != null) o.InnerText = ce.Serialize(obj);
+		// A value with a custom serializer is its text alone; its members are not written too.
+		if (ce != null) { o.InnerText = ce.Serialize(obj); depth--; return o; }
 		else if (isDictionary)
 		{
 			IDictionary dict = obj as IDictionary;
