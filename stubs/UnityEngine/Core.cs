@@ -834,7 +834,7 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode k) { return keysNow.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return keysNow.Contains(k) && !keysBefore.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return !keysNow.Contains(k) && keysBefore.Contains(k); }
-		public static bool anyKey { get { return keysNow.Count > 0 || buttonsNow.Any(b => b); } }
+		public static bool anyKey { get { return keysNow.Count > 0 || buttonsNow.Any(b => b) || inputString != ""; } }
 		public static bool anyKeyDown { get { return keysNow.Except(keysBefore).Any() || Enumerable.Range(0, 3).Any(GetMouseButtonDown); } }
 		public static Vector2 mouseScrollDelta { get { return scroll; } }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? scroll.y : 0; }
