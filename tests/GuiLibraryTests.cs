@@ -98,6 +98,33 @@ public class GuiLibraryTests
 		Assert.Equal(24, ((GLUFormStyle)loaded.items["form"]).titleHeight);
 	}
 
+	[Fact]
+	public void LayoutResolvesAgainstTheParent()
+	{
+		Screen();
+		GLUForm form = new GLUForm("layout", 0, 0, 400, 300, true, "Layout");
+		GLUButton half = form.AddChild(new GLUButton(form, "half", 0, 0, new GLUNumber(0.5f, true), 30, true, "Half")) as GLUButton;
+		GLUButton right = form.AddChild(new GLUButton(form, "right", 300, 40, 80, 30, true, "Right")) as GLUButton;
+		right.anchors = new GLUAnchors(false, true, true, false);
+		GLUButton stretch = form.AddChild(new GLUButton(form, "stretch", 10, 80, 200, 30, true, "Stretch")) as GLUButton;
+		stretch.anchors = new GLUAnchors(true, true, true, false);
+		GLULabel fill = form.AddChild(new GLULabel(form, "fill", 0, 0, 10, 10, true, "")) as GLULabel;
+		fill.alignment = GLUHorizontalAlignment.client;
+		GLULabel fit = form.AddChild(new GLULabel(form, "fit", 0, 120, 10, 10, true, "Hello")) as GLULabel;
+		fit.autoSize = true;
+		// Children sit in the client area: inside the padding (6) and below the title bar (24).
+		Assert.Equal(new Vector3(6, 30, 0), form.clientOffset);
+		Assert.Equal("half 0 0 194 30; right 300 40 80 30; stretch 10 80 200 30; fill 0 0 388 10", Layout(form).Substring(0, Layout(form).IndexOf("; fit")));
+		int fitWidth = fit.width;
+		fit.text = "Hello, world";
+		fit.Refresh();
+		Assert.True(fit.width > fitWidth);
+		Assert.Equal(14, (int)fit.height); // one row of 12-point arial
+
+		form.width = 500;
+		Assert.Equal("half 0 0 244 30; right 400 40 80 30; stretch 10 80 300 30; fill 0 0 488 10", Layout(form).Substring(0, Layout(form).IndexOf("; fit")));
+	}
+
 	/// <summary>Each child's name and bounds in the parent, as "name x y w h".</summary>
 	static string Layout(GLUControl c)
 	{
