@@ -125,6 +125,55 @@ public class GuiLibraryTests
 		Assert.Equal("half 0 0 244 30; right 400 40 80 30; stretch 10 80 300 30; fill 0 0 488 10", Layout(form).Substring(0, Layout(form).IndexOf("; fit")));
 	}
 
+	[Fact]
+	public void LayersAnimateOverTime()
+	{
+		Screen();
+		GLUButton b = new GLUButton(null, "play", 0, 0, 120, 30, true, "Play");
+		GLUInternalGraphic hovered = b.GetLayerByName("hovered"), pressed = b.GetLayerByName("pressed");
+		Assert.False(hovered.visible);
+		Assert.False(pressed.visible);
+
+		// The button style's hovered layer shows at once and fades in (speed 9: 1/9 s).
+		b.Enter(Vector3.zero, false);
+		Assert.True(hovered.visible);
+		Engine.Run(0.05f);
+		Assert.InRange(hovered.material.color.a, 0.01f, 0.99f);
+		Engine.Run(0.2f);
+		Assert.Equal(1f, hovered.material.color.a);
+		// It fades out (speed 3) and then hides.
+		b.Leave(null, Vector3.zero, false);
+		Engine.Run(0.1f);
+		Assert.True(hovered.visible);
+		Assert.InRange(hovered.material.color.a, 0.01f, 0.99f);
+		Engine.Run(0.4f);
+		Assert.False(hovered.visible);
+
+		// Key sequences of one animation move, scale, fade and show a layer over one second.
+		GLUInternalGraphic text = b.GetLayerByName("text");
+		text.animationSet = new GLUAnimationSet(new GLUAnimation(
+			GLUAnimationSet.CreateIndex(GLUControlState.focused, GLUControlState.start | GLUControlState.focused),
+			new GLULocalOffsetSequence(WrapMode.ClampForever, WrapMode.ClampForever, 0,
+				new GLUKey<Vector3>(0, Vector3.zero), new GLUKey<Vector3>(1, new Vector3(40, 0, 0))),
+			new GLULocalScaleSequence(WrapMode.ClampForever, WrapMode.ClampForever, 0,
+				new GLUKey<Vector3>(0, Vector3.one), new GLUKey<Vector3>(1, new Vector3(2, 2, 1))),
+			GLULayeredControlStyle.GetColorTransition(new GLUColor(1f, 0f), 1f),
+			new GLUVisibilitySequence(WrapMode.ClampForever, WrapMode.ClampForever, 0,
+				new GLUKey<bool>(0, false), new GLUKey<bool>(0.5f, false), new GLUKey<bool>(0.51f, true))));
+		text.material.color = new GLUColor(1f, 1f);
+		b.Focus(null, false);
+		Assert.False(text.visible);
+		Engine.Run(0.5f);
+		Assert.InRange(text.localDrawOffset.x, 5f, 35f);
+		Assert.InRange(text.localDrawScale.x, 1.1f, 1.9f);
+		Assert.InRange(text.material.color.a, 0.1f, 0.9f);
+		Engine.Run(0.6f);
+		Assert.Equal(new Vector3(40, 0, 0), text.localDrawOffset);
+		Assert.Equal(new Vector3(2, 2, 1), text.localDrawScale);
+		Assert.Equal(0f, text.material.color.a);
+		Assert.True(text.visible);
+	}
+
 	/// <summary>Each child's name and bounds in the parent, as "name x y w h".</summary>
 	static string Layout(GLUControl c)
 	{
