@@ -58,6 +58,7 @@ public class GuiLibraryTests
 		string file = TempFile("order.xml");
 		string layout = Layout(form);
 		form.Save(file);
+		form.Close();
 		GLUObject.Destroy(form);
 
 		GLUForm loaded = GLUObject.Load(file) as GLUForm;
@@ -172,6 +173,91 @@ public class GuiLibraryTests
 		Assert.Equal(new Vector3(2, 2, 1), text.localDrawScale);
 		Assert.Equal(0f, text.material.color.a);
 		Assert.True(text.visible);
+	}
+
+	[Fact]
+	public void FontMeasuresAndDecoratedLabelWraps()
+	{
+		Screen();
+		GLUTextStyle arial = new GLUTextStyle("arial", 12, FontStyle.Normal, new GLUColor(0, 1), false);
+		Assert.Equal(new Vector2(29, 14), arial.CalculateTextSize("Hello"));
+		Assert.Equal(new Vector2(30, 28), arial.CalculateTextSize("Hello" + GLU.returnChar + "world"));
+
+		string text = "Plain words then <arial, 14, Bold, (1,0,0,1), False>bold words that wrap";
+		GLUString story = text;
+		Assert.Equal(37, story.Length);
+		Assert.Equal(text, story.ToString());
+		Assert.Equal(new GLUTextStyle("arial", 14, FontStyle.Bold, new GLUColor(1, 0, 0, 1), false), story[17].style);
+		// 120 pixels wrap it into three rows, 400 hold one row; the label's height is its rows
+		// (16 pixels each) and its padding (4 above, 4 below).
+		GLUDecoratedLabel label = new GLUDecoratedLabel(null, "story", 0, 0, 120, 20, true, story);
+		Assert.Equal(3 * 16 + 8, (int)label.height);
+		label.width = 400;
+		Assert.Equal(16 + 8, (int)label.height);
+	}
+
+	[Fact]
+	public void TerminalClickPressesAButton()
+	{
+		GLUTerminal screen = Screen();
+		GLUForm form = new GLUForm("clicks", 50, 50, 200, 120, true, "Clicks");
+		GLUButton ok = form.AddChild(new GLUButton(form, "ok", 10, 10, 80, 30, true, "OK")) as GLUButton;
+		int presses = 0;
+		ok.OnPress += delegate(GLUControl sender) { presses++; };
+		// The button's middle: the form at 50, its client area 6 and 30 (title) further, the
+		// button 10 in, plus half its size; the mouse counts from the bottom of the screen.
+		Input.mousePosition = new Vector3(50 + 6 + 10 + 40, screen.height - (50 + 30 + 10 + 15), 0);
+		Engine.Step();
+		Assert.Same(ok, screen.hoveredControl);
+		Assert.True(ok.GetLayerByName("hovered").visible);
+		Input.SetMouseButton(0, true);
+		Engine.Step();
+		Assert.True(ok.GetLayerByName("pressed").visible);
+		Input.SetMouseButton(0, false);
+		Engine.Step();
+		Assert.Equal(1, presses);
+		Assert.Same(ok, screen.focusedControl);
+		form.Hide();
+	}
+
+	[Fact]
+	public void HideTransitionWaitsOnTheLibraryClock()
+	{
+		Screen();
+		GLUButton b = new GLUButton(null, "fading", 0, 0, 80, 30, true, "Bye");
+		b.hideTransitionDuration = 0.3f;
+		b.visible = false;
+		Assert.True(b.hideTransitionInProgress);
+		Engine.Run(0.2f);
+		Assert.True(b.hideTransitionInProgress);
+		Engine.Run(0.2f);
+		Assert.False(b.hideTransitionInProgress);
+	}
+
+	[Fact]
+	public void NumbersResolveAgainstTheParentSize()
+	{
+		GLUNumber half = "50%";
+		Assert.True(half.relative);
+		Assert.Equal(150, (int)(half ^ 300));
+		// Setting pixels keeps the mode: 60 of 300 is 20%.
+		GLUNumber twenty = (half ^ 300) & 60;
+		Assert.Equal("20%", twenty.ToString());
+		Assert.Equal(90, (int)(twenty ^ 450));
+		Assert.Equal(new GLUNumber(120), (GLUNumber)"120");
+		Assert.NotEqual(new GLUNumber(1f, true), new GLUNumber(1f));
+	}
+
+	[Fact]
+	public void MissingFilesAndNamesGiveNothing()
+	{
+		Screen();
+		Assert.Null(GLUObject.Load(TempFile("none.xml")));
+		Assert.Null((GLUStyle)"noSuchStyle");
+		Assert.Null(GLUFont.GetFont("noSuchFont"));
+		Assert.Null(GLU.GetType("NoSuchType"));
+		Assert.Equal(typeof(GLUButton), GLU.GetType("GLUButton"));
+		Assert.Equal(typeof(Vector3), GLU.GetType("Vector3"));
 	}
 
 	/// <summary>Each child's name and bounds in the parent, as "name x y w h".</summary>
