@@ -203,9 +203,9 @@ namespace UnityEngine
 	/// <summary>The on-screen keyboard: it opens with a text and is done when the host says so.</summary>
 	public partial class TouchScreenKeyboard
 	{
-		public string text;
-		public bool done;
-		public bool active;
+		public string text { get; set; }
+		public bool done { get; set; }
+		public bool active { get; set; }
 		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text, active = true }; }
 	}
 
