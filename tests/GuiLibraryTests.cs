@@ -202,10 +202,16 @@ public class GuiLibraryTests
 		GLUTerminal screen = Screen();
 		GLUForm form = new GLUForm("clicks", 50, 50, 200, 120, true, "Clicks");
 		GLUButton ok = form.AddChild(new GLUButton(form, "ok", 10, 10, 80, 30, true, "OK")) as GLUButton;
+		ok.hint = "Sends the order";
 		int presses = 0;
 		ok.OnPress += delegate(GLUControl sender) { presses++; };
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
 		// The button's middle: the form at 50, its client area 6 and 30 (title) further, the
 		// button 10 in, plus half its size; the mouse counts from the bottom of the screen.
+		Input.mousePosition = Vector3.zero;
+		Engine.Step();
 		Input.mousePosition = new Vector3(50 + 6 + 10 + 40, screen.height - (50 + 30 + 10 + 15), 0);
 		Engine.Step();
 		Assert.Same(ok, screen.hoveredControl);
@@ -215,8 +221,12 @@ public class GuiLibraryTests
 		Assert.True(ok.GetLayerByName("pressed").visible);
 		Input.SetMouseButton(0, false);
 		Engine.Step();
+		Console.SetOut(console);
 		Assert.Equal(1, presses);
 		Assert.Same(ok, screen.focusedControl);
+		Assert.Equal("Sends the order", ok.hintLabel.text);
+		// The frames ran, drew the form and the hint, without an error.
+		Assert.DoesNotContain("Error", log.ToString());
 		form.Hide();
 	}
 

@@ -4,14 +4,14 @@ using UnityEngine;
 /// A small label drawn on its own, outside any control's layers: a bordered background image
 /// and a text over it. The terminal uses it for tooltips (control hints).
 /// </summary>
-public class GLUInternalLabel : GLUObject
+public class GLUInternalLabel : GLUGraphicObject
 {
 	public GLUInternalImage background = null;
 	public GLUInternalText label = null;
 
 	public GLUInternalLabel(GLUNumber x, GLUNumber y, GLUNumber width, GLUNumber height, GLUPadding padding, string text, GLUTextStyle textStyle,
 		GLUTexture background, GLUBorders borders, GLURotation rotation, GLUHorizontalAlignment textAlignment, GLUVerticalAlignment textVerticalAlignment)
-		: base(null, x, y, width, height, padding)
+		: base(null, x, y, width, height, padding, (GLUStyle)null)
 	{
 		disableVisualUpdates = true;
 		if (background != null)
