@@ -199,6 +199,9 @@ public static class GLU
 		}
 		foreach (GLUCoroutine c in coroutines.ToArray())
 			if (!c.Step()) coroutines.Remove(c);
+		// The terminals draw as the main camera renders, as they would after its render.
+		Camera rendering = Camera.current;
+		if (Camera.current == null) Camera.current = Camera.main;
 		foreach (GLUBaseTerminal t in ts)
 		{
 			GLUBaseTerminal current = _terminal;
@@ -210,6 +213,7 @@ public static class GLU
 			}
 			_terminal = current;
 		}
+		Camera.current = rendering;
 	}
 
 	#endregion
