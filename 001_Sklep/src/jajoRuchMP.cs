@@ -304,9 +304,9 @@ public class jajoRuchMP : Photon.MonoBehaviour
 
 		Transform SzukajNajblizszaPrzeszkode (GameObject[] przeciwnicy)
 		{
-				// Overwrites listaPrzeciwnikow with the obstacle objects. The search itself uses
-				// the passed array.
-				listaPrzeciwnikow = GameObject.FindGameObjectsWithTag ("przeszkoda");
+				// Refreshes listaPrzeszkod with the obstacle objects. The search itself uses the
+				// passed array.
+				listaPrzeszkod = GameObject.FindGameObjectsWithTag ("przeszkoda");
 				Transform sledzony = null;
 				float distance = Mathf.Infinity;
 				Vector3 position = transform.position;
