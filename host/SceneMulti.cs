@@ -15,7 +15,7 @@ public static partial class Host
 	static readonly string[] PrefabyMP = { "kura-moja-start", "kura-wrog-start", "pisklakMPsojusz", "pisklakMPwrog", "jajoMP", "slinaMP",
 		"wybuchGranatuMP", "pisklakSmiercMP", "kuraSmiercMP", "krzykMP", "ogienZrodloMP" };
 
-	/// <summary>The field: the floor with the controller, homes, obstacles, the cameras of both
+	/// <summary>The field: the floor (its top, where eggs roll, at y = 1) with the controller, homes, obstacles, the cameras of both
 	/// players, and the opponent's hen, an object of the room that this client (the master) runs
 	/// and the other player steers through RPCs.</summary>
 	[Scene("multi")]
@@ -23,21 +23,21 @@ public static partial class Host
 	{
 		// The prefabs first: a prefab's parts are named after its fields, as the units' are in the scene.
 		foreach (string prefab in PrefabyMP) Resources.Load(prefab);
-		Place("dom", new Type[0], go => go.transform.position = new Vector3(0, 0, -25));
-		Place("domWrog", new Type[0], go => go.transform.position = new Vector3(0, 0, 15));
+		Place("dom", new Type[0], go => go.transform.position = new Vector3(0, 1, -25));
+		Place("domWrog", new Type[0], go => go.transform.position = new Vector3(0, 1, 15));
 		foreach (float x in new[] { -15f, 15f })
-			Place("przeszkoda", new Type[0], go => { go.tag = "przeszkoda"; go.transform.position = new Vector3(x, 0, -5); });
+			Place("przeszkoda", new Type[0], go => { go.tag = "przeszkoda"; go.transform.position = new Vector3(x, 1, -5); });
 
 		string[] pola = typeof(SterProgMP).GetFields().Where(f => f.FieldType == typeof(GameObject) || f.FieldType == typeof(Text)
 			|| f.FieldType == typeof(Texture[]) || f.FieldType == typeof(StyledComboBox)).Select(f => f.Name).ToArray();
 		GameObject podloga = Place("podloga", new[] { typeof(SterProgMP), typeof(BoxCollider) },
-			go => go.GetComponent<BoxCollider>().size = new Vector3(60, 0.01f, 140), pola);
+			go => go.GetComponent<BoxCollider>().size = new Vector3(60, 2, 140), pola);
 		SterProgMP ster = podloga.GetComponent<SterProgMP>();
 		ster.comboBox.AddItems(Kraje);
 		foreach (FieldInfo f in typeof(SterProgMP).GetFields().Where(f => f.FieldType == typeof(GameObject) && f.Name != "piskle1przycisk"))
 			Hide((GameObject)f.GetValue(ster));
 
-		UnityEngine.Object.Instantiate(Resources.Load("kura-wrog-start"), new Vector3(0, 0, 15), Quaternion.Euler(0, 180, 0));
+		UnityEngine.Object.Instantiate(Resources.Load("kura-wrog-start"), new Vector3(0, 1, 15), Quaternion.Euler(0, 180, 0));
 
 		// Each player's camera hangs under a rig that scrolls along z: this player's is the main one.
 		Kamera("obiektyw", typeof(ObiektywProgram), new Vector3(0.3f, 41.6f, -20), 0).tag = "MainCamera";
@@ -71,7 +71,7 @@ public static partial class Host
 			Set(g, skrypt, "etykietaPrzeciwnika", sojusz ? "wrog" : "sojusz");
 			Set(g, skrypt, "szybkoscRolowaniaJaj", 0.1f);
 			Set(g, skrypt, "matula", matula);
-			Set(g, skrypt, "zycie", matula ? 30f : 6f);
+			Set(g, skrypt, "zycie", matula ? 10f : 5f);
 			Set(g, skrypt, "sila", matula ? 2f : 1f);
 			Set(g, skrypt, "promienAtaku", 0.5f);
 			Set(g, skrypt, "agentDystansCzekaj", 1f);
@@ -115,7 +115,7 @@ public static partial class Host
 	{
 		GameObject kura = GameObject.Find("kura-wrog-start(Clone)");
 		if (kura == null) throw new ArgumentException("the opponent's hen is not here");
-		kura.GetComponent<PhotonView>().Receive("ToczJajoWrog_RPC", new Vector3(F(w[1]), 0, F(w[2])), w.Length > 3 ? int.Parse(w[3]) : 1);
+		kura.GetComponent<PhotonView>().Receive("ToczJajoWrog_RPC", new Vector3(F(w[1]), 1, F(w[2])), w.Length > 3 ? int.Parse(w[3]) : 1);
 		Engine.Step();
 		return "";
 	}

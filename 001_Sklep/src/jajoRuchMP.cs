@@ -280,9 +280,9 @@ public class jajoRuchMP : Photon.MonoBehaviour
 		/// </summary>
 		Transform SzukajNajblizszegoPrzeciwnika (GameObject[] przeciwnicy)
 		{
-				// Overwrites the field with all "wrog" objects. The search itself still uses the
-				// passed array.
-				listaPrzeciwnikow = GameObject.FindGameObjectsWithTag ("wrog");
+				// Refreshes the field with the opponents of this egg's side, as in RolujJajo. The
+				// search itself still uses the passed array.
+				listaPrzeciwnikow = GameObject.FindGameObjectsWithTag (gameObject.tag == "wrog" ? "sojusz" : "wrog");
 				Transform sledzony = null;
 				float distance = Mathf.Infinity;
 				Vector3 position = transform.position;

@@ -347,7 +347,7 @@ namespace UnityEngine
 			foreach (Transform c in transform.children.ToArray()) c.gameObject.DestroyNow();
 			foreach (Component c in components.ToArray()) c.DestroyNow();
 			if (transform.parent != null) transform.parent.children.Remove(transform);
-			destroyed = true;
+			destroyed = transform.destroyed = true;
 		}
 
 		/// <summary>A copy of the object, its children and their components, with the fields copied and
