@@ -145,7 +145,7 @@ public class JajoRuchProgram : MonoBehaviour {
 	
 	Transform SzukajNajblizszaPrzeszkode(GameObject[] przeciwnicy){
 		
-		listaPrzeciwnikow= GameObject.FindGameObjectsWithTag("przeszkoda");
+		listaPrzeszkod= GameObject.FindGameObjectsWithTag("przeszkoda");
 	    Transform tMin = null;
     	float minDist = Mathf.Infinity;
     	Vector3 currentPos = transform.position;

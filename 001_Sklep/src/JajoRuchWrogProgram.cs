@@ -170,7 +170,7 @@ public class JajoRuchWrogProgram : MonoBehaviour {
 	
 	Transform SzukajNajblizszaPrzeszkode(GameObject[] przeciwnicy){
 		
-		listaPrzeciwnikow= GameObject.FindGameObjectsWithTag("przeszkoda");
+		listaPrzeszkod= GameObject.FindGameObjectsWithTag("przeszkoda");
 	    Transform tMin = null;
     	float minDist = Mathf.Infinity;
     	Vector3 currentPos = transform.position;

@@ -703,14 +703,14 @@ public class WrogRuchWalkaProgram : MonoBehaviour
 				if (matula == true) {
 					zestawAnimacjiKury.SetBool ("idz", true);
 				} else {
-					zestawAnimacjiKury.SetBool ("idzz", true);
+					zestawAnimacjiKury.SetBool ("idz", true);
 				}
 			} else {
 				//stoi
 				if (matula == true) {
 					zestawAnimacjiKury.SetBool ("idz", false);
 				} else {
-					zestawAnimacjiKury.SetBool ("idzz", false);
+					zestawAnimacjiKury.SetBool ("idz", false);
 				}
 			}
 			//zapis pozycji
