@@ -706,7 +706,7 @@ namespace UnityEngine
 		public void LookAt(Vector3 p) { if (p != position) rotation = Quaternion.LookRotation(p - position); }
 		public void LookAt(Transform t) { LookAt(t.position); }
 
-		internal override void DestroyNow() { }
+		internal override void DestroyNow() { destroyed = true; }
 	}
 
 	public partial class RectTransform : Transform { }
