@@ -38,10 +38,12 @@ public static partial class Host
 		return go;
 	}
 
-	/// <summary>A button whose click animation shows its images over1..over7 in turn.</summary>
+	/// <summary>A button whose click animation shows its hidden images over1..over7 in turn.</summary>
 	static void AnimatedButton(string name)
 	{
-		Obj(name, Vector3.zero, Enumerable.Range(1, 7).Select(i => "over" + i).ToArray()).AddComponent<Image>();
+		GameObject b = Obj(name, Vector3.zero, Enumerable.Range(1, 7).Select(i => "over" + i).ToArray());
+		foreach (Transform over in b.transform) over.gameObject.AddComponent<Image>().enabled = false;
+		b.AddComponent<Image>();
 	}
 
 	static AudioClip[] Clips(string name, int n)
@@ -54,7 +56,7 @@ public static partial class Host
 	{
 		// The boards and buttons that the scripts' fields name; Fill finds them by name.
 		Obj("tablicaStartowa", Vector3.zero, "zacznnijPrzycisk", "reklamaElixirPrzycisk", "loginTablica", "instrukcja", "poziomText",
-			"bestScoreEndless", "rateNowBtn");
+			"rateNowBtn");
 		GameObject.Find("zacznnijPrzycisk").AddComponent<Text>().text = "START";
 		GameObject.Find("reklamaElixirPrzycisk").AddComponent<Text>();
 		Obj("tablicaKoncowa", Vector3.zero, "textKoncowy", "textDoswiadczenieCale", "trofea", "nowyLepszyWynik", "leadersBtn", "fajerwerki");
