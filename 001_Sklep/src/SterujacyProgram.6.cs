@@ -27,8 +27,8 @@ public partial class SterujacyProgram : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Started by LiczKuryRutyna when a side looks empty. Both sides are counted again 2 s later,
-	/// because an egg still rolling hatches a fighter and a dying exploder keeps its tag a moment.
+	/// Started by LiczKuryRutyna when a side looks empty. Both sides are counted again 2 s later, so
+	/// that a side empty only for a moment (a new zombie on its way, say) does not end the wave.
 	/// With one side still empty the wave ends for good (koniec): the wave's eggs and kills go into
 	/// the save, the end board shows the outcome, and the save is written. A win moves poziom on and
 	/// resets the loss streak; a loss adds to it. The endless wave (above 100) only ends when the
