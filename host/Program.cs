@@ -35,12 +35,9 @@ public static partial class Host
 		Engine.PrefabBuilder = BuildPrefab;
 		ZapisGry.zapisGry = null;
 		new GameObject("ZapisGry").AddComponent<ZapisGry>();
-		OnStart();
 		Engine.LoadScene(scene);
 		Engine.Step();
 	}
-
-	static partial void OnStart();
 
 	public static Exception Unwrap(Exception e)
 	{
@@ -65,14 +62,18 @@ public static partial class Host
 		throw new ArgumentException("unknown command: " + w[0]);
 	}
 
-	/// <summary>Commands of other scenes (the gui scene's).</summary>
+	/// <summary>The scenes' own commands, and what they add to show.</summary>
+	static IEnumerable<MethodInfo> Commands(string name)
+	{
+		return typeof(Host).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+			.Where(m => m.GetCustomAttributes<CommandAttribute>().Any(c => c.name == name));
+	}
+
 	static bool Command(string[] words, string line, out string output)
 	{
-		output = null;
-		foreach (MethodInfo m in typeof(Host).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-			foreach (CommandAttribute c in m.GetCustomAttributes<CommandAttribute>())
-				if (c.name == words[0]) { output = (string)m.Invoke(null, new object[] { words, line }) ?? ""; return true; }
-		return false;
+		MethodInfo m = Commands(words[0]).FirstOrDefault();
+		output = m == null ? null : (string)m.Invoke(null, new object[] { words, line }) ?? "";
+		return m != null;
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -132,11 +133,9 @@ public static partial class Host
 		ZapisGry z = ZapisGry.zapisGry;
 		s.AppendLine("save: " + string.Join(", ", typeof(ZapisGry).GetFields().Where(f => !f.IsStatic && !f.FieldType.IsArray && f.FieldType != typeof(string))
 			.Select(f => f.Name + "=" + f.GetValue(z))));
-		ShowMore(s);
+		foreach (MethodInfo m in Commands("show")) s.Append((string)m.Invoke(null, new object[] { new[] { "show" }, "show" }));
 		return s.ToString();
 	}
-
-	static partial void ShowMore(StringBuilder s);
 }
 
 [AttributeUsage(AttributeTargets.Method)]

@@ -122,13 +122,16 @@ public static partial class Host
 
 	/// <summary>The running battle's figures: each active script's public int fields named *Teraz
 	/// (the eggs won and the kill counts).</summary>
-	static partial void ShowMore(StringBuilder s)
+	[Command("show")]
+	static string ShowTeraz(string[] w, string line)
 	{
+		StringBuilder s = new StringBuilder();
 		foreach (GameObject go in Engine.SceneObjects.Where(o => o.activeInHierarchy).ToArray())
 			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 			{
 				FieldInfo[] teraz = mb.GetType().GetFields().Where(f => f.FieldType == typeof(int) && f.Name.EndsWith("Teraz")).ToArray();
 				if (teraz.Length > 0) s.AppendLine(mb.GetType().Name + ": " + string.Join(", ", teraz.Select(f => f.Name + "=" + f.GetValue(mb))));
 			}
+		return s.ToString();
 	}
 }

@@ -868,7 +868,7 @@ namespace UnityEngine
 		/// Resources/; other assets (art) are blank placeholders named after the path.</summary>
 		public static Object Load(string path, Type type)
 		{
-			string key = type.Name + ":" + path;
+			string key = (type == typeof(Object) ? "GameObject" : type.Name) + ":" + path;
 			Object o;
 			if (Engine.prefabs.TryGetValue(key, out o)) return o;
 			o = Make(path, type);
