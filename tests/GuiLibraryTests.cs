@@ -58,6 +58,7 @@ public class GuiLibraryTests
 		string file = TempFile("order.xml");
 		string layout = Layout(form);
 		form.Save(file);
+		form.Close();
 		GLUObject.Destroy(form);
 
 		GLUForm loaded = GLUObject.Load(file) as GLUForm;
@@ -96,6 +97,177 @@ public class GuiLibraryTests
 		Assert.Equal("<arial, 12, Bold, (1,1,1,1), False>", button.textStyle.ToString());
 		Assert.Equal(new GLUBorders(5), ((GLUInternalImageStyle)loaded.items["button_normal"]).borders);
 		Assert.Equal(24, ((GLUFormStyle)loaded.items["form"]).titleHeight);
+	}
+
+	[Fact]
+	public void LayoutResolvesAgainstTheParent()
+	{
+		Screen();
+		GLUForm form = new GLUForm("layout", 0, 0, 400, 300, true, "Layout");
+		GLUButton half = form.AddChild(new GLUButton(form, "half", 0, 0, new GLUNumber(0.5f, true), 30, true, "Half")) as GLUButton;
+		GLUButton right = form.AddChild(new GLUButton(form, "right", 300, 40, 80, 30, true, "Right")) as GLUButton;
+		right.anchors = new GLUAnchors(false, true, true, false);
+		GLUButton stretch = form.AddChild(new GLUButton(form, "stretch", 10, 80, 200, 30, true, "Stretch")) as GLUButton;
+		stretch.anchors = new GLUAnchors(true, true, true, false);
+		GLULabel fill = form.AddChild(new GLULabel(form, "fill", 0, 0, 10, 10, true, "")) as GLULabel;
+		fill.alignment = GLUHorizontalAlignment.client;
+		GLULabel fit = form.AddChild(new GLULabel(form, "fit", 0, 120, 10, 10, true, "Hello")) as GLULabel;
+		fit.autoSize = true;
+		// Children sit in the client area: inside the padding (6) and below the title bar (24).
+		Assert.Equal(new Vector3(6, 30, 0), form.clientOffset);
+		Assert.Equal("half 0 0 194 30; right 300 40 80 30; stretch 10 80 200 30; fill 0 0 388 10", Layout(form).Substring(0, Layout(form).IndexOf("; fit")));
+		int fitWidth = fit.width;
+		fit.text = "Hello, world";
+		fit.Refresh();
+		Assert.True(fit.width > fitWidth);
+		Assert.Equal(14, (int)fit.height); // one row of 12-point arial
+
+		form.width = 500;
+		Assert.Equal("half 0 0 244 30; right 400 40 80 30; stretch 10 80 300 30; fill 0 0 488 10", Layout(form).Substring(0, Layout(form).IndexOf("; fit")));
+	}
+
+	[Fact]
+	public void LayersAnimateOverTime()
+	{
+		Screen();
+		GLUButton b = new GLUButton(null, "play", 0, 0, 120, 30, true, "Play");
+		GLUInternalGraphic hovered = b.GetLayerByName("hovered"), pressed = b.GetLayerByName("pressed");
+		Assert.False(hovered.visible);
+		Assert.False(pressed.visible);
+
+		// The button style's hovered layer shows at once and fades in (speed 9: 1/9 s).
+		b.Enter(Vector3.zero, false);
+		Assert.True(hovered.visible);
+		Engine.Run(0.05f);
+		Assert.InRange(hovered.material.color.a, 0.01f, 0.99f);
+		Engine.Run(0.2f);
+		Assert.Equal(1f, hovered.material.color.a);
+		// It fades out (speed 3) and then hides.
+		b.Leave(null, Vector3.zero, false);
+		Engine.Run(0.1f);
+		Assert.True(hovered.visible);
+		Assert.InRange(hovered.material.color.a, 0.01f, 0.99f);
+		Engine.Run(0.4f);
+		Assert.False(hovered.visible);
+
+		// Key sequences of one animation move, scale, fade and show a layer over one second.
+		GLUInternalGraphic text = b.GetLayerByName("text");
+		text.animationSet = new GLUAnimationSet(new GLUAnimation(
+			GLUAnimationSet.CreateIndex(GLUControlState.focused, GLUControlState.start | GLUControlState.focused),
+			new GLULocalOffsetSequence(WrapMode.ClampForever, WrapMode.ClampForever, 0,
+				new GLUKey<Vector3>(0, Vector3.zero), new GLUKey<Vector3>(1, new Vector3(40, 0, 0))),
+			new GLULocalScaleSequence(WrapMode.ClampForever, WrapMode.ClampForever, 0,
+				new GLUKey<Vector3>(0, Vector3.one), new GLUKey<Vector3>(1, new Vector3(2, 2, 1))),
+			GLULayeredControlStyle.GetColorTransition(new GLUColor(1f, 0f), 1f),
+			new GLUVisibilitySequence(WrapMode.ClampForever, WrapMode.ClampForever, 0,
+				new GLUKey<bool>(0, false), new GLUKey<bool>(0.5f, false), new GLUKey<bool>(0.51f, true))));
+		text.material.color = new GLUColor(1f, 1f);
+		b.Focus(null, false);
+		Assert.False(text.visible);
+		Engine.Run(0.5f);
+		Assert.InRange(text.localDrawOffset.x, 5f, 35f);
+		Assert.InRange(text.localDrawScale.x, 1.1f, 1.9f);
+		Assert.InRange(text.material.color.a, 0.1f, 0.9f);
+		Engine.Run(0.6f);
+		Assert.Equal(new Vector3(40, 0, 0), text.localDrawOffset);
+		Assert.Equal(new Vector3(2, 2, 1), text.localDrawScale);
+		Assert.Equal(0f, text.material.color.a);
+		Assert.True(text.visible);
+	}
+
+	[Fact]
+	public void FontMeasuresAndDecoratedLabelWraps()
+	{
+		Screen();
+		GLUTextStyle arial = new GLUTextStyle("arial", 12, FontStyle.Normal, new GLUColor(0, 1), false);
+		Assert.Equal(new Vector2(29, 14), arial.CalculateTextSize("Hello"));
+		Assert.Equal(new Vector2(30, 28), arial.CalculateTextSize("Hello" + GLU.returnChar + "world"));
+
+		string text = "Plain words then <arial, 14, Bold, (1,0,0,1), False>bold words that wrap";
+		GLUString story = text;
+		Assert.Equal(37, story.Length);
+		Assert.Equal(text, story.ToString());
+		Assert.Equal(new GLUTextStyle("arial", 14, FontStyle.Bold, new GLUColor(1, 0, 0, 1), false), story[17].style);
+		// 120 pixels wrap it into three rows, 400 hold one row; the label's height is its rows
+		// (16 pixels each) and its padding (4 above, 4 below).
+		GLUDecoratedLabel label = new GLUDecoratedLabel(null, "story", 0, 0, 120, 20, true, story);
+		Assert.Equal(3 * 16 + 8, (int)label.height);
+		label.width = 400;
+		Assert.Equal(16 + 8, (int)label.height);
+	}
+
+	[Fact]
+	public void TerminalClickPressesAButton()
+	{
+		GLUTerminal screen = Screen();
+		GLUForm form = new GLUForm("clicks", 50, 50, 200, 120, true, "Clicks");
+		GLUButton ok = form.AddChild(new GLUButton(form, "ok", 10, 10, 80, 30, true, "OK")) as GLUButton;
+		ok.hint = "Sends the order";
+		int presses = 0;
+		ok.OnPress += delegate(GLUControl sender) { presses++; };
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		// The button's middle: the form at 50, its client area 6 and 30 (title) further, the
+		// button 10 in, plus half its size; the mouse counts from the bottom of the screen.
+		Input.mousePosition = Vector3.zero;
+		Engine.Step();
+		Input.mousePosition = new Vector3(50 + 6 + 10 + 40, screen.height - (50 + 30 + 10 + 15), 0);
+		Engine.Step();
+		Assert.Same(ok, screen.hoveredControl);
+		Assert.True(ok.GetLayerByName("hovered").visible);
+		Input.SetMouseButton(0, true);
+		Engine.Step();
+		Assert.True(ok.GetLayerByName("pressed").visible);
+		Input.SetMouseButton(0, false);
+		Engine.Step();
+		Console.SetOut(console);
+		Assert.Equal(1, presses);
+		Assert.Same(ok, screen.focusedControl);
+		Assert.Equal("Sends the order", ok.hintLabel.text);
+		// The frames ran, drew the form and the hint, without an error.
+		Assert.DoesNotContain("Error", log.ToString());
+		form.Hide();
+	}
+
+	[Fact]
+	public void HideTransitionWaitsOnTheLibraryClock()
+	{
+		Screen();
+		GLUButton b = new GLUButton(null, "fading", 0, 0, 80, 30, true, "Bye");
+		b.hideTransitionDuration = 0.3f;
+		b.visible = false;
+		Assert.True(b.hideTransitionInProgress);
+		Engine.Run(0.2f);
+		Assert.True(b.hideTransitionInProgress);
+		Engine.Run(0.2f);
+		Assert.False(b.hideTransitionInProgress);
+	}
+
+	[Fact]
+	public void NumbersResolveAgainstTheParentSize()
+	{
+		GLUNumber half = "50%";
+		Assert.True(half.relative);
+		Assert.Equal(150, (int)(half ^ 300));
+		// Setting pixels keeps the mode: 60 of 300 is 20%.
+		GLUNumber twenty = (half ^ 300) & 60;
+		Assert.Equal("20%", twenty.ToString());
+		Assert.Equal(90, (int)(twenty ^ 450));
+		Assert.Equal(new GLUNumber(120), (GLUNumber)"120");
+		Assert.NotEqual(new GLUNumber(1f, true), new GLUNumber(1f));
+	}
+
+	[Fact]
+	public void MissingFilesAndNamesGiveNothing()
+	{
+		Screen();
+		Assert.Null(GLUObject.Load(TempFile("none.xml")));
+		Assert.Null((GLUStyle)"noSuchStyle");
+		Assert.Null(GLUFont.GetFont("noSuchFont"));
+		Assert.Null(GLU.GetType("NoSuchType"));
+		Assert.Equal(typeof(GLUButton), GLU.GetType("GLUButton"));
+		Assert.Equal(typeof(Vector3), GLU.GetType("Vector3"));
 	}
 
 	/// <summary>Each child's name and bounds in the parent, as "name x y w h".</summary>
