@@ -156,10 +156,12 @@ public static partial class Host
 
 	/// <summary>Each control of the screen terminal (forms, then their children) with its place
 	/// and state; the selected units; the clipboard.</summary>
-	static partial void ShowMore(StringBuilder s)
+	[Command("show")]
+	static string ShowGui(string[] w, string line)
 	{
+		StringBuilder s = new StringBuilder();
 		GLUTerminal t = GLU.screen;
-		if (Engine.sceneName != "gui" || t == null) return;
+		if (Engine.sceneName != "gui" || t == null) return "";
 		foreach (GLUControl c in t.controls.Concat(t.modalControls).Distinct())
 		{
 			ShowControl(s, c, "");
@@ -172,6 +174,7 @@ public static partial class Host
 			s.AppendLine(u.name + " at " + (int)p.x + "," + (int)(Screen.height - p.y) + ": health " + u.health + "/" + u.maxHealth);
 		}
 		s.AppendLine("clipboard: " + GLUClipboardHelper.clipBoard);
+		return s.ToString();
 	}
 
 	static void ShowControl(StringBuilder s, GLUControl c, string indent)
