@@ -4,7 +4,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>The game's part of the gui scene: a unit that the scene selector can select.</summary>

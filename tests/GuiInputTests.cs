@@ -70,8 +70,8 @@ public class GuiInputTests
 		if (RunFresh()) return;
 		Host.Start("gui");
 		string s = Run("click 200 202", "type  world", "key Backspace", "key LeftArrow", "key LeftShift+LeftArrow",
-			"key LeftShift+LeftArrow", "key LeftControl+C", "key End", "key LeftControl+V");
-		Assert.Contains("edit (GLUTextEdit) at 126,190 200x24 text=\"hello worlor\"", s);
+			"key LeftShift+LeftArrow", "key LeftControl+C", "key End", "key LeftControl+V", "key Home", "type >");
+		Assert.Contains("edit (GLUTextEdit) at 126,190 200x24 text=\">hello worlor\"", s);
 		Assert.Contains("clipboard: or", s);
 	}
 
