@@ -33,16 +33,6 @@ public class GuiLibraryTests
 	}
 
 	[Fact]
-	public void ControlTakesAStyleByName()
-	{
-		Screen();
-		GLUButton b = new GLUButton(null, "ok", 0, 0, 100, 30, true, "OK", "button");
-		Assert.Same(GLUStyleSheet.defaultSheet.items["button"], b.style);
-		Assert.Equal(new[] { "normal", "hovered", "pressed", "text" }, b.layers.ConvertAll(l => l.name).ToArray());
-		Assert.Equal("OK", (b.GetLayerByName("text") as GLUInternalText).text);
-	}
-
-	[Fact]
 	public void FormSavedAndLoadedKeepsItsControls()
 	{
 		Screen();
@@ -78,7 +68,7 @@ public class GuiLibraryTests
 	}
 
 	[Fact]
-	public void DefaultStyleSheetSavesAndLoads()
+	public void StyleSheetSavesLoadsAndStylesControls()
 	{
 		Screen();
 		GLUStyleSheet sheet = GLUStyleSheet.defaultSheet;
@@ -97,6 +87,12 @@ public class GuiLibraryTests
 		Assert.Equal("<arial, 12, Bold, (1,1,1,1), False>", button.textStyle.ToString());
 		Assert.Equal(new GLUBorders(5), ((GLUInternalImageStyle)loaded.items["button_normal"]).borders);
 		Assert.Equal(24, ((GLUFormStyle)loaded.items["form"]).titleHeight);
+
+		// A control takes a style by name: its layers are made from the style's layer styles.
+		GLUButton b = new GLUButton(null, "ok", 0, 0, 100, 30, true, "OK", "button");
+		Assert.Same(sheet.items["button"], b.style);
+		Assert.Equal(new[] { "normal", "hovered", "pressed", "text" }, b.layers.ConvertAll(l => l.name).ToArray());
+		Assert.Equal("OK", (b.GetLayerByName("text") as GLUInternalText).text);
 	}
 
 	[Fact]
