@@ -204,20 +204,26 @@ public class GuiLibraryTests
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);
-		// The button's middle: the form at 50, its client area 6 and 30 (title) further, the
-		// button 10 in, plus half its size; the mouse counts from the bottom of the screen.
-		Input.mousePosition = Vector3.zero;
-		Engine.Step();
-		Input.mousePosition = new Vector3(50 + 6 + 10 + 40, screen.height - (50 + 30 + 10 + 15), 0);
-		Engine.Step();
-		Assert.Same(ok, screen.hoveredControl);
-		Assert.True(ok.GetLayerByName("hovered").visible);
-		Input.SetMouseButton(0, true);
-		Engine.Step();
-		Assert.True(ok.GetLayerByName("pressed").visible);
-		Input.SetMouseButton(0, false);
-		Engine.Step();
-		Console.SetOut(console);
+		try
+		{
+			// The button's middle: the form at 50, its client area 6 and 30 (title) further, the
+			// button 10 in, plus half its size; the mouse counts from the bottom of the screen.
+			Input.mousePosition = Vector3.zero;
+			Engine.Step();
+			Input.mousePosition = new Vector3(50 + 6 + 10 + 40, screen.height - (50 + 30 + 10 + 15), 0);
+			Engine.Step();
+			Assert.Same(ok, screen.hoveredControl);
+			Assert.True(ok.GetLayerByName("hovered").visible);
+			Input.SetMouseButton(0, true);
+			Engine.Step();
+			Assert.True(ok.GetLayerByName("pressed").visible);
+			Input.SetMouseButton(0, false);
+			Engine.Step();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
 		Assert.Equal(1, presses);
 		Assert.Same(ok, screen.focusedControl);
 		Assert.Equal("Sends the order", ok.hintLabel.text);
