@@ -82,8 +82,6 @@ namespace UnityEngine
 
 		public Color32[] GetPixels32() { return (Color32[])Pixels().Clone(); }
 		public void SetPixels32(Color32[] colors) { Array.Copy(colors, Pixels(), Math.Min(colors.Length, width * height)); }
-		public Color GetPixel(int x, int y) { return Pixels()[y * width + x]; }
-		public void SetPixel(int x, int y, Color c) { Pixels()[y * width + x] = c; }
 		public void Apply() { }
 
 		/// <summary>Reads the active render target: nothing is drawn, so the pixels become blank.</summary>
@@ -140,16 +138,12 @@ namespace UnityEngine
 	public partial class RenderTexture : Texture
 	{
 		public static RenderTexture active;
-		public int depth;
-		public RenderTextureFormat format;
-
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
 		{
-			this.width = width; this.height = height; this.depth = depth; this.format = format;
+			this.width = width; this.height = height;
 		}
 
 		public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) { return new RenderTexture(width, height, depth, format); }
-		public static void ReleaseTemporary(RenderTexture t) { }
 		public void Release() { }
 	}
 
@@ -165,9 +159,8 @@ namespace UnityEngine
 	/// is kept so pushes and pops stay balanced.</summary>
 	public static partial class GL
 	{
-		public const int TRIANGLES = 4, QUADS = 7, LINES = 1;
+		public const int QUADS = 7;
 		private static int depth;
-		public static int matrixDepth { get { return depth; } }
 		public static void Begin(int mode) { }
 		public static void End() { }
 		public static void PushMatrix() { depth++; }
@@ -177,18 +170,14 @@ namespace UnityEngine
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
 		public static void Vertex3(float x, float y, float z) { }
 		public static void TexCoord2(float x, float y) { }
-		public static void Color(Color c) { }
 	}
 
 	public static partial class Graphics
 	{
-		/// <summary>How many meshes were submitted: nothing is drawn.</summary>
-		public static int drawCalls;
-		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix, int materialIndex) { if (mesh != null) drawCalls++; }
-		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { DrawMeshNow(mesh, matrix, 0); }
+		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix, int materialIndex) { }
 	}
 
-	public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, keyDown = 4, keyUp = 5 }
+	public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, keyDown = 4, keyUp = 5 }
 
 	/// <summary>The GUI event being handled; there is none outside OnGUI, which nothing calls here.</summary>
 	public partial class Event
@@ -196,7 +185,6 @@ namespace UnityEngine
 		public static Event current;
 		public EventType type;
 		public KeyCode keyCode;
-		public char character;
 		public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
 	}
 
@@ -215,22 +203,18 @@ namespace UnityEngine
 	}
 
 	/// <summary>Downloads are local only: a file path or a file:// address is read at once; any
-	/// other address ends with an error, as with no network.</summary>
+	/// other address logs an error and gives no text, as with no network.</summary>
 	public partial class WWW
 	{
-		public readonly string url;
 		public string text = "";
-		public byte[] bytes = new byte[0];
-		public string error;
 		public bool isDone = true;
 
 		public WWW(string url)
 		{
-			this.url = url;
 			string path = url.StartsWith("file://") ? url.Substring(7) : url;
-			if (url.Contains("://") && !url.StartsWith("file://")) { error = "no network in the stand-in: " + url; return; }
-			try { bytes = File.ReadAllBytes(path); text = System.Text.Encoding.UTF8.GetString(bytes); }
-			catch (Exception e) { error = e.Message; }
+			if (url.Contains("://") && !url.StartsWith("file://")) { Debug.LogError("WWW: no network in the stand-in: " + url); return; }
+			try { text = File.ReadAllText(path); }
+			catch (Exception e) { Debug.LogError("WWW: " + e.Message); }
 		}
 	}
 }
