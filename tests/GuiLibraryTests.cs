@@ -33,16 +33,6 @@ public class GuiLibraryTests
 	}
 
 	[Fact]
-	public void ControlTakesAStyleByName()
-	{
-		Screen();
-		GLUButton b = new GLUButton(null, "ok", 0, 0, 100, 30, true, "OK", "button");
-		Assert.Same(GLUStyleSheet.defaultSheet.items["button"], b.style);
-		Assert.Equal(new[] { "normal", "hovered", "pressed", "text" }, b.layers.ConvertAll(l => l.name).ToArray());
-		Assert.Equal("OK", (b.GetLayerByName("text") as GLUInternalText).text);
-	}
-
-	[Fact]
 	public void FormSavedAndLoadedKeepsItsControls()
 	{
 		Screen();
@@ -78,7 +68,7 @@ public class GuiLibraryTests
 	}
 
 	[Fact]
-	public void DefaultStyleSheetSavesAndLoads()
+	public void StyleSheetSavesLoadsAndStylesControls()
 	{
 		Screen();
 		GLUStyleSheet sheet = GLUStyleSheet.defaultSheet;
@@ -97,6 +87,12 @@ public class GuiLibraryTests
 		Assert.Equal("<arial, 12, Bold, (1,1,1,1), False>", button.textStyle.ToString());
 		Assert.Equal(new GLUBorders(5), ((GLUInternalImageStyle)loaded.items["button_normal"]).borders);
 		Assert.Equal(24, ((GLUFormStyle)loaded.items["form"]).titleHeight);
+
+		// A control takes a style by name: its layers are made from the style's layer styles.
+		GLUButton b = new GLUButton(null, "ok", 0, 0, 100, 30, true, "OK", "button");
+		Assert.Same(sheet.items["button"], b.style);
+		Assert.Equal(new[] { "normal", "hovered", "pressed", "text" }, b.layers.ConvertAll(l => l.name).ToArray());
+		Assert.Equal("OK", (b.GetLayerByName("text") as GLUInternalText).text);
 	}
 
 	[Fact]
@@ -208,20 +204,26 @@ public class GuiLibraryTests
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);
-		// The button's middle: the form at 50, its client area 6 and 30 (title) further, the
-		// button 10 in, plus half its size; the mouse counts from the bottom of the screen.
-		Input.mousePosition = Vector3.zero;
-		Engine.Step();
-		Input.mousePosition = new Vector3(50 + 6 + 10 + 40, screen.height - (50 + 30 + 10 + 15), 0);
-		Engine.Step();
-		Assert.Same(ok, screen.hoveredControl);
-		Assert.True(ok.GetLayerByName("hovered").visible);
-		Input.SetMouseButton(0, true);
-		Engine.Step();
-		Assert.True(ok.GetLayerByName("pressed").visible);
-		Input.SetMouseButton(0, false);
-		Engine.Step();
-		Console.SetOut(console);
+		try
+		{
+			// The button's middle: the form at 50, its client area 6 and 30 (title) further, the
+			// button 10 in, plus half its size; the mouse counts from the bottom of the screen.
+			Input.mousePosition = Vector3.zero;
+			Engine.Step();
+			Input.mousePosition = new Vector3(50 + 6 + 10 + 40, screen.height - (50 + 30 + 10 + 15), 0);
+			Engine.Step();
+			Assert.Same(ok, screen.hoveredControl);
+			Assert.True(ok.GetLayerByName("hovered").visible);
+			Input.SetMouseButton(0, true);
+			Engine.Step();
+			Assert.True(ok.GetLayerByName("pressed").visible);
+			Input.SetMouseButton(0, false);
+			Engine.Step();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
 		Assert.Equal(1, presses);
 		Assert.Same(ok, screen.focusedControl);
 		Assert.Equal("Sends the order", ok.hintLabel.text);
