@@ -2,8 +2,8 @@ using System.Xml;
 using UnityEngine;
 
 /// <summary>
-/// A check box: a toggle button drawn as a box with its text beside it (style "checkBox").
-/// isChecked is the button's pressed state.
+/// A check box: a toggle button drawn as a box with its text beside it (style "checkBox"); it is
+/// checked while the button is pressed.
 /// </summary>
 [System.Serializable]
 [GLUVisualControl("Buttons")]
@@ -14,18 +14,10 @@ public class GLUCheckBox : GLUButton
 		toggle = true;
 	}
 
-	public GLUCheckBox(GLUObject parent, string name, GLUNumber x, GLUNumber y, GLUNumber width, GLUNumber height, bool visible, string text = "", bool isChecked = false, GLUStyle style = null)
+	public GLUCheckBox(GLUObject parent, string name, GLUNumber x, GLUNumber y, GLUNumber width, GLUNumber height, bool visible, string text = "", GLUStyle style = null)
 		: base(parent, name, x, y, width, height, visible, text, style == null ? "checkBox" : style)
 	{
 		toggle = true;
-		pressed = isChecked;
-	}
-
-	[System.Xml.Serialization.XmlIgnore]
-	public bool isChecked
-	{
-		get { return pressed; }
-		set { pressed = value; }
 	}
 
 	public static new GLUCheckBox Deserialize(XmlNode node)

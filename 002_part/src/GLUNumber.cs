@@ -94,7 +94,7 @@ public struct GLUNumber
 		return k * (pos._result + size._result);
 	}
 
-	public void Parse(string text)
+	private void Parse(string text)
 	{
 		string s = text == null ? "" : text.Trim();
 		_multiplier = 1f;
