@@ -35,12 +35,9 @@ public static partial class Host
 		Engine.PrefabBuilder = BuildPrefab;
 		ZapisGry.zapisGry = null;
 		new GameObject("ZapisGry").AddComponent<ZapisGry>();
-		OnStart();
 		Engine.LoadScene(scene);
 		Engine.Step();
 	}
-
-	static partial void OnStart();
 
 	public static Exception Unwrap(Exception e)
 	{
@@ -65,21 +62,35 @@ public static partial class Host
 		throw new ArgumentException("unknown command: " + w[0]);
 	}
 
-	/// <summary>Commands of other scenes (the gui scene's).</summary>
+	/// <summary>The scenes' own commands, and what they add to show.</summary>
+	static IEnumerable<MethodInfo> Commands(string name)
+	{
+		return typeof(Host).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+			.Where(m => m.GetCustomAttributes<CommandAttribute>().Any(c => c.name == name));
+	}
+
 	static bool Command(string[] words, string line, out string output)
 	{
-		output = null;
-		foreach (MethodInfo m in typeof(Host).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-			foreach (CommandAttribute c in m.GetCustomAttributes<CommandAttribute>())
-				if (c.name == words[0]) { output = (string)m.Invoke(null, new object[] { words, line }) ?? ""; return true; }
-		return false;
+		MethodInfo m = Commands(words[0]).FirstOrDefault();
+		output = m == null ? null : (string)m.Invoke(null, new object[] { words, line }) ?? "";
+		return m != null;
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	/// <summary>What a button's click does: the public method on the first active script of the scene that has it.</summary>
+	/// <summary>The button that a method's click comes from, where a script greys that button out
+	/// (Button.interactable): set by the scene builders, as the scene holds its buttons' clicks.</summary>
+	public static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>();
+
+	/// <summary>What a button's click does: the public method on the first active script of the scene
+	/// that has it. A greyed-out button's click does nothing.</summary>
 	public static void Press(string method, int? arg = null)
 	{
+		string name;
+		GameObject button;
+		if (Buttons.TryGetValue(method, out name) && (button = GameObject.Find(name)) != null
+			&& button.GetComponents<UnityEngine.UI.Button>().Any(b => !b.interactable))
+			throw new InvalidOperationException(name + " is greyed out: " + method + " is not called");
 		foreach (GameObject go in Engine.SceneObjects.ToArray())
 		{
 			if (!go.activeInHierarchy) continue;
@@ -117,15 +128,14 @@ public static partial class Host
 				if (text != null) s.AppendLine(go.name + ": " + text.Replace("\n", "\\n"));
 			}
 		s.AppendLine("shown: " + string.Join(", ", Engine.SceneObjects.Where(o => o.setActive == true && o.activeInHierarchy).Select(o => o.name)));
+		s.AppendLine("greyed: " + string.Join(", ", Engine.SceneObjects.Where(o => o.activeInHierarchy && o.GetComponents<UnityEngine.UI.Button>().Any(b => !b.interactable)).Select(o => o.name)));
 		s.AppendLine("wrog: " + GameObject.FindGameObjectsWithTag("wrog").Length + ", sojusz: " + GameObject.FindGameObjectsWithTag("sojusz").Length);
 		ZapisGry z = ZapisGry.zapisGry;
 		s.AppendLine("save: " + string.Join(", ", typeof(ZapisGry).GetFields().Where(f => !f.IsStatic && !f.FieldType.IsArray && f.FieldType != typeof(string))
 			.Select(f => f.Name + "=" + f.GetValue(z))));
-		ShowMore(s);
+		foreach (MethodInfo m in Commands("show")) s.Append((string)m.Invoke(null, new object[] { new[] { "show" }, "show" }));
 		return s.ToString();
 	}
-
-	static partial void ShowMore(StringBuilder s);
 }
 
 [AttributeUsage(AttributeTargets.Method)]

@@ -347,7 +347,7 @@ namespace UnityEngine
 			foreach (Transform c in transform.children.ToArray()) c.gameObject.DestroyNow();
 			foreach (Component c in components.ToArray()) c.DestroyNow();
 			if (transform.parent != null) transform.parent.children.Remove(transform);
-			destroyed = true;
+			destroyed = transform.destroyed = true;
 		}
 
 		/// <summary>A copy of the object, its children and their components, with the fields copied and
@@ -706,7 +706,7 @@ namespace UnityEngine
 		public void LookAt(Vector3 p) { if (p != position) rotation = Quaternion.LookRotation(p - position); }
 		public void LookAt(Transform t) { LookAt(t.position); }
 
-		internal override void DestroyNow() { }
+		internal override void DestroyNow() { destroyed = true; }
 	}
 
 	public partial class RectTransform : Transform { }
@@ -868,7 +868,7 @@ namespace UnityEngine
 		/// Resources/; other assets (art) are blank placeholders named after the path.</summary>
 		public static Object Load(string path, Type type)
 		{
-			string key = type.Name + ":" + path;
+			string key = (type == typeof(Object) ? "GameObject" : type.Name) + ":" + path;
 			Object o;
 			if (Engine.prefabs.TryGetValue(key, out o)) return o;
 			o = Make(path, type);
