@@ -48,6 +48,8 @@ public class GuiLibraryTests
 		string file = TempFile("order.xml");
 		string layout = Layout(form);
 		form.Save(file);
+		// Saving gives every control an id (a new one where it had none).
+		string[] ids = Array.ConvertAll(Names(form), n => form.ControlByName(n, false).id);
 		form.Close();
 		GLUObject.Destroy(form);
 
@@ -58,6 +60,7 @@ public class GuiLibraryTests
 		Assert.Equal(new[] { typeof(GLUButton), typeof(GLULabel), typeof(GLUTextEdit), typeof(GLUListBox), typeof(GLUComboBox), typeof(GLUCalendar) },
 			Array.ConvertAll(Names(loaded), n => loaded.ControlByName(n, false).GetType()));
 		Assert.Equal(layout, Layout(loaded));
+		Assert.Equal(ids, Array.ConvertAll(Names(loaded), n => loaded.ControlByName(n, false).id));
 		Assert.Same(loaded.ControlByName("send", false), GLUObject.GetObjectByID("sendButton"));
 		Assert.Equal("Send", (loaded.ControlByName("send", false) as GLUButton).text);
 		Assert.Equal("Quantity", (loaded.ControlByName("caption", false) as GLULabel).text);
