@@ -182,7 +182,7 @@ public static partial class Host
 		s.Append(indent + c.name + " (" + c.GetType().Name + ") at " + (int)p.x + "," + (int)p.y + " " + (int)c.width + "x" + (int)c.height);
 		if (!c.visible) s.Append(" hidden");
 		if (c is IGLUTextControl) s.Append(" text=\"" + (c as IGLUTextControl).text + "\"");
-		if (c is GLUCheckBox) s.Append(" checked=" + (c as GLUCheckBox).isChecked);
+		if (c is GLUCheckBox) s.Append(" checked=" + (c as GLUCheckBox).pressed);
 		if (c is GLUListBox) s.Append(" selected=" + string.Join("|", (c as GLUListBox).selectedItems.Select(i => i.text)));
 		if (c is GLUComboControl && (c as GLUComboControl).dropDownControl.visible)
 		{
