@@ -106,9 +106,9 @@ public class GuiInputTests
 	{
 		if (RunFresh()) return;
 		Host.Start("gui");
-		Assert.Contains("menu (GLUPopupMenu) at 500,250 53x40\n", Run("drag 380 300 640 400", "click 500 250 right"));
+		Assert.Contains("menu (GLUPopupMenu) at 500,250 60x40\n", Run("drag 380 300 640 400", "click 500 250 right"));
 		string s = Run("click 515 258");
-		Assert.Contains("menu (GLUPopupMenu) at 500,250 53x40 hidden", s);
+		Assert.Contains("menu (GLUPopupMenu) at 500,250 60x40 hidden", s);
 		Assert.Contains("text=\"healed 2\"", s);
 		Assert.Contains("unit1 at 533,349: health 100/100", s);
 	}

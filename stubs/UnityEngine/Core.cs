@@ -605,6 +605,7 @@ namespace UnityEngine
 
 		internal override void DestroyNow()
 		{
+			if (awake && !destroyed) Engine.Guard(() => Call("OnDestroy"));
 			StopAllCoroutines();
 			base.DestroyNow();
 		}
@@ -899,6 +900,8 @@ namespace UnityEngine
 			if (!typeof(Object).IsAssignableFrom(type) || type.IsAbstract) return null;
 			Object a = (Object)Activator.CreateInstance(type, true);
 			a.name = Path.GetFileName(path);
+			// A blank texture of the size the art's coordinates are made for (the fonts' 256 x 256 atlas).
+			if (a is Texture) ((Texture)a).width = ((Texture)a).height = 256;
 			return a;
 		}
 		public static void UnloadUnusedAssets() { }
