@@ -18,8 +18,6 @@ namespace GooglePlayGames
 		private static readonly PlayGamesPlatform instance = new PlayGamesPlatform();
 		public static PlayGamesPlatform Instance { get { return instance; } }
 
-		public ILocalUser localUser { get { return Social.localUser; } }
-
 		public void SignOut()
 		{
 			LocalUser user = Social.localUser as LocalUser;
@@ -32,7 +30,7 @@ namespace GooglePlayGames
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3 }
 	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
 
 	public interface ISavedGameMetadata

@@ -15,7 +15,6 @@ namespace Photon
 	/// <summary>A script of a networked object: the object's PhotonView is at hand.</summary>
 	public partial class MonoBehaviour : UnityEngine.MonoBehaviour
 	{
-		public PhotonView photonView { get { return GetComponent<PhotonView>(); } }
 	}
 }
 

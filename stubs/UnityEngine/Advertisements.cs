@@ -5,7 +5,6 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool isReady() { return true; }
-		public static bool isReady(string zoneId) { return true; }
 		public static void Show() { Show(null); }
 		public static void Show(string zoneId) { System.Console.WriteLine("Ad shown" + (zoneId != null ? ": " + zoneId : "")); }
 	}

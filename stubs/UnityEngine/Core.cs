@@ -139,24 +139,6 @@ namespace UnityEngine
 		{
 			if (!ReferenceEquals(obj, null) && !Engine.destroyQueue.Contains(obj)) Engine.destroyQueue.Add(obj);
 		}
-		public static void Destroy(Object obj, float t)
-		{
-			if (ReferenceEquals(obj, null)) return;
-			if (t <= 0) { Destroy(obj); return; }
-			GameObject runner = new GameObject("delayedDestroy");
-			runner.AddComponent<MonoBehaviour>().StartCoroutine(DestroyLater(obj, t, runner));
-		}
-		private static IEnumerator DestroyLater(Object obj, float t, GameObject runner)
-		{
-			yield return new WaitForSeconds(t);
-			Destroy(obj); Destroy(runner);
-		}
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj is GameObject) ((GameObject)obj).DestroyNow();
-			else if (obj is Component) ((Component)obj).DestroyNow();
-			else if (!ReferenceEquals(obj, null)) obj.destroyed = true;
-		}
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
@@ -186,7 +168,6 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute { public Type type; public RequireComponent(Type t) { type = t; } }
 
@@ -202,7 +183,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -223,7 +203,6 @@ namespace UnityEngine
 		{
 			get { return !destroyed && _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		/// <summary>Turning an object off stops the coroutines of its scripts and of its children's; turning it on wakes scripts not yet awake.</summary>
 		public void SetActive(bool value)
@@ -305,8 +284,6 @@ namespace UnityEngine
 			return SelfAndChildren().SelectMany(g => g.GetComponents<T>()).ToArray();
 		}
 
-		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
 			bool found = false;
@@ -320,8 +297,6 @@ namespace UnityEngine
 			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public static GameObject Find(string name)
 		{
 			return Engine.SceneObjects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
@@ -330,8 +305,6 @@ namespace UnityEngine
 		{
 			return Engine.SceneObjects.Where(o => o.tag == tag && o.activeInHierarchy).ToArray();
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
 		// The Unity 4 shortcuts.
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -417,23 +390,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return _gameObject; } internal set { _gameObject = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
-		public Component GetComponent(string t) { return gameObject.GetComponent(t); }
-		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
-		public void SendMessage(string m) { gameObject.SendMessage(m); }
-		public void SendMessage(string m, object v) { gameObject.SendMessage(m, v); }
 		public void SendMessage(string m, object v, SendMessageOptions o) { gameObject.SendMessage(m, v, o); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 
-		public AudioSource audio { get { return gameObject.audio; } }
-		public Animation animation { get { return gameObject.animation; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
-		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 		public Collider collider { get { return gameObject.collider; } }
 		public Camera camera { get { return gameObject.camera; } }
 
@@ -449,7 +411,6 @@ namespace UnityEngine
 	{
 		private bool _enabled = true;
 		public bool enabled { get { return _enabled; } set { _enabled = value; OnEnabledChanged(); } }
-		public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
 		internal virtual void OnEnabledChanged() { }
 		/// <summary>The component's work in one frame.</summary>
 		internal virtual void FrameUpdate() { }
@@ -461,8 +422,6 @@ namespace UnityEngine
 		public readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public partial class WaitForEndOfFrame : YieldInstruction { }
-	public partial class WaitForFixedUpdate : YieldInstruction { }
 
 	/// <summary>A running coroutine: a stack of iterators and what the top one waits for.</summary>
 	public sealed partial class Coroutine : YieldInstruction
@@ -530,20 +489,10 @@ namespace UnityEngine
 			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName).ToArray()) { c.done = true; coroutines.Remove(c); }
-		}
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine == null) return;
-			routine.done = true; coroutines.Remove(routine);
-		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.Where(c => c.stack.Contains(routine)).ToArray()) { c.done = true; coroutines.Remove(c); }
 		}
 		public void StopAllCoroutines()
 		{
@@ -594,15 +543,6 @@ namespace UnityEngine
 			coroutines.Remove(c);
 		}
 
-		public void Invoke(string method, float time) { StartCoroutine(InvokeLater(method, time)); }
-		private IEnumerator InvokeLater(string method, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Call(method);
-		}
-
-		public static void print(object message) { Debug.Log(message); }
-
 		internal override void DestroyNow()
 		{
 			if (awake && !destroyed) Engine.Guard(() => Call("OnDestroy"));
@@ -621,10 +561,8 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 pos = position; Quaternion rot = rotation;
@@ -634,8 +572,6 @@ namespace UnityEngine
 			if (worldPositionStays) { position = pos; rotation = rot; }
 		}
 		public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -672,21 +608,13 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space s) { Translate(new Vector3(x, y, z), s); }
-		public void Translate(Vector3 v) { Translate(v, Space.Self); }
 		public void Translate(Vector3 v, Space s) { position += s == Space.Self ? rotation * v : v; }
 
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space s) { Rotate(new Vector3(x, y, z), s); }
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(Vector3 euler, Space s)
 		{
 			Quaternion q = Quaternion.Euler(euler);
@@ -698,14 +626,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			if (s == Space.Self) _localRotation = _localRotation * q; else rotation = q * rotation;
 		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void LookAt(Vector3 p) { if (p != position) rotation = Quaternion.LookRotation(p - position); }
-		public void LookAt(Transform t) { LookAt(t.position); }
 
 		internal override void DestroyNow() { destroyed = true; }
 	}
@@ -721,9 +641,7 @@ namespace UnityEngine
 		public static float unscaledTime;
 		public static int frameCount;
 		public static float deltaTime { get { return fixedDeltaTime * timeScale; } }
-		public static float unscaledDeltaTime { get { return fixedDeltaTime; } }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 	}
 
 	public static partial class Debug
@@ -733,7 +651,6 @@ namespace UnityEngine
 		public static void LogError(object m) { Console.WriteLine("Error: " + m); }
 		public static void LogException(Exception e) { Console.WriteLine("Error: " + e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0].Trim()); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -745,7 +662,6 @@ namespace UnityEngine
 		public static bool isEditor = false;
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static string loadedLevelName { get { return Engine.sceneName; } }
 
 		/// <summary>Where the game keeps its files: GAME_DATA_PATH, by default the folder "save" under the working directory.</summary>
 		public static string persistentDataPath { get { return Setting("GAME_DATA_PATH", "save"); } }
@@ -762,14 +678,12 @@ namespace UnityEngine
 		/// <summary>Loads the level at the end of this frame.</summary>
 		public static void LoadLevel(string name) { Engine.levelToLoad = name; }
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
-		public static void Quit() { Console.WriteLine("Application.Quit"); }
 	}
 
 	public static partial class Screen
 	{
 		public static int width = 1280, height = 720;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static float dpi = 96;
 	}
 	public static class SleepTimeout
 	{
@@ -812,8 +726,6 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
 		/// <summary>Host: characters typed in the next frame.</summary>
 		public static void Type(string text) { nextString += text; }
-		/// <summary>Host: the mouse wheel in the next frame.</summary>
-		public static void Wheel(float delta) { nextWheel += delta; }
 
 		internal static void BeginFrame()
 		{
@@ -831,15 +743,11 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int b) { return buttonsNow[b]; }
 		public static bool GetMouseButtonDown(int b) { return buttonsNow[b] && !buttonsBefore[b]; }
-		public static bool GetMouseButtonUp(int b) { return !buttonsNow[b] && buttonsBefore[b]; }
 		public static bool GetKey(KeyCode k) { return keysNow.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return keysNow.Contains(k) && !keysBefore.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return !keysNow.Contains(k) && keysBefore.Contains(k); }
 		public static bool anyKey { get { return keysNow.Count > 0 || buttonsNow.Any(b => b) || inputString != ""; } }
-		public static bool anyKeyDown { get { return keysNow.Except(keysBefore).Any() || Enumerable.Range(0, 3).Any(GetMouseButtonDown); } }
-		public static Vector2 mouseScrollDelta { get { return scroll; } }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? scroll.y : 0; }
-		public static int touchCount { get { return 0; } }
 	}
 
 	public partial class TextAsset : Object
@@ -863,7 +771,6 @@ namespace UnityEngine
 		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		/// <summary>GameObjects come from the host's prefab builder; text assets from files under
 		/// Resources/; other assets (art) are blank placeholders named after the path.</summary>
@@ -904,7 +811,6 @@ namespace UnityEngine
 			if (a is Texture) ((Texture)a).width = ((Texture)a).height = 256;
 			return a;
 		}
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public partial class Shader : Object
@@ -938,47 +844,33 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material sharedMaterial;
 		public Material material { get { return sharedMaterial ?? (sharedMaterial = new Material()); } set { sharedMaterial = value; } }
-		public Material[] materials { get { return new[] { material }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public partial class MeshRenderer : Renderer { }
-	public partial class SkinnedMeshRenderer : Renderer { }
 
 	public partial class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1, pitch = 1;
-		public bool loop, mute, playOnAwake;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volume) { }
 	}
 	public partial class Animation : Behaviour
 	{
 		public string clipPlaying;
-		public bool isPlaying { get { return clipPlaying != null; } }
 		public bool Play() { clipPlaying = ""; return true; }
 		public bool Play(string clip) { clipPlaying = clip; return true; }
-		public void Stop() { clipPlaying = null; }
-		public bool IsPlaying(string clip) { return clipPlaying == clip; }
 	}
 	public partial class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Play(bool withChildren) { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 	public partial class Animator : Behaviour
 	{
 		private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		public float speed = 1;
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
-		public void SetTrigger(string name) { }
 		internal override Component CloneComponent()
 		{
 			Animator a = (Animator)base.CloneComponent();
@@ -990,24 +882,20 @@ namespace UnityEngine
 	public partial class TextMesh : Component
 	{
 		public string text;
-		public Color color = Color.white;
 	}
 
 	public partial struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Vector2 textureCoord;
 		public Collider collider;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	/// <summary>Colliders are tested as boxes: centre and size scaled by the transform, axis-aligned.</summary>
 	public partial class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 		public Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size)); } }
@@ -1033,8 +921,8 @@ namespace UnityEngine
 		}
 	}
 	public partial class BoxCollider : Collider { }
-	public partial class SphereCollider : Collider { public float radius = 0.5f; }
-	public partial class CapsuleCollider : Collider { public float radius = 0.5f, height = 2; }
+	public partial class SphereCollider : Collider { }
+	public partial class CapsuleCollider : Collider { }
 
 	public static partial class Physics
 	{
@@ -1059,7 +947,7 @@ namespace UnityEngine
 
 	public partial class Camera : Behaviour
 	{
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public float fieldOfView = 60;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public static Camera current;
 
@@ -1099,16 +987,12 @@ namespace UnityEngine
 
 	public partial class NavMeshAgent : Behaviour
 	{
-		public float speed = 3.5f, stoppingDistance, radius = 0.5f, angularSpeed = 120, acceleration = 8;
+		public float speed = 3.5f, stoppingDistance, radius = 0.5f;
 		public bool updateRotation = true;
 		public Vector3 destination;
 		private bool hasDestination;
-		public bool hasPath { get { return hasDestination; } }
-		public float remainingDistance { get { return hasDestination ? Vector3.Distance(transform.position, destination) : 0; } }
 
 		public bool SetDestination(Vector3 target) { destination = target; hasDestination = true; return true; }
-		public void Stop() { hasDestination = false; }
-		public void ResetPath() { hasDestination = false; }
 
 		/// <summary>Moves straight toward the destination at speed, stopping at stoppingDistance.</summary>
 		internal override void FrameUpdate()
@@ -1134,7 +1018,6 @@ namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
 	{
-		public static void LoadScene(string name) { Application.LoadLevel(name); }
 	}
 }
 
@@ -1152,11 +1035,9 @@ namespace UnityEngine.UI
 	public partial class Text : Graphic
 	{
 		public string text;
-		public int fontSize = 14;
 	}
 	public partial class Image : Graphic
 	{
-		public float fillAmount = 1;
 	}
 	public partial class Selectable : Behaviour
 	{

@@ -13,8 +13,8 @@ namespace UnityEngine
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum FilterMode { Point, Bilinear, Trilinear }
 	public enum TextureWrapMode { Repeat, Clamp }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1 }
+	public enum TextureFormat { ARGB32 = 5 }
+	public enum RenderTextureFormat { ARGB32 = 0 }
 
 	/// <summary>Vertex data, kept as given.</summary>
 	public partial class Mesh : Object
@@ -177,7 +177,7 @@ namespace UnityEngine
 		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix, int materialIndex) { }
 	}
 
-	public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, keyDown = 4, keyUp = 5 }
+	public enum EventType { KeyDown = 4, KeyUp = 5, keyDown = 4, keyUp = 5 }
 
 	/// <summary>The GUI event being handled; there is none outside OnGUI, which nothing calls here.</summary>
 	public partial class Event

@@ -10,7 +10,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		bool authenticated { get; }
-		string userName { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
@@ -25,7 +24,6 @@ namespace UnityEngine.SocialPlatforms
 	public class LocalUser : ILocalUser
 	{
 		public bool authenticated { get; set; }
-		public string userName { get { return "local"; } }
 		public void Authenticate(Action<bool> callback)
 		{
 			authenticated = true;
