@@ -12,7 +12,7 @@ using UnityEngine;
 
 namespace Photon
 {
-	/// <summary>A script of a networked object: the object's PhotonView is at hand.</summary>
+	/// <summary>The base of a networked object's scripts (they find their PhotonView with GetComponent).</summary>
 	public partial class MonoBehaviour : UnityEngine.MonoBehaviour
 	{
 	}
