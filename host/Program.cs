@@ -83,13 +83,14 @@ public static partial class Host
 	public static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>();
 
 	/// <summary>What a button's click does: the public method on the first active script of the scene
-	/// that has it. A greyed-out button's click does nothing.</summary>
+	/// that has it. A greyed-out or hidden button's click does nothing.</summary>
 	public static void Press(string method, int? arg = null)
 	{
 		string name;
-		GameObject button;
-		if (Buttons.TryGetValue(method, out name) && (button = GameObject.Find(name)) != null
-			&& button.GetComponents<UnityEngine.UI.Button>().Any(b => !b.interactable))
+		GameObject button = null;
+		if (Buttons.TryGetValue(method, out name) && (button = GameObject.Find(name)) == null)
+			throw new InvalidOperationException(name + " is hidden: " + method + " is not called");
+		if (button != null && button.GetComponents<UnityEngine.UI.Button>().Any(b => !b.interactable))
 			throw new InvalidOperationException(name + " is greyed out: " + method + " is not called");
 		foreach (GameObject go in Engine.SceneObjects.ToArray())
 		{

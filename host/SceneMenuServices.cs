@@ -1,13 +1,16 @@
-// The menu's free-elixir buttons: each carries its label as a child Text, and its click is bound to
-// its method (a greyed-out button's click does nothing).
+// The menu's free-elixir panel (hidden by the menu's builder once MenuProg has it) and its buttons:
+// each carries its label as a child Text, and its click is bound to its method (a greyed-out or
+// hidden button's click does nothing).
 using UnityEngine;
 
 public static partial class Host
 {
-	static void MenuServices()
+	static GameObject MenuServices()
 	{
-		LabelledButton("reklamaElixirPrzycisk", "PokazReklameNagroda");
-		LabelledButton("fejsElixirPrzycisk", "WyslijNaFejsa");
+		GameObject panel = new GameObject("tablicaDarmoweZastrz");
+		LabelledButton("reklamaElixirPrzycisk", "PokazReklameNagroda").transform.SetParent(panel.transform, false);
+		LabelledButton("fejsElixirPrzycisk", "WyslijNaFejsa").transform.SetParent(panel.transform, false);
+		return panel;
 	}
 
 	/// <summary>A button object with a child Text (its label), its click bound to the method.</summary>

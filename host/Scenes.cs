@@ -30,6 +30,7 @@ public static partial class Host
 	static void BuildScene(string name)
 	{
 		MethodInfo m = Builder<SceneAttribute>(a => a.name == name);
+		Buttons.Clear();
 		if (m == null) { Console.WriteLine("Scene '" + name + "' is not built yet"); return; }
 		m.Invoke(null, null);
 	}
@@ -130,8 +131,13 @@ public static partial class Host
 	static void Menu()
 	{
 		PlaceCamera(typeof(proporcjeEkranu));
-		MenuServices();
+		GameObject panel = MenuServices();
+		// The encyclopedia's button, greyed until MenuProg opens it at 17610 eggs.
+		new GameObject("encyPrzyc").AddComponent<UnityEngine.UI.Button>().interactable = false;
+		Buttons["OtworzEncy"] = "encyPrzyc";
 		Place("MenuProg", typeof(MenuProg));
+		panel.SetActive(false);
+		panel.setActive = null;
 		Place("zoom", typeof(Zoomuj));
 	}
 

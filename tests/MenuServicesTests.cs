@@ -46,6 +46,19 @@ public class MenuServicesTests
 		Assert.Equal(6, ZapisGry.zapisGry.zastrzykiIlosc);
 	}
 
+	/// <summary>The panel's buttons can't be clicked while it is closed: the cap of 6 holds.</summary>
+	[Fact]
+	public void NoElixirWhileThePanelIsClosed()
+	{
+		MenuTests.Save("menu");
+		ZapisGry.zapisGry.zastrzykiIlosc = 6;
+		Assert.Contains("is hidden", Assert.Throws<InvalidOperationException>(() => Host.Execute("press PokazReklameNagroda")).Message);
+		Host.Execute("press DarmoweZastrzyki");
+		Host.Execute("press WracajDoStart");
+		Assert.Throws<InvalidOperationException>(() => Host.Execute("press PokazReklameNagroda"));
+		Assert.Equal(6, ZapisGry.zapisGry.zastrzykiIlosc);
+	}
+
 	[Fact]
 	public void APostGivesTwoElixirsThenWaitsFiveWaves()
 	{

@@ -133,6 +133,12 @@ public class MenuTests
 	public void EncyclopediaTurnsItsPagesAndGoesBack()
 	{
 		Save("menu");
+		Progress("menu", 5, 17609);
+		Host.Execute("wait 1");
+		Assert.Throws<System.InvalidOperationException>(() => Host.Execute("press OtworzEncy"));
+		Assert.Equal("menu", Engine.sceneName);
+		Progress("menu", 5, 17610);
+		Host.Execute("wait 1");
 		Host.Execute("press OtworzEncy");
 		Assert.Equal("encyklopedia", Engine.sceneName);
 		Host.Execute("press Strona2");
@@ -166,7 +172,7 @@ public class MenuTests
 
 		ZapisGry first = ZapisGry.zapisGry;
 		new GameObject("ZapisGry").AddComponent<ZapisGry>();
-		Host.Execute("press OtworzEncy");
+		Host.Execute("press OtworzSklep");
 		Assert.Same(first, ZapisGry.zapisGry);
 		Assert.Single(Engine.SceneObjects, o => o.GetComponent<ZapisGry>() != null);
 	}

@@ -240,8 +240,10 @@ public class WaveTests
 	public void BoardButtonsSignInOrDeclineRateAndShowTheLeaders()
 	{
 		Fala(3);
+		Obj("loginTablica").SetActive(true); // as Start shows it when the sign-in fails
 		Host.Execute("press NieLoguj");
 		Assert.True(ZapisGry.zapisGry.niePytajOcloud);
+		Assert.False(Obj("loginTablica").activeSelf);
 		Assert.Equal(Color.yellow, Obj("zacznnijPrzycisk").GetComponent<Image>().color);
 		GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
 		Host.Execute("press LogujSie");
