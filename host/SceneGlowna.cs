@@ -100,6 +100,9 @@ public static partial class Host
 		GameObject zombie = (GameObject)Resources.Load("pisklakWrog");
 		foreach (float x in new[] { -2f, 0f, 2f })
 			((GameObject)UnityEngine.Object.Instantiate(zombie, new Vector3(x, Ziemia, 14 + Math.Abs(x)), Quaternion.identity)).name = "pisklakWrog";
+		// From wave 19 on (the wave whose tip tells of her), a deadmama behind them.
+		if (ZapisGry.zapisGry.poziom >= 19)
+			((GameObject)UnityEngine.Object.Instantiate(Resources.Load("kura-wrog"), new Vector3(0, Ziemia, 18), Quaternion.identity)).name = "kura-wrog";
 
 		// What the scene holds hidden until a script shows it.
 		foreach (string n in new[] { "nowyLepszyWynik", "leadersBtn", "fajerwerki", "tablicaKoncowa", "tablicaPauza", "loginTablica",

@@ -302,6 +302,18 @@ public class WaveTests
 		Assert.Contains("infoSkrzynia: You found an ELIXIR!", Host.Show());
 	}
 
+	/// <summary>From wave 19 the wave holds a deadmama too: the hen alone loses it.</summary>
+	[Fact]
+	public void HenAloneLosesALaterWave()
+	{
+		Fala(60, 0, z => z.przegranePoKolei = 1);
+		Host.Execute("press Zacznij");
+		Host.Execute("wait 40");
+		Assert.Contains("textKoncowy: WAVE 60 LOST!", Host.Show());
+		Assert.Equal(60, ZapisGry.zapisGry.poziom);
+		Assert.Equal(2, ZapisGry.zapisGry.przegranePoKolei);
+	}
+
 	[Fact]
 	public void NextLoadsTheSavedWaveAndTheShopOpens()
 	{
@@ -342,6 +354,26 @@ public class WaveTests
 		Assert.Contains("textKoncowy: SCORE: 10", board);
 		Assert.DoesNotContain("nowyLepszyWynik", board);
 		Assert.Equal(50, ZapisGry.zapisGry.punktyWNieskonczonym);
+	}
+
+	[Fact]
+	public void EndlessWavePlayedOutByTheHenAloneKeepsTheBestScore()
+	{
+		Fala(101, 0, z => z.punktyWNieskonczonym = 1);
+		Host.Execute("press Zacznij");
+		Host.Execute("wait 40");
+		int wynik = ZapisGry.zapisGry.tenPoziomDosw;
+		string board = Host.Show();
+		Assert.True(wynik > 1);
+		Assert.Contains("textKoncowy: SCORE: " + wynik, board);
+		Assert.Contains("bestScoreEndless: BEST: " + wynik, board);
+		Assert.Equal(wynik, ZapisGry.zapisGry.punktyWNieskonczonym);
+
+		Fala(101, 0, z => z.punktyWNieskonczonym = 1000);
+		Host.Execute("press Zacznij");
+		Host.Execute("wait 40");
+		Assert.Contains("bestScoreEndless: BEST: 1000", Host.Show());
+		Assert.Equal(1000, ZapisGry.zapisGry.punktyWNieskonczonym);
 	}
 
 	[Fact]
