@@ -31,10 +31,11 @@ public class GuiDemoForm : GLUForm
 		status.text = "dialog: " + (sender as GLUMessageDialog).modalResult;
 	}
 
-	/// <summary>The units whose screen points lie inside the dragged frame are selected.</summary>
+	/// <summary>The units whose screen points lie inside the frame dragged with the left button are selected.</summary>
 	[GLUXMLDelegateLink("selector", "selector", "OnEndDrag")]
 	void SelectorDragged(GLUControl sender, GLUControl target)
 	{
+		if (!terminal.input.leftButtonReleased) return;
 		Rect frame = Rect.MinMaxRect(Mathf.Min(selector.selectionStart.x, selector.selectionEnd.x), Mathf.Min(selector.selectionStart.y, selector.selectionEnd.y),
 			Mathf.Max(selector.selectionStart.x, selector.selectionEnd.x), Mathf.Max(selector.selectionStart.y, selector.selectionEnd.y));
 		selector.selection.Clear();

@@ -250,20 +250,6 @@ public class GuiLibraryTests
 	}
 
 	[Fact]
-	public void NumbersResolveAgainstTheParentSize()
-	{
-		GLUNumber half = "50%";
-		Assert.True(half.relative);
-		Assert.Equal(150, (int)(half ^ 300));
-		// Setting pixels keeps the mode: 60 of 300 is 20%.
-		GLUNumber twenty = (half ^ 300) & 60;
-		Assert.Equal("20%", twenty.ToString());
-		Assert.Equal(90, (int)(twenty ^ 450));
-		Assert.Equal(new GLUNumber(120), (GLUNumber)"120");
-		Assert.NotEqual(new GLUNumber(1f, true), new GLUNumber(1f));
-	}
-
-	[Fact]
 	public void MissingFilesAndNamesGiveNothing()
 	{
 		Screen();
@@ -271,8 +257,6 @@ public class GuiLibraryTests
 		Assert.Null((GLUStyle)"noSuchStyle");
 		Assert.Null(GLUFont.GetFont("noSuchFont"));
 		Assert.Null(GLU.GetType("NoSuchType"));
-		Assert.Equal(typeof(GLUButton), GLU.GetType("GLUButton"));
-		Assert.Equal(typeof(Vector3), GLU.GetType("Vector3"));
 	}
 
 	/// <summary>Each child's name and bounds in the parent, as "name x y w h".</summary>

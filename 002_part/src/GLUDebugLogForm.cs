@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The debug log window: with GLU.debug on, the BackQuote key shows it (modal) and hides it. It
-/// lists the last lines given to Add.
+/// lists the last lines of the library's log (GLUDebug).
 /// </summary>
 public class GLUDebugLogForm : GLUForm
 {

@@ -17,6 +17,5 @@ namespace GLUEditor
 	/// </summary>
 	public static class GLUEditorInfo
 	{
-		public const bool available = false;
 	}
 }
