@@ -42,20 +42,14 @@ public struct GLUColor
 	}
 
 	/// <summary>
-	/// Reads "(r,g,b,a)"; a component that does not parse stays 0. Returns false only when the
-	/// text cannot be split into words at all.
+	/// Reads "(r,g,b,a)" as its twin GLUColorOperand does; a component that does not parse is 0.
+	/// Returns false only when the text cannot be split into words at all.
 	/// </summary>
 	public bool TryParseColor(string s)
 	{
-		int pos = 0;
-		try {
-			float.TryParse(GLUString.GetWord(ref pos, s, "(, "), out r);
-			float.TryParse(GLUString.GetWord(ref pos, s, ", "), out g);
-			float.TryParse(GLUString.GetWord(ref pos, s, ", "), out b);
-			float.TryParse(GLUString.GetWord(ref pos, s, "), "), out a);
-		} catch {
-			return false;
-		}
+		GLUColorOperand c = new GLUColorOperand(0f, 0f, 0f, 0f);
+		if (!c.TryParseColor(s)) return false;
+		r = c.r; g = c.g; b = c.b; a = c.a;
 		return true;
 	}
 
