@@ -63,9 +63,13 @@ public static partial class Host
 		for (int i = 1; i <= 8; i++) AnimatedButton("piskle" + i + "Przycisk");
 		AnimatedButton("kuraDoDomuPrzycisk");
 		AnimatedButton("pisklDoKuryPrzycisk");
+		AnimatedButton("zastrzykPrzycisk");
+		Buttons["UzyjZastrzyk"] = "zastrzykPrzycisk";
+		Buttons["KuraRuszaj"] = "kuraRuszajPrzycisk";
 
 		Obj("dom", new Vector3(0, Ziemia, -18));
 		Obj("domWrog", new Vector3(0, Ziemia, 20));
+		Obj("budaZomb", new Vector3(0, Ziemia, 14));
 		Obj("punktPaniki", new Vector3(0, Ziemia, -20));
 		Obj("przeszkoda1", new Vector3(-12, Ziemia, 0)).tag = "przeszkoda";
 		Obj("przeszkoda2", new Vector3(12, Ziemia, 0)).tag = "przeszkoda";
@@ -96,18 +100,10 @@ public static partial class Host
 		GameObject kamera = PlaceCamera(typeof(obiektProgSP));
 		kamera.GetComponent<obiektProgSP>().kuraSojusz = kura.transform;
 
-		// The zombies that the wave holds.
-		GameObject zombie = (GameObject)Resources.Load("pisklakWrog");
-		foreach (float x in new[] { -2f, 0f, 2f })
-			((GameObject)UnityEngine.Object.Instantiate(zombie, new Vector3(x, Ziemia, 14 + Math.Abs(x)), Quaternion.identity)).name = "pisklakWrog";
-		// From wave 19 on (the wave whose tip tells of her), a deadmama behind them.
-		if (ZapisGry.zapisGry.poziom >= 19)
-			((GameObject)UnityEngine.Object.Instantiate(Resources.Load("kura-wrog"), new Vector3(0, Ziemia, 18), Quaternion.identity)).name = "kura-wrog";
-
 		// What the scene holds hidden until a script shows it.
 		foreach (string n in new[] { "nowyLepszyWynik", "leadersBtn", "fajerwerki", "tablicaKoncowa", "tablicaPauza", "loginTablica",
 			"rateNowBtn", "tablicaNowaSkrzynia", "zastrzykPrzycisk", "strzalka1", "strzalka2", "strzalka3", "strzalka4", "strzalka5",
-			"strzalka6", "zastrzykObraz" }
+			"strzalka6", "zastrzykObraz", "dymNieskonczony" }
 			.Concat(Enumerable.Range(2, 7).SelectMany(i => new[] { "piskle" + i + "Przycisk", "skrzynia" + i, "skrzynia" + i + "obraz" })))
 			GameObject.Find(n).SetActive(false);
 	}

@@ -255,30 +255,30 @@ public class WaveTests
 	}
 
 	/// <summary>Kills every zombie of the scene by the game's own hit.</summary>
-	static void KillZombies() { foreach (GameObject z in Zombie) z.GetComponent<WrogRuchWalkaProgram>().zmniejszZycie(10); }
+	static void KillZombies() { foreach (GameObject z in Zombie) z.GetComponent<WrogRuchWalkaProgram>().zmniejszZycie(100); }
 
 	[Fact]
 	public void WinEndsTheWaveIntoTheSaveAndReportsTheMedal()
 	{
-		Fala(7, 100, z => z.przegranePoKolei = 2);
+		Fala(4, 100, z => z.przegranePoKolei = 2);
 		Host.Execute("press Zacznij");
 		KillZombies();
 		Host.Execute("wait 1.5");
 		Assert.DoesNotContain("textKoncowy", Host.Show());
 		Host.Execute("wait 1.5");
 		string board = Host.Show();
-		Assert.Contains("textKoncowy: WAVE 7 CLEARED!", board);
+		Assert.Contains("textKoncowy: WAVE 4 CLEARED!", board);
 		Assert.Contains("eggzTeraz: +15", board);
 		Assert.Contains("trofea: 3", board);
 		Assert.Contains("fajerwerki", board);
-		Assert.Equal(100.0, ((Local)Social.Active).achievements["ACHIEVEMENT_ID_7"]);
+		Assert.Equal(100.0, ((Local)Social.Active).achievements["ACHIEVEMENT_ID_4"]);
 
 		Host.Start("glowna");
 		ZapisGry z2 = ZapisGry.zapisGry;
-		Assert.Equal(8, z2.poziom);
+		Assert.Equal(5, z2.poziom);
 		Assert.Equal(115, z2.doswiadczenie);
 		Assert.Equal(3, z2.chiggenzUbitych);
-		Assert.True(z2.poziomGrany[7]);
+		Assert.True(z2.poziomGrany[4]);
 		Assert.Equal(0, z2.przegranePoKolei);
 	}
 
@@ -302,78 +302,122 @@ public class WaveTests
 		Assert.Contains("infoSkrzynia: You found an ELIXIR!", Host.Show());
 	}
 
-	/// <summary>From wave 19 the wave holds a deadmama too: the hen alone loses it.</summary>
-	[Fact]
-	public void HenAloneLosesALaterWave()
-	{
-		Fala(60, 0, z => z.przegranePoKolei = 1);
-		Host.Execute("press Zacznij");
-		Host.Execute("wait 40");
-		Assert.Contains("textKoncowy: WAVE 60 LOST!", Host.Show());
-		Assert.Equal(60, ZapisGry.zapisGry.poziom);
-		Assert.Equal(2, ZapisGry.zapisGry.przegranePoKolei);
-	}
-
 	[Fact]
 	public void NextLoadsTheSavedWaveAndTheShopOpens()
 	{
-		Fala(7);
+		Fala(4);
 		Host.Execute("press Zacznij");
 		KillZombies();
 		Host.Execute("wait 3");
 		Host.Execute("press NastepnyPoziom");
 		Host.Execute("wait 0.1");
 		Assert.Equal("glowna", Engine.sceneName);
-		Assert.Contains("poziomText: 8", Host.Show());
+		Assert.Contains("poziomText: 5", Host.Show());
 		Host.Execute("press IdzSklep");
 		Assert.Equal("sklep", Engine.sceneName);
 	}
 
-	[Fact]
-	public void EndlessWaveEndsWithTheChicksAndKeepsTheBestScore()
+	/// <summary>Each zombie's kind, as its flags and the kill count read them.</summary>
+	static string Rodzaje()
 	{
-		Fala(101);
-		Host.Execute("press Zacznij");
-		Zombie[0].GetComponent<WrogRuchWalkaProgram>().zmniejszZycie(10);
-		Kura.zmniejszZycie(100);
-		Host.Execute("wait 3");
-		string board = Host.Show();
-		Assert.Contains("textKoncowy: SCORE: 5", board);
-		Assert.Contains("bestScoreEndless: BEST: 5", board);
-		Assert.Contains("nowyLepszyWynik", board);
-		Assert.Equal(5, ZapisGry.zapisGry.punktyWNieskonczonym);
-		Assert.Equal(101, ZapisGry.zapisGry.poziom);
-		Assert.Equal(0, ZapisGry.zapisGry.przegranePoKolei);
-
-		Fala(101, 0, z => z.punktyWNieskonczonym = 50);
-		Host.Execute("press Zacznij");
-		foreach (GameObject z in Zombie.Skip(1)) z.GetComponent<WrogRuchWalkaProgram>().zmniejszZycie(10);
-		Kura.zmniejszZycie(100);
-		Host.Execute("wait 3");
-		board = Host.Show();
-		Assert.Contains("textKoncowy: SCORE: 10", board);
-		Assert.DoesNotContain("nowyLepszyWynik", board);
-		Assert.Equal(50, ZapisGry.zapisGry.punktyWNieskonczonym);
+		return string.Join(",", Zombie.Select(o => o.GetComponent<WrogRuchWalkaProgram>()).Select(w => w.smiercWybuch ? "deadboom" : w.plujekZomb ? "spitter"
+			: w.rzygacz ? "vomitter" : w.granatZomb ? "boomspit" : w.infekcja ? "infectoid" : w.zBomba ? "bomba" : w.matula ? "deadmama" : "chiggen").OrderBy(r => r));
 	}
 
 	[Fact]
-	public void EndlessWavePlayedOutByTheHenAloneKeepsTheBestScore()
+	public void TheWavesGroupGrowsWithItsNumberAndBringsTheKindsItsTipsIntroduce()
+	{
+		Fala(1);
+		Assert.Equal("chiggen,chiggen,chiggen", Rodzaje());
+		Fala(5);
+		Assert.Equal("chiggen,deadboom,deadboom", Rodzaje());
+		Fala(19);
+		Assert.Equal("chiggen,deadboom,deadmama,spitter,vomitter", Rodzaje());
+		Fala(37);
+		Assert.Equal("bomba,boomspit,deadboom,deadmama,infectoid,spitter,vomitter", Rodzaje());
+		Host.Execute("press Zacznij");
+		Zombie.Select(o => o.GetComponent<WrogRuchWalkaProgram>()).First(w => w.zBomba).zmniejszZycie(100);
+		Assert.Equal(1, Ster.bombaUbitychTeraz);
+		Assert.Equal(11, ZapisGry.zapisGry.tenPoziomDosw);
+	}
+
+	[Fact]
+	public void EndlessWaveSendsANewGroupEachTimeOneIsGoneAndEndsWithTheChicks()
 	{
 		Fala(101, 0, z => z.punktyWNieskonczonym = 1);
+		Assert.True(Obj("dymNieskonczony").activeSelf);
 		Host.Execute("press Zacznij");
-		Host.Execute("wait 40");
+		int grupa = Zombie.Length;
+		KillZombies();
+		Host.Execute("wait 3");
+		Assert.Equal(grupa, Zombie.Length);
+		Assert.DoesNotContain("textKoncowy", Host.Show());
 		int wynik = ZapisGry.zapisGry.tenPoziomDosw;
+		Kura.zmniejszZycie(100);
+		Host.Execute("wait 3");
 		string board = Host.Show();
-		Assert.True(wynik > 1);
 		Assert.Contains("textKoncowy: SCORE: " + wynik, board);
 		Assert.Contains("bestScoreEndless: BEST: " + wynik, board);
+		Assert.Contains("nowyLepszyWynik", board);
 		Assert.Equal(wynik, ZapisGry.zapisGry.punktyWNieskonczonym);
+		Assert.Equal(101, ZapisGry.zapisGry.poziom);
 
 		Fala(101, 0, z => z.punktyWNieskonczonym = 1000);
 		Host.Execute("press Zacznij");
-		Host.Execute("wait 40");
-		Assert.Contains("bestScoreEndless: BEST: 1000", Host.Show());
+		Kura.zmniejszZycie(100);
+		Host.Execute("wait 3");
+		board = Host.Show();
+		Assert.Contains("textKoncowy: SCORE: 0", board);
+		Assert.DoesNotContain("nowyLepszyWynik", board);
 		Assert.Equal(1000, ZapisGry.zapisGry.punktyWNieskonczonym);
+	}
+
+	[Fact]
+	public void ElixirHatchesThreeChicksOrHealsTheHenInTheRedAndNoneLeftDoesNothing()
+	{
+		Fala(3, 22060, z => z.zastrzykiIlosc = 2);
+		Host.Execute("press Zacznij");
+		Host.Execute("press UzyjZastrzyk");
+		int piskleta = GameObject.FindGameObjectsWithTag("sojusz").Length - 1;
+		Assert.InRange(piskleta, 3, 6); // a twin egg hatches its pair
+		Host.Execute("wait 0.2");
+		Assert.Contains("iloscZastrzykText: 1", Host.Show());
+		Host.Start("glowna");
+		Assert.Equal(1, ZapisGry.zapisGry.zastrzykiIlosc);
+
+		Host.Execute("press Zacznij");
+		Kura.zmniejszZycie(25);
+		Host.Execute("wait 0.2");
+		Host.Execute("press UzyjZastrzyk");
+		Assert.Equal(30, Kura.zycie);
+		Assert.Single(GameObject.FindGameObjectsWithTag("sojusz"));
+		Host.Execute("wait 1");
+		Kura.zmniejszZycie(25);
+		Host.Execute("wait 0.2");
+		Host.Execute("press UzyjZastrzyk");
+		Assert.Equal(5, Kura.zycie);
+		Assert.Equal(0, ZapisGry.zapisGry.zastrzykiIlosc);
+	}
+
+	[Fact]
+	public void AttackOrderSendsTheHenToFightAndHomeBringsHerBack()
+	{
+		Fala(3);
+		Host.Execute("press Zacznij");
+		Host.Execute("wait 2");
+		Assert.Equal(-14, Kura.transform.position.z, 1);
+		Host.Execute("press KuraRuszaj");
+		Host.Execute("wait 3");
+		float z = Kura.transform.position.z;
+		Assert.True(z > -9);
+		Host.Execute("press KuraDoDomu");
+		Host.Execute("wait 6");
+		Assert.True(Kura.transform.position.z < z - 5);
+		Assert.Equal(GameObject.Find("dom").transform.position, Kura.GetComponent<NavMeshAgent>().destination);
+
+		Host.Execute("press KuraRuszaj");
+		Host.Execute("wait 20");
+		Assert.Equal(3, Ster.chiggenzUbitychTeraz);
 	}
 
 	[Fact]

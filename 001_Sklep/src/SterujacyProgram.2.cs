@@ -108,6 +108,7 @@ public partial class SterujacyProgram : MonoBehaviour  {
 			poziomText.text = "X";
 		}
 		kuraWrog = Resources.Load ("kura-wrog") as GameObject;
+		WypuscZombie();
 		// These coroutines are started by string name. Renaming the coroutine methods breaks these
 		// calls without any compile error.
 		StartCoroutine("NapiszIloscJajRuty");
@@ -440,6 +441,7 @@ public partial class SterujacyProgram : MonoBehaviour  {
 		if (ZapisGry.zapisGry.poziom>100) {
 			instrukcja.text="THE ENDLESS WAVE! Beat your best score and compare with others online. You will last longer with ELIXIRS. It will take long so remember about the grey pause button.";
 			bestScoreEndless.text = "BEST: " + ZapisGry.zapisGry.punktyWNieskonczonym.ToString();
+			dymNieskonczony.SetActive(true);
 		}
 		// This routine is started last, after every panel, tip and loaded prefab above has been
 		// set up.

@@ -27,13 +27,16 @@ public partial class SterujacyProgram : MonoBehaviour {
 	
 	/// <summary>
 	/// Uses scaled time, so the 3 s stop while the game is paused. After it, the wait distance
-	/// comes back and KuraDoDomu can be used again.
+	/// comes back and KuraDoDomu can be used again. The hen's target search ends there, so she
+	/// walks on home and waits for the attack order (KuraRuszaj).
 	/// </summary>
 	IEnumerator KuraDoDomuRutyna(){
 		yield return new WaitForSeconds(3);
 		if(agentKury!= null){
 			agentKury.stoppingDistance = kura.GetComponent<SojuszRuchWalkaProgram>().agentDystansCzekaj;
 			kura.GetComponent<SojuszRuchWalkaProgram>().biegDoDomu = false;
+			kura.GetComponent<SojuszRuchWalkaProgram>().StopCoroutine("ZnajdzCeleRuty");
+			kura.GetComponent<SojuszRuchWalkaProgram>().moznaSzukacCele = false;
 		}
 	}
 	
@@ -103,8 +106,9 @@ public partial class SterujacyProgram : MonoBehaviour {
 	
 	/// <summary>
 	/// Starts the count again in each case that names an empty side. The level &lt; 101 check lets
-	/// levels from 101 up fall through to the normal end when no enemies are left. liczeKury is
-	/// cleared only in that last branch, half a second later.
+	/// levels from 101 up fall through to the last branch when no enemies are left, where the
+	/// endless wave's next group comes out. liczeKury is cleared only in that last branch, half a
+	/// second later.
 	/// </summary>
 	IEnumerator LiczKuryRutyna(){
 		
@@ -117,6 +121,9 @@ public partial class SterujacyProgram : MonoBehaviour {
 		}else if(listaPrzeciwnikow.Length == 0 && listaSojusznikow.Length == 0  && ZapisGry.zapisGry.poziom < 101){
 			StartCoroutine("PoliczKuryJeszczeRaz");
 		}else{
+			if(listaPrzeciwnikow.Length == 0){
+				WypuscZombie();
+			}
 			// On level 1, and only once some experience is earned, the arrow hint is shown.
 			if(ZapisGry.zapisGry.poziom == 1 && ZapisGry.zapisGry.tenPoziomDosw >0){
 					strzalka5.SetActive(true);

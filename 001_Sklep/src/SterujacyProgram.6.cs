@@ -106,12 +106,14 @@ public partial class SterujacyProgram : MonoBehaviour {
 		}
 	}
 
+	private float pelneZycie;
+
 	/// <summary>
 	/// The hen's health bar: its x scale is her life over the life she started with, and it turns
 	/// red below a third (the time for an elixir). When she is gone the bar is empty.
 	/// </summary>
 	IEnumerator UstawLinieZycia(){
-		float pelneZycie = kura.GetComponent<SojuszRuchWalkaProgram>().zycie;
+		pelneZycie = kura.GetComponent<SojuszRuchWalkaProgram>().zycie;
 		while(agentKury != null){
 			float czescZycia = Mathf.Clamp01(kura.GetComponent<SojuszRuchWalkaProgram>().zycie / pelneZycie);
 			zycieKuryLinia.transform.localScale = new Vector3(czescZycia, 1, 1);
@@ -176,5 +178,87 @@ public partial class SterujacyProgram : MonoBehaviour {
 			yield return null;
 		}
 		Screen.sleepTimeout = SleepTimeout.SystemSetting;
+	}
+
+	/// <summary>
+	/// One group of the wave's zombies comes out in a row at budaZomb: 3, and one more every 10
+	/// waves (13 in the endless wave). They take in turn the kinds that the wave's tips have
+	/// introduced, the newest first and back to the plain chiggen: deadboom from wave 5, spitter 10,
+	/// vomitter 15, boomspit 25, infectoid 30 and bomba 37 (its own prefab), each set up as the
+	/// deadmama's eggs set it up. From wave 19 a deadmama (two at wave 100) comes behind them.
+	/// </summary>
+	void WypuscZombie(){
+		int[] rodzajOdFali = {5, 10, 15, 25, 30, 37};
+		int rodzaje = 0;
+		while(rodzaje < rodzajOdFali.Length && ZapisGry.zapisGry.poziom >= rodzajOdFali[rodzaje]){
+			rodzaje++;
+		}
+		int ilosc = 3 + ZapisGry.zapisGry.poziom / 10;
+		for(int i = 0; i < ilosc; i++){
+			int rodzaj = rodzaje - i % (rodzaje + 1);
+			Vector3 miejsce = budaZomb.transform.position + new Vector3((i - (ilosc - 1) / 2f) * 2, 0, 0);
+			GameObject zombie = Instantiate(rodzaj == 6 ? pisklakBomba : pisklakWrog, miejsce, budaZomb.transform.rotation) as GameObject;
+			WrogRuchWalkaProgram skrypt = zombie.GetComponent<WrogRuchWalkaProgram>();
+			switch(rodzaj){
+			case 1: skrypt.smiercWybuch = true; break;
+			case 2: skrypt.plujekZomb = true; skrypt.promienAtaku = 5f; zombie.GetComponent<NavMeshAgent>().stoppingDistance = 4; break;
+			case 3: skrypt.rzygacz = true; skrypt.promienAtaku = 2f; break;
+			case 4: skrypt.granatZomb = true; skrypt.promienAtaku = 5f; skrypt.przyciaganieZiemi = 9; zombie.GetComponent<NavMeshAgent>().stoppingDistance = 4; break;
+			case 5: skrypt.infekcja = true; break;
+			}
+		}
+		for(int i = 0; ZapisGry.zapisGry.poziom >= 19 && i < (ZapisGry.zapisGry.poziom == 100 ? 2 : 1); i++){
+			kuraWrogJest = Instantiate(kuraWrog, budaZomb.transform.position + new Vector3(i * 4, 0, 4), budaZomb.transform.rotation) as GameObject;
+		}
+	}
+
+	/// <summary>
+	/// The attack order (kuraRuszajPrzycisk): the hen starts her target search, as chicks do from
+	/// their Start, and walks to the nearest zombie to fight. Not while she runs home.
+	/// </summary>
+	public void KuraRuszaj(){
+		if(agentKury != null && !kura.GetComponent<SojuszRuchWalkaProgram>().biegDoDomu){
+			kura.GetComponent<SojuszRuchWalkaProgram>().StopCoroutine("ZnajdzCeleRuty");
+			kura.GetComponent<SojuszRuchWalkaProgram>().moznaSzukacCele = true;
+		}
+	}
+
+	/// <summary>
+	/// The elixir button (zastrzykPrzycisk): one elixir less in the wave and in the save. While the
+	/// hen's life bar is red her life comes back; else 3 eggs of random chicks hatch at her. The
+	/// elixir's effect shows at zastrzykPrzycFx, as in the menu, and the button plays its animation.
+	/// With none left, or while the button plays, nothing happens.
+	/// </summary>
+	public void UzyjZastrzyk(){
+		if(iloscZastrzyk > 0 && !zastrzykPrzyciskAniGra && agentKury != null){
+			iloscZastrzyk--;
+			ZapisGry.zapisGry.zastrzykiIlosc--;
+			ZapisGry.zapisGry.Zapisz();
+			if(zycieKuryLinia.GetComponent<Image>().color == Color.red){
+				kura.GetComponent<SojuszRuchWalkaProgram>().zycie = pelneZycie;
+			}else{
+				for(int i = 0; i < 3; i++){
+					GameObject jajoJest = Instantiate(Resources.Load("jajo"), kura.transform.position, kura.transform.rotation) as GameObject;
+					jajoJest.GetComponent<JajoRuchProgram>().celRolowania = kura.transform.position;
+					jajoJest.GetComponent<JajoRuchProgram>().wybranyPisklak = UnityEngine.Random.Range(1, 9);
+				}
+			}
+			Instantiate(zastrzykJest, zastrzykPrzycFx.transform.position, zastrzykPrzycFx.transform.rotation);
+			StartCoroutine("GrajZastrzykAni");
+		}
+	}
+
+	/// <summary>
+	/// The elixir button's animation, its "over" images in turn every 0.13 s as on the other
+	/// buttons; NapiszIloscJajRuty greys the button meanwhile.
+	/// </summary>
+	IEnumerator GrajZastrzykAni(){
+		zastrzykPrzyciskAniGra = true;
+		for(int klatka = 1; klatka <= 7; klatka++){
+			zastrzykPrzycisk.transform.FindChild("over" + klatka).GetComponent<Image>().enabled = true;
+			yield return new WaitForSeconds(0.13f);
+			zastrzykPrzycisk.transform.FindChild("over" + klatka).GetComponent<Image>().enabled = false;
+		}
+		zastrzykPrzyciskAniGra = false;
 	}
 }
