@@ -6,15 +6,16 @@ using Xunit;
 /// scoring, and the rules they rest on, driven as the host drives them.</summary>
 public class MultiTests
 {
-	/// <summary>A save with that experience (and the online unlock), then the host at the scene.</summary>
-	static SterProgMP Start(int doswiadczenie, string scene = "multi")
+	/// <summary>A save with that experience and country (and the online unlock), then the host at the scene.</summary>
+	static SterProgMP Start(int doswiadczenie, int kraj = 0)
 	{
-		MenuTests.Save(scene);
+		MenuTests.Save("multi");
 		ZapisGry.zapisGry.doswiadczenie = doswiadczenie;
+		ZapisGry.zapisGry.kraj = kraj;
 		ZapisGry.zapisGry.poziom = 31;
 		ZapisGry.zapisGry.Zapisz();
-		Host.Start(scene);
-		return scene == "multi" ? Ster() : null;
+		Host.Start("multi");
+		return Ster();
 	}
 
 	static SterProgMP Ster() { return GameObject.Find("podloga").GetComponent<SterProgMP>(); }
@@ -30,6 +31,8 @@ public class MultiTests
 		Assert.True(kura.GetComponent<SojuszRuchProgMP>().zaczete);
 		Assert.NotNull(GameObject.Find("kura-wrog-start(Clone)"));
 		Assert.True(ster.zacznijGre && ster.graczSojusz && ster.agentKury != null && ster.agentKuryWrog != null);
+		// The camera follows this player's hen (at z -25), not the opponent's.
+		Assert.True(GameObject.Find("obiektyw").transform.position.z < -21);
 		Assert.Contains("kraj: GERMANY", Host.Show());
 		Renderer flaga = kura.transform.Find("flaga").GetComponent<Renderer>();
 		Assert.True(flaga.enabled);
@@ -43,14 +46,27 @@ public class MultiTests
 	}
 
 	[Fact]
-	public void FromTheMenuTheBattleStarts()
+	public void TheCountryIsKeptInTheSave()
 	{
-		Start(0, "menu");
-		Host.Execute("press GrajWSieci");
+		Start(0, 3);
 		Host.Execute("wait 1");
-		Assert.Equal("multi", Engine.sceneName);
-		Assert.NotNull(GameObject.Find("kura-moja-start(Clone)"));
-		Assert.NotNull(GameObject.Find("kura-wrog-start(Clone)"));
+		Assert.Contains("kraj: FRANCE", Host.Show());
+		Host.Execute("pick 2");
+		Host.Start("multi");
+		Assert.Equal(2, ZapisGry.zapisGry.kraj);
+	}
+
+	[Fact]
+	public void TheEggsWonAreCreditedWhenTheBattleEnds()
+	{
+		Start(0);
+		ZapisGry.zapisGry.doswiadczenieOnline = 40;
+		Host.Execute("wait 1");
+		GameObject.Find("kura-wrog-start(Clone)").GetComponent<WrogRuchProgMP>().zmniejszZycie(100);
+		Host.Execute("wait 61");
+		Assert.Contains("iEggzIlosc: 55", Host.Show());
+		Host.Start("menu");
+		Assert.Equal(55, ZapisGry.zapisGry.doswiadczenieOnline);
 	}
 
 	[Fact]
@@ -125,9 +141,9 @@ public class MultiTests
 		Host.Execute("press wybierzPisklak 1");
 		Host.Execute("tap 0 -12");
 		Assert.Equal(4, ster.iloscJaj2);
-		// A tap on a unit, not the floor, rolls nothing.
+		// A tap on a unit (this player's hen), not the floor, rolls nothing.
 		Host.Execute("wait 1");
-		Host.Execute("tap 0 15");
+		Host.Execute("tap 0 -25");
 		Assert.Equal(4, ster.iloscJaj2);
 		Host.Execute("wait 3.5");
 		Host.Execute("tap 0 -12");

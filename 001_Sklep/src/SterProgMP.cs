@@ -84,15 +84,24 @@ public class SterProgMP : MonoBehaviour
 	private GameObject kura;
 	
 	/// <summary>
-	/// The master client plays the "sojusz" side: its hen is network-instantiated at "dom", and the
-	/// opponent's hen, "kura-wrog-start(Clone)", is already in the room. The fight starts at once.
+	/// The master client plays the "sojusz" side: its hen is network-instantiated at "dom" and the
+	/// camera follows it; the opponent's hen, "kura-wrog-start(Clone)", is already in the room. The
+	/// fight starts at once.
 	/// </summary>
 	void Start()
 	{
 		graczSojusz = PhotonNetwork.isMasterClient;
 		
+		// The picker starts at the saved country, before the hen reads it; a pick is saved.
+		comboBox.SelectedIndex = ZapisGry.zapisGry.kraj;
+		comboBox.OnSelectionChanged += (wybrany) => {
+			ZapisGry.zapisGry.kraj = comboBox.SelectedIndex;
+			ZapisGry.zapisGry.Zapisz();
+		};
+		
 		kura = PhotonNetwork.Instantiate("kura-moja-start", GameObject.Find("dom").transform.position, Quaternion.identity, 0);
 		agentKury = kura.GetComponent<NavMeshAgent>();
+		GameObject.Find("obiektyw").GetComponent<ObiektywProgram>().kuraSojusz = kura.transform;
 		
 		GameObject kuraWrog = GameObject.Find("kura-wrog-start(Clone)");
 		if(kuraWrog != null)
@@ -138,7 +147,8 @@ public class SterProgMP : MonoBehaviour
 	
 	/// <summary>
 	/// Every hit restarts this. With no fighting for a minute the fight is stopped with no
-	/// winners, after a countdown of the last 10 seconds, and the game goes back to the menu.
+	/// winners, after a countdown of the last 10 seconds; the eggs won are added to the online
+	/// eggs and saved, and the game goes back to the menu.
 	/// </summary>
 	IEnumerator LicznikAkcjiRutyna()
 	{
@@ -152,6 +162,8 @@ public class SterProgMP : MonoBehaviour
 		}
 		
 		zacznijGre = false;
+		ZapisGry.zapisGry.doswiadczenieOnline += iEggzTeraz;
+		ZapisGry.zapisGry.Zapisz();
 		Application.LoadLevel("menu");
 	}
 }

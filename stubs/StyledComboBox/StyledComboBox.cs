@@ -17,14 +17,17 @@ public partial class StyledItem : MonoBehaviour
 /// <summary>The combo box: its items and which one is chosen.</summary>
 public partial class StyledComboBox : StyledItem
 {
+	public delegate void SelectionChangedHandler(StyledItem item);
+	public SelectionChangedHandler OnSelectionChanged;
+
 	private readonly List<StyledItem> items = new List<StyledItem>();
 	private int selectedIndex;
 
-	/// <summary>The chosen item's place in the list (0 the first).</summary>
+	/// <summary>The chosen item's place in the list (0 the first); a choice raises OnSelectionChanged.</summary>
 	public int SelectedIndex
 	{
 		get { return selectedIndex; }
-		set { if (value >= 0 && value < items.Count) selectedIndex = value; }
+		set { if (value >= 0 && value < items.Count) { selectedIndex = value; if (OnSelectionChanged != null) OnSelectionChanged(SelectedItem); } }
 	}
 
 	public StyledItem SelectedItem { get { return selectedIndex < items.Count ? items[selectedIndex] : null; } }
