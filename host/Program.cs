@@ -78,8 +78,9 @@ public static partial class Host
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	/// <summary>The button that a method's click comes from, where a script greys that button out
-	/// (Button.interactable): set by the scene builders, as the scene holds its buttons' clicks.</summary>
+	/// <summary>The button that a method's click comes from (by the method's name, or its name and
+	/// argument), where a script hides that button or greys it out (Button.interactable): set by the
+	/// scene builders, as the scene holds its buttons' clicks.</summary>
 	public static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>();
 
 	/// <summary>What a button's click does: the public method on the first active script of the scene
@@ -88,7 +89,7 @@ public static partial class Host
 	{
 		string name;
 		GameObject button = null;
-		if (Buttons.TryGetValue(method, out name) && (button = GameObject.Find(name)) == null)
+		if ((Buttons.TryGetValue(method + " " + arg, out name) || Buttons.TryGetValue(method, out name)) && (button = GameObject.Find(name)) == null)
 			throw new InvalidOperationException(name + " is hidden: " + method + " is not called");
 		if (button != null && button.GetComponents<UnityEngine.UI.Button>().Any(b => !b.interactable))
 			throw new InvalidOperationException(name + " is greyed out: " + method + " is not called");

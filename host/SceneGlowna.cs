@@ -59,8 +59,18 @@ public static partial class Host
 			"rateNowBtn");
 		GameObject.Find("zacznnijPrzycisk").AddComponent<Text>().text = "START";
 		GameObject.Find("reklamaElixirPrzycisk").AddComponent<Text>();
-		Obj("tablicaKoncowa", Vector3.zero, "textKoncowy", "textDoswiadczenieCale", "trofea", "nowyLepszyWynik", "leadersBtn", "fajerwerki");
-		for (int i = 1; i <= 8; i++) AnimatedButton("piskle" + i + "Przycisk");
+		Obj("tablicaKoncowa", Vector3.zero, "textKoncowy", "textDoswiadczenieCale", "trofea", "nowyLepszyWynik", "leadersBtn", "fajerwerki",
+			"nastepnyPoziomPrzycisk", "sklepPrzycisk");
+		Buttons["RateIt"] = "rateNowBtn";
+		Buttons["NieLoguj"] = Buttons["LogujSie"] = "loginTablica";
+		Buttons["NastepnyPoziom"] = "nastepnyPoziomPrzycisk";
+		Buttons["IdzSklep"] = "sklepPrzycisk";
+		Buttons["PokazLiderow"] = "leadersBtn";
+		for (int i = 1; i <= 8; i++)
+		{
+			AnimatedButton("piskle" + i + "Przycisk");
+			Buttons["wybierzPisklak " + i] = "piskle" + i + "Przycisk";
+		}
 		AnimatedButton("kuraDoDomuPrzycisk");
 		AnimatedButton("pisklDoKuryPrzycisk");
 		AnimatedButton("zastrzykPrzycisk");

@@ -36,6 +36,7 @@ public static partial class Host
 		ster.comboBox.AddItems(Kraje);
 		foreach (FieldInfo f in typeof(SterProgMP).GetFields().Where(f => f.FieldType == typeof(GameObject) && f.Name != "piskle1przycisk"))
 			Hide((GameObject)f.GetValue(ster));
+		for (int i = 1; i <= 8; i++) Buttons["wybierzPisklak " + i] = "piskle" + i + "przycisk";
 
 		UnityEngine.Object.Instantiate(Resources.Load("kura-wrog-start"), new Vector3(0, 1, 15), Quaternion.Euler(0, 180, 0));
 

@@ -135,9 +135,15 @@ public static partial class Host
 		// The encyclopedia's button, greyed until MenuProg opens it at 17610 eggs.
 		new GameObject("encyPrzyc").AddComponent<UnityEngine.UI.Button>().interactable = false;
 		Buttons["OtworzEncy"] = "encyPrzyc";
+		// The boards and buttons that MenuProg shows: the new game's two confirmations, continue, the cloud load.
+		GameObject[] ukryte = { Obj("tablicaUsunGre", Vector3.zero, "takUsun1Przycisk", "takUsun2Przycisk"), Obj("grajDalejPrzycisk", Vector3.zero),
+			Obj("cloudPrzyc", Vector3.zero), panel };
+		Buttons["PierwszeTakGrajNowa"] = "takUsun1Przycisk";
+		Buttons["TakGrajNowa"] = "takUsun2Przycisk";
+		Buttons["GrajDalej"] = "grajDalejPrzycisk";
+		Buttons["ZaladujCloud"] = "cloudPrzyc";
 		Place("MenuProg", typeof(MenuProg));
-		panel.SetActive(false);
-		panel.setActive = null;
+		foreach (GameObject go in ukryte) Hide(go);
 		Place("zoom", typeof(Zoomuj));
 	}
 
@@ -145,6 +151,11 @@ public static partial class Host
 	static void Encyklopedia()
 	{
 		PlaceCamera(typeof(proporcjeEkranu));
+		// Page 2's objects, hidden until Strona2, hold the button back to page 1.
+		GameObject strona2 = Obj("Strona2obiekty", Vector3.zero, "Strona1Btn");
+		Buttons["Strona1"] = "Strona1Btn";
+		Buttons["Strona2"] = "Strona2Btn";
 		Place("EncyProg", typeof(EncyProg));
+		Hide(strona2);
 	}
 }

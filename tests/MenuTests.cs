@@ -84,12 +84,23 @@ public class MenuTests
 		Assert.Equal(200, ZapisGry.zapisGry.fejsBylPoziom);
 	}
 
+	/// <summary>A press on a button that the scripts hide does nothing until they show it.</summary>
 	[Fact]
-	public void ContinueGoesToTheWave()
+	public void HiddenButtonsRefuseTheirPressUntilShownAndContinueGoesToTheWave()
 	{
 		Save("menu");
+		Assert.Throws<System.InvalidOperationException>(() => Host.Execute("press GrajDalej"));
+		Progress("menu", 12, 500);
+		Host.Execute("press GrajNowa");
+		Host.Execute("press PierwszeTakGrajNowa");
+		Assert.Throws<System.InvalidOperationException>(() => Host.Execute("press TakGrajNowa"));
+		Assert.Equal(12, ZapisGry.zapisGry.poziom);
 		Host.Execute("press GrajDalej");
 		Assert.Equal("glowna", Engine.sceneName);
+		Assert.Throws<System.InvalidOperationException>(() => Host.Execute("press RateIt"));
+		Assert.Throws<System.InvalidOperationException>(() => Host.Execute("press wybierzPisklak 5"));
+		Host.Start("encyklopedia");
+		Assert.Throws<System.InvalidOperationException>(() => Host.Execute("press Strona1"));
 	}
 
 	[Fact]

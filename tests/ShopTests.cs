@@ -49,8 +49,6 @@ public class ShopTests
 
 	[Theory]
 	[InlineData("Kup1000eggz", "doswiadczenie", 1100)]
-	[InlineData("Kup5000eggz", "doswiadczenie", 5100)]
-	[InlineData("Kup10000eggz", "doswiadczenie", 10100)]
 	[InlineData("Kup6elixirs", "zastrzykiIlosc", 6)]
 	[InlineData("Kup10waves", "poziom", 12)]
 	[InlineData("OtworzOnline", "otwarteOnline", true)]

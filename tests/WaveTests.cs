@@ -69,6 +69,9 @@ public class WaveTests
 	{
 		Fala(25);
 		Assert.True(ZapisGry.zapisGry.reklamaBylaWSesji);
+		Host.Execute("press Zacznij");
+		KillZombies();
+		Host.Execute("wait 4");
 		Assert.DoesNotContain("Ad shown", Output("press NastepnyPoziom\nwait 0.1"));
 		Fala(24);
 		Assert.False(ZapisGry.zapisGry.reklamaBylaWSesji);
@@ -237,21 +240,20 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void BoardButtonsSignInOrDeclineRateAndShowTheLeaders()
+	public void BoardButtonsSignInOrDeclineAndRate()
 	{
-		Fala(3);
+		Fala(20);
 		Obj("loginTablica").SetActive(true); // as Start shows it when the sign-in fails
 		Host.Execute("press NieLoguj");
 		Assert.True(ZapisGry.zapisGry.niePytajOcloud);
 		Assert.False(Obj("loginTablica").activeSelf);
 		Assert.Equal(Color.yellow, Obj("zacznnijPrzycisk").GetComponent<Image>().color);
 		GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+		Obj("loginTablica").SetActive(true);
 		Host.Execute("press LogujSie");
 		Assert.True(Social.localUser.authenticated);
 		Assert.Equal(Color.green, Obj("zacznnijPrzycisk").GetComponent<Image>().color);
-		string output = Output("press RateIt\npress PokazLiderow");
-		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", output);
-		Assert.Contains("Leaderboard UI: LEADERBOARD_ID", output);
+		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", Output("press RateIt"));
 	}
 
 	/// <summary>Kills every zombie of the scene by the game's own hit.</summary>
@@ -313,6 +315,9 @@ public class WaveTests
 		Host.Execute("wait 0.1");
 		Assert.Equal("glowna", Engine.sceneName);
 		Assert.Contains("poziomText: 5", Host.Show());
+		Host.Execute("press Zacznij");
+		KillZombies();
+		Host.Execute("wait 4");
 		Host.Execute("press IdzSklep");
 		Assert.Equal("sklep", Engine.sceneName);
 	}
@@ -361,6 +366,7 @@ public class WaveTests
 		Assert.Contains("nowyLepszyWynik", board);
 		Assert.Equal(wynik, ZapisGry.zapisGry.punktyWNieskonczonym);
 		Assert.Equal(101, ZapisGry.zapisGry.poziom);
+		Assert.Contains("Leaderboard UI: LEADERBOARD_ID", Output("press PokazLiderow"));
 
 		Fala(101, 0, z => z.punktyWNieskonczonym = 1000);
 		Host.Execute("press Zacznij");
