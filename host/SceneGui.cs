@@ -1,6 +1,7 @@
 // The gui scene: the GUI library's screen terminal on the camera, one form loaded from
-// Resources/GLU/Forms/guiDemo.xml, two game units under it; and the commands that give the
-// terminal its input (README.md).
+// Resources/GLU/Forms/guiDemo.xml, two game units under it, a terminal drawn on an object with a
+// form from Resources/GLU/Forms/guiPanel.xml; and the commands that give the terminals their
+// input (README.md).
 using System;
 using System.Linq;
 using System.Text;
@@ -62,6 +63,20 @@ public class GuiDemoForm : GLUForm
 	}
 }
 
+/// <summary>The form of the terminal on the board: its button counts its presses in the label.</summary>
+[GLUXmlLink("GLU/Forms/guiPanel", false)]
+public class GuiPanelForm : GLUForm
+{
+	[GLUXMLControlLink("said")] public GLULabel said;
+	int presses;
+
+	[GLUXMLDelegateLink("press", "press", "OnPress")]
+	void Pressed(GLUControl sender)
+	{
+		said.text = "pressed " + ++presses;
+	}
+}
+
 public static partial class Host
 {
 	[Scene("gui")]
@@ -71,6 +86,20 @@ public static partial class Host
 		Place("unit1", new[] { typeof(GuiUnit) }, Unit(new Vector3(-4, 0, 2), 40));
 		Place("unit2", new[] { typeof(GuiUnit) }, Unit(new Vector3(-1, 0, 2), 70));
 		new GuiDemoForm();
+		// A terminal drawn on an object on the ground: built with no renderer or collider, the
+		// library makes its quad; turned so that its top is away from the camera.
+		GameObject board = Place("board", new[] { typeof(GLUInteractiveTerminal) }, go =>
+		{
+			go.complete = true;
+			go.transform.position = new Vector3(12, 0, 4);
+			go.transform.rotation = Quaternion.Euler(0, 180, 0);
+			go.transform.localScale = new Vector3(12, 1, 9);
+			go.GetComponent<GLUInteractiveTerminal>().width = 320;
+			go.GetComponent<GLUInteractiveTerminal>().height = 240;
+		});
+		GLU.terminal = board.GetComponent<GLUInteractiveTerminal>().terminal;
+		new GuiPanelForm();
+		GLU.terminal = GLU.screen;
 	}
 
 	static Action<GameObject> Unit(Vector3 at, float health)
@@ -162,10 +191,14 @@ public static partial class Host
 		StringBuilder s = new StringBuilder();
 		GLUTerminal t = GLU.screen;
 		if (Engine.sceneName != "gui" || t == null) return "";
-		foreach (GLUControl c in t.controls.Concat(t.modalControls).Distinct())
+		foreach (GLUInteractiveTerminal it in Engine.SceneObjects.SelectMany(go => go.GetComponents<GLUInteractiveTerminal>()).Where(it => it.terminal != null))
 		{
-			ShowControl(s, c, "");
-			foreach (GLUControl child in c.children) ShowControl(s, child, "  ");
+			if (it.terminal != t) s.AppendLine("terminal on " + it.name + ":");
+			foreach (GLUControl c in it.terminal.controls.Concat(it.terminal.modalControls).Distinct())
+			{
+				ShowControl(s, c, "", it);
+				foreach (GLUControl child in c.children) ShowControl(s, child, "  ", it);
+			}
 		}
 		s.AppendLine("focus: " + (t.focusedControl == null ? "" : t.focusedControl.name));
 		foreach (GuiUnit u in GameObject.FindGameObjectsWithTag("unit").Select(go => go.GetComponent<GuiUnit>()))
@@ -177,10 +210,15 @@ public static partial class Host
 		return s.ToString();
 	}
 
-	static void ShowControl(StringBuilder s, GLUControl c, string indent)
+	static void ShowControl(StringBuilder s, GLUControl c, string indent, GLUInteractiveTerminal it)
 	{
 		Vector3 p = c.ParentToWorld(c.offset);
 		s.Append(indent + c.name + " (" + c.GetType().Name + ") at " + (int)p.x + "," + (int)p.y + " " + (int)c.width + "x" + (int)c.height);
+		if (it.type == GLUTerminalType.gameObject)
+		{
+			Vector3 m = ScreenPoint(it, p.x + c.width / 2f, p.y + c.height / 2f);
+			s.Append(" middle on screen " + (int)m.x + "," + (int)m.y);
+		}
 		if (!c.visible) s.Append(" hidden");
 		if (c is IGLUTextControl) s.Append(" text=\"" + (c as IGLUTextControl).text + "\"");
 		if (c is GLUCheckBox) s.Append(" checked=" + (c as GLUCheckBox).pressed);
@@ -201,5 +239,24 @@ public static partial class Host
 		}
 		if (c is GLUMessageDialog) s.Append(" result=" + (c as GLUMessageDialog).modalResult);
 		s.AppendLine();
+	}
+
+	/// <summary>The screen point (from the top left) of a pixel of a terminal drawn on an object:
+	/// the point of the object's mesh with that texture coordinate, through the camera.</summary>
+	static Vector3 ScreenPoint(GLUInteractiveTerminal it, float x, float y)
+	{
+		Mesh m = it.GetComponent<MeshFilter>().sharedMesh;
+		Vector3 uv = new Vector3(x / it.width, 1 - y / it.height);
+		Vector3[] v = m.vertices;
+		int[] t = m.triangles;
+		for (int i = 0; i + 2 < t.Length; i += 3)
+		{
+			Vector3 a = m.uv[t[i]], e1 = (Vector3)m.uv[t[i + 1]] - a, e2 = (Vector3)m.uv[t[i + 2]] - a, d = uv - a;
+			float det = e1.x * e2.y - e1.y * e2.x, b1 = (d.x * e2.y - d.y * e2.x) / det, b2 = (e1.x * d.y - e1.y * d.x) / det;
+			if (b1 < 0 || b2 < 0 || b1 + b2 > 1) continue;
+			Vector3 p = Camera.main.WorldToScreenPoint(it.transform.TransformPoint(v[t[i]] + (v[t[i + 1]] - v[t[i]]) * b1 + (v[t[i + 2]] - v[t[i]]) * b2));
+			return new Vector3(p.x, Screen.height - p.y, 0);
+		}
+		return Vector3.zero;
 	}
 }

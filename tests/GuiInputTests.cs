@@ -25,12 +25,14 @@ public class GuiInputTests
 
 	static bool fresh;
 
-	/// <summary>Outside a fresh start: runs the calling test in one and returns true.</summary>
-	static bool RunFresh([CallerMemberName] string test = "")
+	/// <summary>Outside a fresh start: runs the calling test (of this class or of testClass) in one
+	/// and returns true.</summary>
+	internal static bool RunFresh(Type testClass = null, [CallerMemberName] string test = "")
 	{
 		if (fresh) return false;
-		Type t = new FreshStart().LoadFromAssemblyName(typeof(GuiInputTests).Assembly.GetName()).GetType(typeof(GuiInputTests).FullName);
-		t.GetField("fresh", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+		Assembly a = new FreshStart().LoadFromAssemblyName(typeof(GuiInputTests).Assembly.GetName());
+		a.GetType(typeof(GuiInputTests).FullName).GetField("fresh", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+		Type t = a.GetType((testClass ?? typeof(GuiInputTests)).FullName);
 		try { t.GetMethod(test).Invoke(Activator.CreateInstance(t), null); }
 		catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 		return true;
@@ -73,6 +75,23 @@ public class GuiInputTests
 			"key LeftShift+LeftArrow", "key LeftControl+C", "key End", "key LeftControl+V", "key Home", "type >");
 		Assert.Contains("edit (GLUTextEdit) at 126,190 200x24 text=\">hello worlor\"", s);
 		Assert.Contains("clipboard: or", s);
+	}
+
+	[Fact]
+	public void TextEditCopiesASelectionThatReachesTheEnd()
+	{
+		if (RunFresh()) return;
+		Host.Start("gui");
+		Assert.Contains("clipboard: hello", Run("click 200 202", "key End", "key LeftShift+Home", "key LeftControl+C"));
+	}
+
+	[Fact]
+	public void TextEditHomeAndEndDropTheOldShiftAnchor()
+	{
+		if (RunFresh()) return;
+		Host.Start("gui");
+		string s = Run("click 200 202", "key End", "key LeftShift+Home", "type Qall", "key LeftShift+Home", "key End", "key LeftShift+LeftArrow", "key Backspace");
+		Assert.Contains("edit (GLUTextEdit) at 126,190 200x24 text=\"Qal\"", s);
 	}
 
 	[Fact]
@@ -132,22 +151,33 @@ public class GuiInputTests
 		Assert.Contains("selection=unit1|unit2\n", Run("drag 380 300 640 400"));
 	}
 
-	/// <summary>The library's licence limits stay in force: six forms a run (the scene's is the
-	/// first), the message, query, file and debug dialogs not counted; three terminals a run.</summary>
+	/// <summary>The library's licence limits stay in force: six forms a run (the scene's two are
+	/// the first), the message, query, file and debug dialogs not counted; three terminals a run
+	/// (the scene's two are the first).</summary>
 	[Fact]
 	public void FormsAndTerminalsPastTheLicenceLimitAreRefused()
 	{
 		if (RunFresh()) return;
 		Host.Start("gui");
-		GLUForm[] forms = new GLUForm[6];
+		GLUForm[] forms = new GLUForm[5];
 		for (int i = 0; i < forms.Length; i++) forms[i] = new GLUForm("f" + i, 0, 0, 100, 100, false, "f" + i);
-		Assert.Contains(forms[4], GLU.screen.controls);
-		Assert.DoesNotContain(forms[5], GLU.screen.controls);
+		Assert.Contains(forms[3], GLU.screen.controls);
+		Assert.DoesNotContain(forms[4], GLU.screen.controls);
 		GLUMessageDialog.ShowOkModal("Note", "past the limit", "Ok", null, 200);
 		Assert.Contains("GLUMessageDialog (GLUMessageDialog)", Run());
-		Assert.NotNull(Panel("second"));
 		Assert.NotNull(Panel("third"));
 		Assert.Null(GLUTerminal.Create("fourth", 64, 64, null, null));
+	}
+
+	/// <summary>The terminal on the object in the world: a click at the screen point of its button
+	/// presses it.</summary>
+	[Fact]
+	public void InWorldTerminalButtonIsPressedByAClickOnTheObject()
+	{
+		if (RunFresh()) return;
+		Host.Start("gui");
+		Assert.Contains("press (GLUButton) at 36,60 120x24 middle on screen 877,268", Run());
+		Assert.Contains("said (GLULabel) at 36,100 200x24 middle on screen 922,299 text=\"pressed 1\"", Run("click 877 268"));
 	}
 
 	/// <summary>An in-world terminal: a textured mesh in the scene with GLUInteractiveTerminal.</summary>

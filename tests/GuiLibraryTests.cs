@@ -259,6 +259,64 @@ public class GuiLibraryTests
 		Assert.Null(GLU.GetType("NoSuchType"));
 	}
 
+	/// <summary>A line break in a label's text starts its second row: the default font has the
+	/// return char, so nothing is logged.</summary>
+	[Fact]
+	public void LabelBreaksItsRowAtALineBreak()
+	{
+		if (GuiInputTests.RunFresh(typeof(GuiLibraryTests))) return;
+		Host.Start("gui");
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			GLULabel label = new GLULabel(null, "eggs", 0, 0, 10, 10, true, "Eggs" + GLU.returnChar + "and hens");
+			label.autoSize = true;
+			Engine.Step();
+			Assert.Equal(2 * 14, (int)label.height); // two rows of 12-point arial
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.DoesNotContain("Error", log.ToString());
+	}
+
+	/// <summary>A buttons view shows the items it is made with; in multi-select a click on an
+	/// item's button adds the item to the selection.</summary>
+	[Fact]
+	public void ButtonsViewSelectsTheClickedItems()
+	{
+		if (GuiInputTests.RunFresh(typeof(GuiLibraryTests))) return;
+		Host.Start("gui");
+		GLUForm form = new GLUForm("eggs", 700, 400, 300, 200, true, "Eggs");
+		GLUButtonsView view = form.AddChild(new GLUButtonsView(form, "types", 0, 0, 200, 100, true, null,
+			new GLUListItem("white", null), new GLUListItem("brown", null))) as GLUButtonsView;
+		Assert.Equal(new[] { "white", "brown" }, view.items.ConvertAll(i => i.text).ToArray());
+		foreach (GLUListItem item in view.items)
+		{
+			Vector3 p = item.control.ParentToWorld(item.control.offset);
+			Host.Execute("click " + (int)(p.x + 5) + " " + (int)(p.y + 5));
+		}
+		Assert.Equal(new[] { "white", "brown" }, view.selectedItems.ConvertAll(i => i.text).ToArray());
+	}
+
+	/// <summary>A control placed at a share of its form starts at that share of the client area,
+	/// and keeps its pixels when the form grows.</summary>
+	[Fact]
+	public void RelativePlaceStartsAtItsShareOfTheParent()
+	{
+		if (GuiInputTests.RunFresh(typeof(GuiLibraryTests))) return;
+		Host.Start("gui");
+		GLUForm form = new GLUForm("share", 0, 0, 400, 300, true, "Share");
+		form.AddChild(new GLUButton(form, "quarter", "25%", "10%", 80, 30, true, "Quarter"));
+		// 25% of the client width (388) and 10% of its height (264).
+		Assert.Equal("quarter 97 26 80 30", Layout(form));
+		form.width = 500;
+		Assert.Equal("quarter 97 26 80 30", Layout(form));
+	}
+
 	/// <summary>Each child's name and bounds in the parent, as "name x y w h".</summary>
 	static string Layout(GLUControl c)
 	{

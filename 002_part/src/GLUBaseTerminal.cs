@@ -9,7 +9,7 @@ using UnityEngine;
 /// materials controls are drawn with. GLU runs every terminal each frame (Update, then Render),
 /// in the order of their order field.
 /// </summary>
-public class GLUBaseTerminal
+public abstract class GLUBaseTerminal
 {
 	public string name = "";
 	public int width = 0;
@@ -120,7 +120,7 @@ public class GLUBaseTerminal
 
 	public GLUControl draggedControl = null;
 
-	public GLUBaseTerminal(string name, int width, int height)
+	protected GLUBaseTerminal(string name, int width, int height)
 	{
 		this.name = name;
 		this.width = width;

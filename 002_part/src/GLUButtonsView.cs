@@ -41,7 +41,7 @@ public class GLUButtonsView : GLUControlsList<GLUButton> {
 	public GLUButtonsView() {}
 
 	public GLUButtonsView(GLUObject parent, string name, GLUNumber x, GLUNumber y, GLUNumber width, GLUNumber height, bool visible, GLUStyle style = null, params GLUListItem[] items) : 
-		base(parent, name, x, y, width, height, visible, style == null ? "button" : style)
+		base(parent, name, x, y, width, height, visible, style == null ? "button" : style, items)
 	{
 	}
 #endregion
@@ -87,7 +87,8 @@ public class GLUButtonsView : GLUControlsList<GLUButton> {
 			GLUButton lbb = li.control as GLUButton;
 			if (lbb.textLayer != null) lbb.textLayer.x = new GLUNumber(0);
 			// Assigned after li.UpdateControl so the item cannot overwrite the list's own
-			// selection handler.
+			// selection handler. Toggles, so the pressed state stands for selection (SelectItem).
+			lbb.toggle = true;
 			lbb.OnPress = ItemSelected;
 		}
 	}

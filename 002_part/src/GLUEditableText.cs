@@ -826,6 +826,7 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
         if (cursorChar != null)
         {
             ClearSelection();
+            shiftDown = false;
             GLUTextRow row = cursorChar.row;
             // The row's last character is its line break or the end-of-text character, so End puts
             // the cursor before the break, not past it.
@@ -850,6 +851,7 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
         if (cursorChar != null)
         {
             ClearSelection();
+            shiftDown = false;
             GLUTextRow row = cursorChar.row;
             cursorPosition = row.characters[0].position;
             if (GLU.terminal.input.keyboard.shiftDown && allowSelection)
@@ -1265,11 +1267,11 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
                 selectedRows.Add(startCharacter.row);
         }
 
-        // Positions at or past the end (the end-of-text character) are pulled back by one so
-        // Substring stays inside the text. With text "abc" and an end at position 3, sp is 2, so a
-        // selection from 0 copies "ab".
-        int sp = startCharacter.position >= _text.Length ? (startCharacter.position > 0 ? startCharacter.position - 1 : 0) : startCharacter.position;
-        int ep = endCharacter.position >= _text.Length ? (endCharacter.position > 0 ? endCharacter.position - 1 : 0) : endCharacter.position;
+        // Positions past the end are clamped to the text's length so Substring stays inside the
+        // text. With text "abc" and an end at position 3 (the end-of-text character), a selection
+        // from 0 copies "abc".
+        int sp = startCharacter.position > _text.Length ? _text.Length : startCharacter.position;
+        int ep = endCharacter.position > _text.Length ? _text.Length : endCharacter.position;
 
         // Equal positions leave selectionText empty. The anchor and moving end may come in either
         // order.

@@ -527,8 +527,8 @@ public class GLUInternalText : GLUInternalGraphic
 				// Check if the next line is needed by return char
 				if (ch == GLU.returnChar)
 				{
-					// The return char is not consumed here; the next call stops at it as well,
-					// since it is skipped neither as a space nor as a first char.
+					// The return char is consumed here, so the next call starts after it.
+					i++;
 					break;	
 				}
 				else if (calculatedWidth <= letterW)
@@ -635,6 +635,7 @@ public class GLUInternalText : GLUInternalGraphic
 				// Check if the next line is needed by return char
 				if (ch == GLU.returnChar)
 				{
+					i++;
 					break;	
 				}
 				else if (infiniteWidth || (calculatedWidth <= clientWidthFloat))

@@ -152,8 +152,9 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
 		anchors = new GLUAnchors(true, false, true, false);
 		_parent = parent;
 		UpdateParentSize();
-		_x = x;
-		_y = y;
+		// Relative x and y are resolved against the parent, so they start at their share of it.
+		_x = x ^ parentWidth;
+		_y = y ^ parentHeight;
 		_width = width;
 		_height = height;
 		_alignment = alignment;

@@ -179,6 +179,9 @@ namespace UnityEngine
 		internal bool dontDestroy, prefab;
 		/// <summary>What a script last asked of SetActive, if anything (the host shows it).</summary>
 		public bool? setActive;
+		/// <summary>Host: the object is built with all its components, as its scene file would give
+		/// them, so GetComponent answers null for one it lacks, as the engine does.</summary>
+		public bool complete;
 		private bool _active = true;
 		public string tag = "Untagged";
 		public int layer;
@@ -255,11 +258,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>The scene files are not written: an engine component that the object lacks is
-		/// added when a script asks for it, standing in for what the scene would have given it.</summary>
+		/// added when a script asks for it, standing in for what the scene would have given it
+		/// (not on an object built complete).</summary>
 		public Component GetComponent(Type t)
 		{
 			Component c = GetComponent(t, true);
-			if (c == null && BuiltIn(t)) c = AddComponent(t);
+			if (c == null && !complete && BuiltIn(t)) c = AddComponent(t);
 			return c;
 		}
 		internal static bool BuiltIn(Type t)
@@ -345,7 +349,7 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(name);
 			map[this] = copy;
-			copy.tag = tag; copy.layer = layer; copy._active = _active;
+			copy.tag = tag; copy.layer = layer; copy._active = _active; copy.complete = complete;
 			Transform t = copy.transform;
 			t.localPosition = transform.localPosition; t.localRotation = transform.localRotation; t.localScale = transform.localScale;
 			map[transform] = t;

@@ -1,7 +1,8 @@
 // Stand-in for the parts of the Unity engine (UnityEngine) that only the GUI library (002_part)
-// calls: meshes and their filters and colliders, render textures, texture pixels, immediate-mode
-// GL and Graphics.DrawMeshNow, GUI events, the touch-screen keyboard, WWW, the copy buffer and the
-// texture, font and wrap enums. It keeps data and draws nothing.
+// calls: meshes and their filters and colliders (a raycast meets the triangles), render textures,
+// texture pixels, immediate-mode GL and Graphics.DrawMeshNow, GUI events, the touch-screen
+// keyboard, WWW, the copy buffer and the texture, font and wrap enums. It keeps data and draws
+// nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +59,31 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh;
 		public bool convex;
+
+		/// <summary>The nearest triangle of the mesh (either side) that the ray meets; the hit's
+		/// textureCoord is the mesh's uv there.</summary>
+		public override bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+		{
+			hit = new RaycastHit();
+			if (sharedMesh == null) return false;
+			Vector3[] v = sharedMesh.vertices;
+			int[] t = sharedMesh.triangles;
+			Vector2[] uv = sharedMesh.uv;
+			Matrix4x4 m = transform.localToWorldMatrix;
+			bool found = false;
+			for (int i = 0; i + 2 < t.Length; i += 3)
+			{
+				Vector3 a = m.MultiplyPoint3x4(v[t[i]]), e1 = m.MultiplyPoint3x4(v[t[i + 1]]) - a, e2 = m.MultiplyPoint3x4(v[t[i + 2]]) - a;
+				Vector3 p = Vector3.Cross(ray.direction, e2), s = ray.origin - a, q = Vector3.Cross(s, e1);
+				float det = Vector3.Dot(e1, p);
+				if (Math.Abs(det) < 1e-9f) continue;
+				float b1 = Vector3.Dot(s, p) / det, b2 = Vector3.Dot(ray.direction, q) / det, d = Vector3.Dot(e2, q) / det;
+				if (b1 < 0 || b2 < 0 || b1 + b2 > 1 || d < 0 || d > maxDistance || found && d >= hit.distance) continue;
+				hit.point = ray.GetPoint(d); hit.distance = d; hit.collider = this; found = true;
+				if (uv.Length == v.Length) hit.textureCoord = (1 - b1 - b2) * uv[t[i]] + b1 * uv[t[i + 1]] + b2 * uv[t[i + 2]];
+			}
+			return found;
+		}
 	}
 
 	public partial class Texture
