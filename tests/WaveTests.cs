@@ -333,14 +333,19 @@ public class WaveTests
 	public void TheWavesGroupGrowsWithItsNumberAndBringsTheKindsItsTipsIntroduce()
 	{
 		Fala(1);
+		Host.Execute("wait 5");
+		Assert.Empty(Zombie);
+		Host.Execute("press Zacznij");
 		Assert.Equal("chiggen,chiggen,chiggen", Rodzaje());
 		Fala(5);
+		Host.Execute("press Zacznij");
 		Assert.Equal("chiggen,deadboom,deadboom", Rodzaje());
 		Fala(19);
+		Host.Execute("press Zacznij");
 		Assert.Equal("chiggen,deadboom,deadmama,spitter,vomitter", Rodzaje());
 		Fala(37);
-		Assert.Equal("bomba,boomspit,deadboom,deadmama,infectoid,spitter,vomitter", Rodzaje());
 		Host.Execute("press Zacznij");
+		Assert.Equal("bomba,boomspit,deadboom,deadmama,infectoid,spitter,vomitter", Rodzaje());
 		Zombie.Select(o => o.GetComponent<WrogRuchWalkaProgram>()).First(w => w.zBomba).zmniejszZycie(100);
 		Assert.Equal(1, Ster.bombaUbitychTeraz);
 		Assert.Equal(11, ZapisGry.zapisGry.tenPoziomDosw);

@@ -108,7 +108,6 @@ public partial class SterujacyProgram : MonoBehaviour  {
 			poziomText.text = "X";
 		}
 		kuraWrog = Resources.Load ("kura-wrog") as GameObject;
-		WypuscZombie();
 		// These coroutines are started by string name. Renaming the coroutine methods breaks these
 		// calls without any compile error.
 		StartCoroutine("NapiszIloscJajRuty");

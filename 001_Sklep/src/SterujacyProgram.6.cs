@@ -7,12 +7,14 @@ public partial class SterujacyProgram : MonoBehaviour {
 
 	/// <summary>
 	/// The start button on the start board (zacznnijPrzycisk). The board closes, which also ends
-	/// the elixir-ad button loop; the count of both sides starts in Update and the hen can roll eggs.
+	/// the elixir-ad button loop; the wave's zombies come out, the count of both sides starts in
+	/// Update and the hen can roll eggs.
 	/// </summary>
 	public void Zacznij(){
 		tablicaStartowa.SetActive(false);
 		zacznijGre = true;
 		kura.GetComponent<SojuszRuchWalkaProgram>().zaczete = true;
+		WypuscZombie();
 	}
 
 	/// <summary>

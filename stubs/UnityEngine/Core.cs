@@ -74,6 +74,14 @@ namespace UnityEngine
 			if (levelToLoad != null) LoadScene(levelToLoad);
 		}
 
+		/// <summary>The scripts of a scene just loaded start as the next frame begins, before its input (a click).</summary>
+		public static void StartScripts()
+		{
+			foreach (GameObject go in objects.ToArray())
+				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
+					if (!go.destroyed && go.activeInHierarchy && mb.enabled) Guard(() => mb.StartOnce());
+		}
+
 		/// <summary>As the engine does, an exception in a script is logged and the frame goes on.</summary>
 		internal static void Guard(Action a)
 		{
@@ -470,6 +478,12 @@ namespace UnityEngine
 
 		internal override void FrameUpdate()
 		{
+			if (StartOnce()) Call("Update");
+		}
+
+		/// <summary>Awake and Start where they have not run yet; false when they leave the script gone or off.</summary>
+		internal bool StartOnce()
+		{
 			if (!awake) WakeUp();
 			if (!started)
 			{
@@ -477,9 +491,9 @@ namespace UnityEngine
 				object r = Call("Start");
 				if (r is IEnumerator) StartCoroutine((IEnumerator)r);
 				Call("OnBecameVisible");
-				if (destroyed || !enabled) return;
+				if (destroyed || !enabled) return false;
 			}
-			Call("Update");
+			return true;
 		}
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
