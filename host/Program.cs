@@ -34,6 +34,7 @@ public static partial class Host
 		Engine.SceneBuilder = BuildScene;
 		Engine.PrefabBuilder = BuildPrefab;
 		ZapisGry.zapisGry = null;
+		Social.Active = new UnityEngine.SocialPlatforms.Local();
 		new GameObject("ZapisGry").AddComponent<ZapisGry>();
 		Engine.LoadScene(scene);
 		Engine.Step();
@@ -108,6 +109,16 @@ public static partial class Host
 			}
 		}
 		throw new ArgumentException("no active script has " + method);
+	}
+
+	/// <summary>`signin no` (or `yes`, the default): the player refuses (or takes) the sign-in on the
+	/// service's own screen, so the sign-ins that follow fail (or succeed).</summary>
+	[Command("signin")]
+	static string SignIn(string[] w, string line)
+	{
+		if (w.Length < 2 || w[1] != "yes" && w[1] != "no") throw new ArgumentException("signin yes|no");
+		((UnityEngine.SocialPlatforms.LocalUser)Social.localUser).refuses = w[1] == "no";
+		return "";
 	}
 
 	/// <summary>A touch on the ground at (x, 0, z): the mouse button down for one frame there.</summary>

@@ -243,16 +243,27 @@ public class WaveTests
 	public void BoardButtonsSignInOrDeclineAndRate()
 	{
 		Fala(20);
-		Obj("loginTablica").SetActive(true); // as Start shows it when the sign-in fails
+		void Refused()
+		{
+			Host.Start("menu");
+			Host.Execute("signin no");
+			Host.Execute("press GrajDalej");
+			Host.Execute("wait 0.5");
+			Assert.True(Obj("loginTablica").activeSelf);
+		}
+		Refused();
+		Host.Execute("press LogujSie");
+		Assert.True(Obj("loginTablica").activeSelf);
+		Host.Execute("signin yes");
+		Host.Execute("press LogujSie");
+		Assert.False(Obj("loginTablica").activeSelf);
+		Assert.True(Social.localUser.authenticated);
+		Assert.Equal(Color.green, Obj("zacznnijPrzycisk").GetComponent<Image>().color);
+		Refused();
 		Host.Execute("press NieLoguj");
 		Assert.True(ZapisGry.zapisGry.niePytajOcloud);
 		Assert.False(Obj("loginTablica").activeSelf);
 		Assert.Equal(Color.yellow, Obj("zacznnijPrzycisk").GetComponent<Image>().color);
-		GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
-		Obj("loginTablica").SetActive(true);
-		Host.Execute("press LogujSie");
-		Assert.True(Social.localUser.authenticated);
-		Assert.Equal(Color.green, Obj("zacznnijPrzycisk").GetComponent<Image>().color);
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", Output("press RateIt"));
 	}
 

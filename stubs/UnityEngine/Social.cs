@@ -1,5 +1,5 @@
 // Stand-in for the engine's social API (UnityEngine.Social, UnityEngine.SocialPlatforms), written
-// for this project's build: one local user who signs in at once; achievements and leaderboards are
+// for this project's build: one local user who signs in at once, unless the player refuses; achievements and leaderboards are
 // kept in memory. Only what the project's scripts call.
 using System;
 using System.Collections.Generic;
@@ -20,14 +20,16 @@ namespace UnityEngine.SocialPlatforms
 		void ShowLeaderboardUI();
 	}
 
-	/// <summary>The local stand-in user: signing in always succeeds.</summary>
+	/// <summary>The local stand-in user: signing in succeeds, unless the player refuses it on the
+	/// service's own screen (refuses, the host's `signin no`); a signed-in user stays signed in.</summary>
 	public class LocalUser : ILocalUser
 	{
+		public bool refuses;
 		public bool authenticated { get; set; }
 		public void Authenticate(Action<bool> callback)
 		{
-			authenticated = true;
-			if (callback != null) callback(true);
+			authenticated |= !refuses;
+			if (callback != null) callback(authenticated);
 		}
 	}
 
