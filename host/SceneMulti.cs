@@ -28,12 +28,13 @@ public static partial class Host
 		foreach (float x in new[] { -15f, 15f })
 			Place("przeszkoda", new Type[0], go => { go.tag = "przeszkoda"; go.transform.position = new Vector3(x, 1, -5); });
 
+		// The picker's countries are the scene's own, there before its scripts wake.
+		new GameObject("comboBox").AddComponent<StyledComboBox>().AddItems(Kraje);
 		string[] pola = typeof(SterProgMP).GetFields().Where(f => f.FieldType == typeof(GameObject) || f.FieldType == typeof(Text)
 			|| f.FieldType == typeof(Texture[]) || f.FieldType == typeof(StyledComboBox)).Select(f => f.Name).ToArray();
 		GameObject podloga = Place("podloga", new[] { typeof(SterProgMP), typeof(BoxCollider) },
 			go => go.GetComponent<BoxCollider>().size = new Vector3(60, 2, 140), pola);
 		SterProgMP ster = podloga.GetComponent<SterProgMP>();
-		ster.comboBox.AddItems(Kraje);
 		foreach (FieldInfo f in typeof(SterProgMP).GetFields().Where(f => f.FieldType == typeof(GameObject) && f.Name != "piskle1przycisk"))
 			Hide((GameObject)f.GetValue(ster));
 		for (int i = 1; i <= 8; i++) Buttons["wybierzPisklak " + i] = "piskle" + i + "przycisk";

@@ -51,7 +51,11 @@ public class MultiTests
 		Start(0, 3);
 		Host.Execute("wait 1");
 		Assert.Contains("kraj: FRANCE", Host.Show());
+		Host.Start("menu");
+		Host.Execute("press GrajWSieci");
 		Host.Execute("pick 2");
+		Host.Execute("wait 1");
+		Assert.Contains("kraj: GERMANY", Host.Show());
 		Host.Start("multi");
 		Assert.Equal(2, ZapisGry.zapisGry.kraj);
 	}

@@ -84,6 +84,19 @@ public class SterProgMP : MonoBehaviour
 	private GameObject kura;
 	
 	/// <summary>
+	/// As the scene loads, before any input and before the hen reads it, the picker starts at the
+	/// saved country; a pick is saved.
+	/// </summary>
+	void Awake()
+	{
+		comboBox.SelectedIndex = ZapisGry.zapisGry.kraj;
+		comboBox.OnSelectionChanged += (wybrany) => {
+			ZapisGry.zapisGry.kraj = comboBox.SelectedIndex;
+			ZapisGry.zapisGry.Zapisz();
+		};
+	}
+	
+	/// <summary>
 	/// The master client plays the "sojusz" side: its hen is network-instantiated at "dom" and the
 	/// camera follows it; the opponent's hen, "kura-wrog-start(Clone)", is already in the room. The
 	/// fight starts at once.
@@ -91,13 +104,6 @@ public class SterProgMP : MonoBehaviour
 	void Start()
 	{
 		graczSojusz = PhotonNetwork.isMasterClient;
-		
-		// The picker starts at the saved country, before the hen reads it; a pick is saved.
-		comboBox.SelectedIndex = ZapisGry.zapisGry.kraj;
-		comboBox.OnSelectionChanged += (wybrany) => {
-			ZapisGry.zapisGry.kraj = comboBox.SelectedIndex;
-			ZapisGry.zapisGry.Zapisz();
-		};
 		
 		kura = PhotonNetwork.Instantiate("kura-moja-start", GameObject.Find("dom").transform.position, Quaternion.identity, 0);
 		agentKury = kura.GetComponent<NavMeshAgent>();
