@@ -85,7 +85,8 @@ public static partial class Host
 	public static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>();
 
 	/// <summary>What a button's click does: the public method on the first active script of the scene
-	/// that has it, after the scene's scripts have started. A greyed-out or hidden button's click does nothing.</summary>
+	/// that has it, after the scene's scripts have started. A greyed-out or hidden button's click
+	/// does nothing.</summary>
 	public static void Press(string method, int? arg = null)
 	{
 		Engine.StartScripts();

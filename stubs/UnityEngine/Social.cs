@@ -1,6 +1,6 @@
 // Stand-in for the engine's social API (UnityEngine.Social, UnityEngine.SocialPlatforms), written
-// for this project's build: one local user who signs in at once, unless the player refuses; achievements and leaderboards are
-// kept in memory. Only what the project's scripts call.
+// for this project's build: one local user who signs in at once, unless the player refuses;
+// achievements and leaderboards are kept in memory. Only what the project's scripts call.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
