@@ -894,7 +894,7 @@ public class SojuszRuchWalkaProgram : MonoBehaviour {
 		for(int i = 10; i > 0; i--) {
 			listaSojusznikow = GameObject.FindGameObjectsWithTag ("sojusz");
 			foreach(GameObject pisklak in listaSojusznikow) {
-				if(!pisklak.GetComponent<SojuszRuchWalkaProgram>().matula && pisklak!=null) {
+				if(pisklak!=null && pisklak.GetComponent<SojuszRuchWalkaProgram>()!=null && !pisklak.GetComponent<SojuszRuchWalkaProgram>().matula) {
 					pisklak.GetComponent<SojuszRuchWalkaProgram>().kura=podloga.GetComponent<SterujacyProgram>().punktPaniki;
 					pisklak.GetComponent<SojuszRuchWalkaProgram>().pisklakiDoKury=true;
 				}
