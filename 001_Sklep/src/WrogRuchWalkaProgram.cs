@@ -410,7 +410,7 @@ public class WrogRuchWalkaProgram : MonoBehaviour
 					}
 				}
 			} if (smiercWybuch || infekcja) {//wybuch i despawn
-				gameObject.tag = null;
+				gameObject.tag = "Untagged";
 
 				GameObject wybuchJaduJest = Instantiate (wybuchJadu, transform.position, transform.rotation) as GameObject;
 				Destroy (gameObject);
