@@ -30,10 +30,21 @@ public class proporcjeEkranu : MonoBehaviour
         // Only applied once at start, so later window resizes keep the old rectangle.
         Rect rect = camera.rect;
 
-        rect.x = 0;
-        rect.y = scaleheight / 2.0f;
-        rect.width = 1.0f;
-        rect.height = 1.0f - scaleheight;
+        if (scaleheight >= 0.0f)
+        {
+            rect.x = 0;
+            rect.y = scaleheight / 2.0f;
+            rect.width = 1.0f;
+            rect.height = 1.0f - scaleheight;
+        }
+        else
+        {
+            float scalewidth = targetaspect / windowaspect;
+            rect.x = (1.0f - scalewidth) / 2.0f;
+            rect.y = 0;
+            rect.width = scalewidth;
+            rect.height = 1.0f;
+        }
 
         camera.rect = rect;
 
