@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.Text;
+using System.Globalization;
 
 
 /// <summary>
@@ -238,6 +239,7 @@ public class GLUAnimation : List<GLUKeySequence>, IGLUSerializable
 		(node.Attributes.Append(doc.CreateAttribute("index"))).Value	= index.ToString();
 		(node.Attributes.Append(doc.CreateAttribute("pr"))).Value		= priority.ToString();
 		(node.Attributes.Append(doc.CreateAttribute("cd"))).Value		= ((int)conflictDecisionType).ToString();
+		(node.Attributes.Append(doc.CreateAttribute("frameTime"))).Value	= frameTime.ToString(CultureInfo.InvariantCulture);
 
 		if (loop)		(node.Attributes.Append(doc.CreateAttribute("loop"))).Value = loop.ToString();
 
@@ -278,6 +280,11 @@ public class GLUAnimation : List<GLUKeySequence>, IGLUSerializable
 
 		if (attr != null)
 			conflictDecisionType = (GLUAnimationConflictDecisionType)int.Parse(attr.Value);
+
+		attr = n.Attributes["frameTime"];
+
+		if (attr != null)
+			frameTime = float.Parse(attr.Value, CultureInfo.InvariantCulture);
 
 
 
