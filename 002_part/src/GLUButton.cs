@@ -218,7 +218,7 @@ public class GLUButton : GLULayeredTextControl, IGLUSerializable, IGLUStyleFacto
 	/// Rotation
 	/// </param>
 	public GLUButton(GLUObject parent, string name, GLUNumber x, GLUNumber y, GLUNumber width, GLUNumber height, bool visible, string text = "", GLUStyle style = null, GLURotation rotation = GLURotation.reserved)
-		: base(parent, name, x, y, width, height, visible, text, style == null ? "button" : style, GLURotation.reserved) {
+		: base(parent, name, x, y, width, height, visible, text, style == null ? "button" : style, rotation) {
 		
 		Refresh();
 		
