@@ -293,13 +293,14 @@ public class GLUCalendar : GLULayeredControl
 				// monthsPagesCount is 0. The call on the next line needs a match.
 				GLUCalendarMonth m = months.Find(delegate(GLUCalendarMonth cm) { return cm.month.Month == currentMonth.Month && cm.month.Year == currentMonth.Year; });
 				int xp = 0, yp = 0;
-				if (m.GetDay((DateTime)_date, ref xp, ref yp))
+				if (m != null && m.GetDay((DateTime)_date, ref xp, ref yp))
 				{
 					selectedDayImage.SetValues(null, xp, yp, selectedDayImage.width, selectedDayImage.height, selectedDayImage.padding);
 					selectedDayImage.visible = true;
 				}
 			}
 		}
+		else if (!disableVisualUpdates) Refresh();
 	}
 
 
@@ -382,6 +383,7 @@ public class GLUCalendar : GLULayeredControl
 		DateTime dt = DateTime.Now;
 		if (_date != null) dt = (DateTime)_date;
 		currentMonth = new DateTime(dt.Year, dt.Month, 1);
+		if (culture != null) _culture = culture;
 
 		Refresh();
 	}
@@ -403,8 +405,10 @@ public class GLUCalendar : GLULayeredControl
 			textStyle = _style.textStyle;
 			_monthsPagesCount = _style.monthsPagesCount;
 
-			// When the culture lookup returns null, the current culture is used instead.
-			CultureInfo tc = CultureInfo.GetCultureInfo(_style.cultureName);
+			// When the culture lookup fails, the current culture is used instead.
+			CultureInfo tc = null;
+			try { tc = CultureInfo.GetCultureInfo(_style.cultureName); }
+			catch (ArgumentException) { }
 			_culture = tc == null ? CultureInfo.CurrentCulture : tc;
 
 			Vector2 bs = GetDayButtonSize(textStyle);
@@ -790,17 +794,12 @@ public class GLUCalendar : GLULayeredControl
 		if (gn != null) 
 		{
 			prevButton = GLUButton.Deserialize(gn);
-			// A deserialized button still needs the press handler attached, just as the prevButton
-			// setter does.
-			AddChild(prevButton, true);
-			prevButton.OnPress += PrevButtonPress;
+			// The prevButton setter attaches the press handler and adds the child.
 		}
 		gn = n["nextButton"];
 		if (gn != null)
 		{
 			nextButton = GLUButton.Deserialize(gn);
-			AddChild(nextButton, true);
-			nextButton.OnPress += NextButtonPress;
 		}
 		gn = n["monthLabel"];
 		if (gn != null)
@@ -826,7 +825,7 @@ public class GLUCalendar : GLULayeredControl
 		a = n.Attributes["date"];
 		// The date is set straight on the field, so neither currentMonth nor OnChange is updated
 		// here.
-		if (a != null) _date = DateTime.Parse(a.Value);
+		if (a != null && a.Value != "") _date = DateTime.Parse(a.Value);
 	}
 
 	public static GLUCalendar Deserialize(XmlNode n)
