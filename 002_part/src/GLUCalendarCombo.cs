@@ -231,7 +231,7 @@ public class GLUCalendarCombo : GLUComboControl, IGLUSerializable, IGLUStyleFact
 		}
 		_date = calendar.date;
 		if (_date.HasValue)
-			textEdit.text = _date.Value.ToString(_dateFormat);
+			textEdit.text = _date.Value.ToString(_dateFormat, culture);
 		else
 			textEdit.text = "";
 		if (OnChange != null)
@@ -308,6 +308,8 @@ public class GLUCalendarCombo : GLUComboControl, IGLUSerializable, IGLUStyleFact
 			n.AppendChild(calendar.SerializeToNode(doc, "calendar"));
 		}
 		n.Attributes.Append(doc.CreateAttribute("dateFormat")).Value = dateFormat;
+		if (_culture != null)
+			n.Attributes.Append(doc.CreateAttribute("culture")).Value = _culture.Name;
 		// A null date is written as an empty string, which fails to parse on reading and leaves
 		// the date as it was.
 		n.Attributes.Append(doc.CreateAttribute("date")).Value = date.ToString();
