@@ -22,7 +22,7 @@ public struct GLUColorOperand {
         if (c.TryParseColor(s))
             return c;
         else
-            return (GLUColorOperand)(string)null;
+            return new GLUColorOperand(0f, 0f, 0f, 0f);
     }
 
     public bool TryParseColor(string s) {
