@@ -313,9 +313,11 @@ public class GLUComboControl : GLUControl, IGLUTextControl {
       serializeChildren = false;
     // Clearing _style before base serialization keeps the base from writing a style reference
     // while children are written inline.
+    var savedStyle = _style;
     if (serializeChildren)
       _style = null;
     ctrl = base.SerializeToNode(doc, nodeName);
+    _style = savedStyle;
     if (serializeChildren)
     { // serialize childs if no Styles are used
       ctrl.AppendChild(textEdit.SerializeToNode(doc, "textEdit"));
