@@ -71,6 +71,7 @@ public class GLUCurve
 	
 	public void KeysChanged()
 	{
+		currentIndex = -1;
 		keys.Sort( KeyTimeComparer );
 	}
 	
@@ -92,6 +93,7 @@ public class GLUCurve
 	
 	public void Clear()
 	{
+		currentIndex = -1;
 		keys.Clear();
 	}
 	
@@ -182,7 +184,7 @@ public class GLUCurve
 				{
 					if ( preWrapMode == WrapMode.Loop )
 					{	if (range != 0)
-						time += (int)( (time) / range  + 1) * range ;
+						time -= Mathf.Floor( (time) / range ) * range ;
 						index = KeyByTime( time );  // find first key greater than TIME
 						if ( index > -1 )
 						if (index > 0) // key found is not the first one

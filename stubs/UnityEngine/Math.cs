@@ -57,6 +57,7 @@ namespace UnityEngine
 
         // Unity's Round rounds halves to the even neighbour (as System.Math.Round does).
         public static float Round(float f) { return (float)Math.Round(f); }
+        public static float Floor(float f) { return (float)Math.Floor(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
