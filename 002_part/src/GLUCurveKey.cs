@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// This is a value type, so a key read from a collection must be written back after it is changed.
@@ -57,7 +58,7 @@ public struct GLUCurveKey
 	public override string ToString ()
 	{
 		// The order must match the text constructor. The mode is written as its integer.
-		return string.Format ("({0}, {1}, {2}, {3}, {4})", 
+		return string.Format (CultureInfo.InvariantCulture, "({0}, {1}, {2}, {3}, {4})", 
 		                      _time, _value, 
 		                      GLUVector2Serializer.Vector2ToString (inTangent),
 		                      GLUVector2Serializer.Vector2ToString (outTangent),
@@ -74,11 +75,11 @@ public struct GLUCurveKey
 		string word = GLUString.GetWord (ref i, text, ", (", ""); // bounded by ", (", the chars to eat at beginning and no chars to eat at the end
 		if (word != "")
 		{
-			_time = float.Parse (word);
+			_time = float.Parse (word, CultureInfo.InvariantCulture);
 			word = GLUString.GetWord (ref i, text, ", ", "");
 			if (word != "")
 			{
-				_value = float.Parse(word);
+				_value = float.Parse(word, CultureInfo.InvariantCulture);
 				word = GLUString.GetWord (ref i, text, ", ", '(', ')', ""); // bounded by ", ". the chars to eat at the begining '(' and chars to eat ')'
 				if (word != "")
 				{
