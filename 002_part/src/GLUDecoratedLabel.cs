@@ -400,6 +400,7 @@ public class GLUDecoratedLabel : GLULayeredControl, IGLUSerializable {
                 }
             } catch {
                 Debug.Log("Error c=" + c.character);
+                i++;
             }
         }
 
@@ -545,7 +546,7 @@ public class GLUDecoratedLabel : GLULayeredControl, IGLUSerializable {
 
             // The first word of each line is trimmed on the left, and its height starts the row
             // height.
-            if (firstWord) {
+            if (firstWord && w != null) {
                 lineWidthWithoutSpaces = w.rect.width;
                 w.LTrim(ts);
                 mh = w.rect.height;
