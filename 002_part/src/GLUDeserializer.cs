@@ -112,6 +112,7 @@ public class GLUDeserializer
 		if (vt == null) 
 		{
 			GLUDebug.LogError("Cannot get type " + valueType);
+			return;
 		}
 		
 		mi = obj.GetType().GetMethod("Add", new Type[]{vt}) ;
@@ -192,7 +193,7 @@ public class GLUDeserializer
 				doc.Load(stream);  
 			}
 		}
-		XmlNode firstNode = doc.ChildNodes[1]; //childNodes[0] is <?xml version="1.0" encoding="utf-8"?> (maybe)
+		XmlNode firstNode = doc.DocumentElement; //root element, whether or not <?xml version="1.0" encoding="utf-8"?> is present
 		LoadDataFromXMLNode(obj, firstNode);		
 		InvokeCompleteDeserialization(obj, obj.GetType());
 	}
@@ -425,9 +426,11 @@ public class GLUDeserializer
 							{
 								o = InvokeParameterlessConstructor(valueType);
 								if (o != null)
+								{
+									InvokePrepareDeserialization(o, valueType);
 									LoadDataFromXMLNode(o, internalNode);
+								}
 							}
-							InvokePrepareDeserialization(o, valueType);
 						}
 					}
 					else
@@ -453,9 +456,11 @@ public class GLUDeserializer
 								{
 									o = InvokeParameterlessConstructor(valueType);
 									if (o != null)
+									{
+										InvokePrepareDeserialization(o, valueType);
 										LoadDataFromXMLNode(o, internalNode);
+									}
 								}
-								InvokePrepareDeserialization(o, valueType);
 							}
 						}
 					}
@@ -493,7 +498,7 @@ public class GLUDeserializer
 			doc.XmlResolver = null;
 			doc.Load(fileName);
 			
-			XmlNode firstNode = doc.ChildNodes[1]; //childNodes[0] is <?xml version="1.0" encoding="utf-8"?>
+			XmlNode firstNode = doc.DocumentElement; //root element, whether or not <?xml version="1.0" encoding="utf-8"?> is present
 			var d = new T();
 			LoadDataFromXMLNode(d, firstNode);
 			return d;
@@ -532,7 +537,7 @@ public class GLUDeserializer
 			doc.Load(fileName);
 		else
 			return null;
-		XmlNode firstNode = doc.ChildNodes[1]; //0 is <?xml version="1.0" encoding="utf-8"?>
+		XmlNode firstNode = doc.DocumentElement; //root element, whether or not <?xml version="1.0" encoding="utf-8"?> is present
 		string strType = GetNodeType(firstNode);
 		Type t = GLU.GetType(strType);
 		if (t == null)
