@@ -629,7 +629,8 @@ public class GLUForm : GLULayeredTextControl, IGLUPopupContainer {
             }
 
         RenderTexture oldRenderTarget = RenderTexture.active;
-        RenderTexture.active = RenderTexture.GetTemporary((int)width, (int)height, 24, RenderTextureFormat.ARGB32);
+        RenderTexture tempRenderTarget = RenderTexture.GetTemporary((int)width, (int)height, 24, RenderTextureFormat.ARGB32);
+        RenderTexture.active = tempRenderTarget;
 
         Rect oldv = GLU.viewport;
         GLU.viewport = Rect.MinMaxRect(0, 0, (int)width, (int)height);
@@ -647,6 +648,7 @@ public class GLUForm : GLULayeredTextControl, IGLUPopupContainer {
         else _snapshot.texture = snap;
 
         RenderTexture.active = oldRenderTarget;
+        RenderTexture.ReleaseTemporary(tempRenderTarget);
 
         if (t != null)
             if (t.monoBehaviour.camera != null) {

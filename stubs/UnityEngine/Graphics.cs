@@ -170,6 +170,7 @@ namespace UnityEngine
 		}
 
 		public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) { return new RenderTexture(width, height, depth, format); }
+		public static void ReleaseTemporary(RenderTexture temp) { temp.Release(); }
 		public void Release() { }
 	}
 
