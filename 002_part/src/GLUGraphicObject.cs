@@ -228,10 +228,18 @@ public class GLUGraphicObject : GLUObject
 
         if (sOver)
         {
-            // The fallback drops the style reference from the object itself, so after saving, the
-            // next refresh no longer sees a style and ApplyStyle is not run again.
+            // The fallback clears the style reference only while the base serialization runs,
+            // and restores it afterwards.
+            GLUStyle savedStyle = _style;
             _style = null;
-            node = base.SerializeToNode(doc, nodeName);
+            try
+            {
+                node = base.SerializeToNode(doc, nodeName);
+            }
+            finally
+            {
+                _style = savedStyle;
+            }
         }
 
 		return node;
