@@ -292,7 +292,8 @@ public class GLUInternalImage : GLUInternalGraphic
     {
         base.Assign(ig);
 
-        // Rotation is not copied, so a clone keeps its own rotation.
+        // Rotation is not copied, so an image assigned in place keeps its own rotation; Clone
+        // copies it.
         if (ig is GLUInternalImage)
             borders = (ig as GLUInternalImage).borders;        
     }
@@ -301,6 +302,7 @@ public class GLUInternalImage : GLUInternalGraphic
     {
         GLUInternalImage n = new GLUInternalImage();
         n.Assign(this);
+        n.rotation = rotation;
         return n;
     }
 
