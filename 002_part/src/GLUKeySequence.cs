@@ -132,9 +132,9 @@ public class GLUKeySequence : IGLUSerializable {
         else
             node = GLUSerializer.CreateNode(this, doc, nodeName);
 
-        // The float is written and later parsed with the current culture. Wrap modes are written
+        // The float is written and later parsed with the invariant culture. Wrap modes are written
         // as their int values, e.g. ClampForever as "8".
-        node.Attributes.Append(doc.CreateAttribute("ts")).Value = this.transitionSpeed.ToString();
+        node.Attributes.Append(doc.CreateAttribute("ts")).Value = this.transitionSpeed.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		node.Attributes.Append(doc.CreateAttribute("pre")).Value = ((int)this.preWrapMode).ToString();
 		node.Attributes.Append(doc.CreateAttribute("post")).Value = ((int)this.postWrapMode).ToString();
         
@@ -157,7 +157,7 @@ public class GLUKeySequence : IGLUSerializable {
 
         attr = n.Attributes["ts"];
         if(attr != null)
-            transitionSpeed = float.Parse(attr.Value);
+            transitionSpeed = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 
 		attr = n.Attributes["pre"];
 		if(attr != null)
