@@ -83,7 +83,7 @@ public class GLULayeredControl : GLUControl, IGLUSerializable, IGLUStyleFactory
 			GLUNumber height,
 			GLUPadding padding,
 			bool visible,
-			params GLUInternalGraphic[] layers): base(parent,name,x,y,width,height,padding,true)
+			params GLUInternalGraphic[] layers): base(parent,name,x,y,width,height,padding,visible)
 	{
 		// Suppressed so the bulk add raises no OnChange. Parents are set by hand first because
 		// LayerAdded skips them.
