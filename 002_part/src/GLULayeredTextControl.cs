@@ -51,8 +51,11 @@ public class GLULayeredTextControl : GLULayeredControl, IGLUTextControl
 				SetTextStyle(value);
 				// Removing first keeps the handler attached once even if the setter runs again for
 				// the same style.
-				_textStyle.OnChange-= TextStyleChanged;
-				_textStyle.OnChange+= TextStyleChanged;
+				if (_textStyle != null)
+				{
+					_textStyle.OnChange-= TextStyleChanged;
+					_textStyle.OnChange+= TextStyleChanged;
+				}
 			}
 		}
 	}
