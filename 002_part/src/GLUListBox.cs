@@ -333,8 +333,11 @@ public class GLUListBox : GLUScrollView
     public void RemoveItem(GLUListItem li)
     {
         items.Remove(li);
-        li.control.visible = false;
-        li.control.tag = null;
+        if (li.control != null)
+        {
+            li.control.visible = false;
+            li.control.tag = null;
+        }
         Refresh();
     }
 
