@@ -158,8 +158,8 @@ public class GLUListItem
     	node.Attributes.Append(doc.CreateAttribute("text")).Value = this.text;
     	if(this.glyphTexture != null)
 		    node.Attributes.Append(doc.CreateAttribute("glyph")).Value = this.glyphTexture.ToString();
-    	// Stored as the type name, a comma and a space, then ToString of the value; Parse reads it
-    	// back as two words.
+    	// Stored as the type name, a comma and a space, then ToString of the value; Parse reads the
+    	// type name and takes everything after the first comma and space as the value.
     	if(obj != null)
     	    node.Attributes.Append(doc.CreateAttribute("obj")).Value = obj.GetType() + ", " + obj.ToString();
         return node;
@@ -183,7 +183,8 @@ public class GLUListItem
     	    // An unknown type name leaves obj unchanged.
     	    if(type != null)
     	    {
-    	        t = GLUString.GetWord(ref ci, curattr.Value, " ,");
+    	        int sep = curattr.Value.IndexOf(", ");
+    	        t = sep >= 0 ? curattr.Value.Substring(sep + 2) : GLUString.GetWord(ref ci, curattr.Value, " ,");
     	        obj = GLUDeserializer.Parse(type, t);
     	    }
     	}
