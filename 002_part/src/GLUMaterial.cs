@@ -52,7 +52,9 @@ public class GLUMaterial : IGLUSerializable
 	/// when it is assigned again.
 	/// </summary>
 	void SetMainTexture(GLUTexture value)
-	{	_mainTexture = value;
+	{	if (_mainTexture != null)
+			_mainTexture.OnChange -= TextureChanged;
+		_mainTexture = value;
 		if (_mainTexture != null)
 		{	_mainTexture.OnChange -= TextureChanged;
 			_mainTexture.OnChange += TextureChanged;
@@ -184,7 +186,7 @@ public class GLUMaterial : IGLUSerializable
 	}
 
 	public GLUMaterial(GLUMaterial source)
-	{	this.shaderName = source.shader.name;
+	{	this.shaderName = source.shaderName;
 		this._mainTexture = source.mainTexture;
 		this._color = source.color;
 		this._mainTextureOffset = source.mainTextureOffset;
@@ -208,7 +210,7 @@ public class GLUMaterial : IGLUSerializable
 		if (n == "color")
 			this.color = value;
 		else
-		if (n == "texture")
+		if (n == "texture" || n == "maintexture")
 			this.mainTexture = value;
 		else
 		if (n == "maintextureoffset")
