@@ -148,7 +148,7 @@ public class GLUMenuItem : GLUListItem, IGLUMemberHolder
 						}
 					}
 					// If no popup ancestor exists, submenu stays null here.
-					submenu.items = this.items;
+					if(submenu != null)submenu.items = this.items;
 				}
 			}
 		}
