@@ -841,8 +841,8 @@ public class GLUVScrollBar : GLUScrollBar
 		if (internalSize <= 0)
 			internalSize = 1f;
 		// Value to pixels: 25 on 0 to 100 with 80 pixels of travel gives y 20, plus the top button
-		// height. Equal min and max divide by zero here.
-		thumbnail.y = new GLUNumber(Mathf.Lerp(0f, internalSize, (scrollBarPosition - minValue) / (maxValue - minValue)) + (showButtons ? (int)decreaseButton.height : 0));
+		// height. Equal min and max place the thumbnail at the top.
+		thumbnail.y = new GLUNumber(Mathf.Lerp(0f, internalSize, maxValue != minValue ? (scrollBarPosition - minValue) / (maxValue - minValue) : 0f) + (showButtons ? (int)decreaseButton.height : 0));
 	}
 
 	/// <summary>
