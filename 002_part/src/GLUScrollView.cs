@@ -743,7 +743,7 @@ public class GLUScrollView : GLULayeredControl, IGLUScrollView, IGLUPopupContain
 
         // Scrollbars handle viewport offset
         if (horScrollBar.visible)
-            horScrollBar.SetPosition(Mathf.Lerp(horScrollBar.minValue, horScrollBar.maxValue, _viewportOffset.x / (scrollAreaBounds.width - _viewport.width)));
+            horScrollBar.SetPosition(Mathf.Lerp(horScrollBar.minValue, horScrollBar.maxValue, - _viewportOffset.x / (scrollAreaBounds.width - _viewport.width)));
         else if (showHorScrollBar)
             if (!(_viewport.width < scrollAreaBounds.width)) // Required for detection of scrollarea width change
                 SetHorScroll(0);
