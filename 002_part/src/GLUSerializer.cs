@@ -71,6 +71,7 @@ public class GLUSerializer {
 			foreach(object key in dict.Keys) 
 			{
 				item = dict[key];
+				if (item == null) continue;
 				Type ti = item.GetType();
 				// Internal child controls are skipped so controls a parent creates itself are not
 				// written twice.
