@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Xml;
 using System.Xml.Serialization;
 using System;
+using System.Globalization;
 
 [System.Serializable]
 [GLUVisualControl("Editors")]
@@ -789,16 +790,16 @@ public class GLUVector2Serializer : IGLUCustomSerializer
         float x = 0f;
         float y = 0f;
         // Reads text of the form "(x, y)". Any part that fails to parse stays at 0.
-        float.TryParse(GLUString.GetWord(ref i, text, "( ", " ,", ")"), out x);
-        float.TryParse(GLUString.GetWord(ref i, text, ", ", " )", ")"), out y);
+        float.TryParse(GLUString.GetWord(ref i, text, "( ", " ,", ")"), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x);
+        float.TryParse(GLUString.GetWord(ref i, text, ", ", " )", ")"), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y);
         return new Vector2(x, y);
     }
 	
 	public static string Vector2ToString(Vector2 v)
 	{
 		// This writes the "(x, y)" form that StringToVector2 reads back. The numbers are formatted
-		// with the current culture.
-		return string.Format("({0}, {1})", v.x, v.y);
+		// with the invariant culture.
+		return string.Format(CultureInfo.InvariantCulture, "({0}, {1})", v.x, v.y);
 	}
 }
 [GLUCustomSerializer(typeof(GLUInternalImage))]
