@@ -158,7 +158,7 @@ public class GLUTextRow
 			// hit-testing.
 			if (c.character != GLU.returnChar && c.character != GLU.newLineChar && c.character != 255)
 			{
-				GLU.LetterMesh(m, (int)c.meshBounds.xMin + horOffset, (int)(c.meshBounds.yMin + bounds.yMin), textStyle.font, textStyle.mipmap, c.character, textStyle.fontStyle, textStyle.underline, 0.0f);
+				GLU.LetterMesh(m, (int)(c.meshBounds.xMin + bounds.xMin), (int)(c.meshBounds.yMin + bounds.yMin), textStyle.font, textStyle.mipmap, c.character, textStyle.fontStyle, textStyle.underline, 0.0f);
 			}           
 		}
 	}
