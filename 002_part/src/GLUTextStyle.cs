@@ -23,6 +23,8 @@ public class GLUTextStyle
                 _texture = null;
                 if (_font != null)
                     _fontName = _font.name;
+                if (_font != null && _material != null)
+                    _material.mainTexture = texture;
                 if (OnChange != null)
                     OnChange(this);
             }
@@ -325,7 +327,7 @@ public class GLUTextStyle
 			if (name == text)
 			{
 				if (GLUStyleSheet.defaultSheet.textStyles.ContainsKey(name))
-					textStyle = GLUStyleSheet.defaultSheet.textStyles[name];
+					return new GLUTextStyle(GLUStyleSheet.defaultSheet.textStyles[name]);
 				else
 					textStyle = null;
             }
@@ -339,7 +341,7 @@ public class GLUTextStyle
                 if (sheet != null)
                 {
                     // выделяем имя стиля
-                    name = GLUString.GetWord(ref index, text, ".", "");
+                    name = GLUString.GetWord(ref index, key, ".", "");
                     if (sheet.textStyles.ContainsKey(name))
                     {
                         // если удалось взять стиль, то добавляем его в массив стилей и выходим
