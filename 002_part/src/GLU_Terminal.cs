@@ -291,7 +291,7 @@ public class GLUTerminal : GLUBaseTerminal {
 			if (drawModalBackground) {
 				// The background is built lazily. SetResolution rebuilds it when the size changes.
 				if (modalBackgroundMesh == null) UpdateModalBackground();
-				modalBackgroundMesh.Draw(offset, Vector3.one);
+				if (modalBackgroundMesh != null) modalBackgroundMesh.Draw(offset, Vector3.one);
 			}
 			modalControl.Draw(offset, Vector3.one);
 		}
@@ -367,7 +367,7 @@ public class GLUTerminal : GLUBaseTerminal {
 			}
 		}
 		GL.PopMatrix();
-		if (Application.isPlaying && (targetTexture == null)) {
+		if (targetTexture == null) {
 			monoBehaviour.camera.transform.position = oCP;
 			monoBehaviour.camera.transform.rotation = oCR;
 		} else if (Camera.current != null) {
