@@ -183,7 +183,7 @@ public class GLUHScrollBar : GLUScrollBar
 		internalSize = _width - (showButtons ? decreaseButton.width + increaseButton.width : 0) - (int)thumbnail.width;
 		if (internalSize <= 0)
 			internalSize = 1f;
-		thumbnail.x = new GLUNumber(Mathf.Lerp(0f, internalSize, (scrollBarPosition - minValue) / (maxValue - minValue)) + (showButtons ? (int)decreaseButton.width : 0));
+		thumbnail.x = new GLUNumber(Mathf.Lerp(0f, internalSize, maxValue != minValue ? (scrollBarPosition - minValue) / (maxValue - minValue) : 0f) + (showButtons ? (int)decreaseButton.width : 0));
 	}
 
 	/// <summary>
