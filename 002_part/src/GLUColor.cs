@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System;
 
 /*
@@ -89,6 +90,6 @@ public struct GLUColor
 
 	public override string ToString()
 	{
-		return "(" + r + "," + g + "," + b + "," + a + ")";
+		return string.Format(CultureInfo.InvariantCulture, "({0},{1},{2},{3})", r, g, b, a);
 	}
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [Serializable]
 public struct GLUColorOperand {
@@ -10,7 +11,7 @@ public struct GLUColorOperand {
     public float a;
 
     public override string ToString() {
-        return "("+r+","+g+","+b+","+a+")";
+        return string.Format(CultureInfo.InvariantCulture, "({0},{1},{2},{3})", r, g, b, a);
     }
 
     public static bool TryParse(string s, ref GLUColor c) {
@@ -32,10 +33,10 @@ public struct GLUColorOperand {
             // set differs per component so the leading "(" and trailing ")" are skipped. A failed
             // float parse leaves that component at 0 and still returns true; only an exception
             // from GetWord returns false.
-            float.TryParse(GLUString.GetWord(ref pos, s, "(, "), out r);
-            float.TryParse(GLUString.GetWord(ref pos, s, ", "), out g);
-            float.TryParse(GLUString.GetWord(ref pos, s, ", "), out b);
-            float.TryParse(GLUString.GetWord(ref pos, s, "), "), out a);
+            float.TryParse(GLUString.GetWord(ref pos, s, "(, "), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out r);
+            float.TryParse(GLUString.GetWord(ref pos, s, ", "), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out g);
+            float.TryParse(GLUString.GetWord(ref pos, s, ", "), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out b);
+            float.TryParse(GLUString.GetWord(ref pos, s, "), "), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out a);
         } catch {
             return false;
         }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Registers this serializer for Quaternion values; only the string form is supported.
@@ -43,7 +44,7 @@ public class GLUQuaternionSerializer : IGLUCustomSerializer
 	// Returns "(x, y, z, w)"
 	public static string QuaternionToString(Quaternion q)
 	{
-		return string.Format("({0}, {1}, {2}, {3})", q.x, q.y, q.z, q.w);
+		return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2}, {3})", q.x, q.y, q.z, q.w);
 	}
 	
 	/// <summary>
@@ -59,10 +60,10 @@ public class GLUQuaternionSerializer : IGLUCustomSerializer
 		float w = 0f;
 		try
 		{
-			x = float.Parse(GLUString.GetWord(ref i, text, "( ", " ,", ")"));
-			y = float.Parse(GLUString.GetWord(ref i, text, ", ", " ,", ")"));
-			z = float.Parse(GLUString.GetWord(ref i, text, ", ", " ,", ")"));
-			w = float.Parse(GLUString.GetWord(ref i, text, ", ", " ,)", ")"));
+			x = float.Parse(GLUString.GetWord(ref i, text, "( ", " ,", ")"), CultureInfo.InvariantCulture);
+			y = float.Parse(GLUString.GetWord(ref i, text, ", ", " ,", ")"), CultureInfo.InvariantCulture);
+			z = float.Parse(GLUString.GetWord(ref i, text, ", ", " ,", ")"), CultureInfo.InvariantCulture);
+			w = float.Parse(GLUString.GetWord(ref i, text, ", ", " ,)", ")"), CultureInfo.InvariantCulture);
 		}
 		catch
 		{

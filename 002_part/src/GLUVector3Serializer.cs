@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Registers this serializer for Vector3 values; only the string form is supported, both XML node
@@ -18,11 +19,10 @@ public class GLUVector3Serializer : IGLUCustomSerializer
 	public object Deserialize(string text)
 	{
 		i = 0;
-		// float.Parse uses the current culture, so text written with a comma decimal separator on
-		// one machine may not read back on another.
-		return new Vector3(float.Parse(GLUString.GetWord(ref i, text, "( ", " ,", ")")),
-		                   float.Parse(GLUString.GetWord(ref i, text, ", ", " ,)", ")")),
-		                   float.Parse(GLUString.GetWord(ref i, text, ", ", " )", ")")));
+		// Numbers are read with the invariant culture, as Serialize writes them.
+		return new Vector3(float.Parse(GLUString.GetWord(ref i, text, "( ", " ,", ")"), CultureInfo.InvariantCulture),
+		                   float.Parse(GLUString.GetWord(ref i, text, ", ", " ,)", ")"), CultureInfo.InvariantCulture),
+		                   float.Parse(GLUString.GetWord(ref i, text, ", ", " )", ")"), CultureInfo.InvariantCulture));
 		
 	}
 	
@@ -48,7 +48,7 @@ public class GLUVector3Serializer : IGLUCustomSerializer
 		{
             GLUDebug.LogError("Error converting " + obj + " to VEctor3");
 		}
-		return string.Format("({0}, {1}, {2})", v.x, v.y, v.z);
+		return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2})", v.x, v.y, v.z);
 	}
 	
 	public static IGLUCustomSerializer GetInstance()
@@ -66,15 +66,15 @@ public class GLUVector3Serializer : IGLUCustomSerializer
 	public static Vector3 StringToVector3(string text)
 	{
 		i = 0;
-		return new Vector3(float.Parse(GLUString.GetWord(ref i, text, "( ", " ,", ")")),
-		                   float.Parse(GLUString.GetWord(ref i, text, ", ", " ,", ")")),
-		                   float.Parse(GLUString.GetWord(ref i, text, ", ", " )", ")")));
+		return new Vector3(float.Parse(GLUString.GetWord(ref i, text, "( ", " ,", ")"), CultureInfo.InvariantCulture),
+		                   float.Parse(GLUString.GetWord(ref i, text, ", ", " ,", ")"), CultureInfo.InvariantCulture),
+		                   float.Parse(GLUString.GetWord(ref i, text, ", ", " )", ")"), CultureInfo.InvariantCulture));
 		
 	}
 	
 	public static string Vector3ToString(Vector3 v)
 	{
-		return string.Format("({0}, {1}, {2})", v.x, v.y, v.z);
+		return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2})", v.x, v.y, v.z);
 	}
 
 }
