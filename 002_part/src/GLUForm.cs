@@ -713,9 +713,7 @@ public class GLUForm : GLULayeredTextControl, IGLUPopupContainer {
         // referenced by the file.
         xdoc.XmlResolver = null;
         if (File.Exists(filename)) xdoc.Load(filename); else return null;
-        // Index 1 skips the first child node, so the file is expected to start with an XML
-        // declaration followed by the form element.
-        var n = xdoc.ChildNodes[1];
+        var n = xdoc.DocumentElement;
         var t = GLUDeserializer.GetNodeType(n);
         Type type = GLU.GetType(t);
         if (type == null) GLUDebug.LogError("Getting object type Failed. Node name = " + n.Name + ", type = " + t);

@@ -1194,9 +1194,7 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
 	{
 		XmlDocument doc = new XmlDocument();
 		doc.Load(filename+".xml");
-		// ChildNodes[1] takes the second top-level node, which assumes the document starts with an
-		// XML declaration followed by the root element.
-		XmlNode np = doc.ChildNodes[1];
+		XmlNode np = doc.DocumentElement;
 		T obj = new T();
 		GLUDeserializer.LoadDataFromXMLNode(obj, np);
 		obj.Initialize();
@@ -1239,7 +1237,7 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
 		XmlDocument doc = new XmlDocument();
 		if (File.Exists(filename)) {
 			doc.Load(filename);
-			XmlNode np = doc.ChildNodes[1];
+			XmlNode np = doc.DocumentElement;
 			GLUDeserializer.LoadDataFromXMLNode(this, np);
 			// Loading from a file runs the CompleteDeserialization hook, which turns visual
 			// updates back on; the generic Load<T> does not call it.
@@ -1264,7 +1262,7 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
 				doc.Load(ms);
 			}
 		}
-		XmlNode np = doc.ChildNodes[1];
+		XmlNode np = doc.DocumentElement;
 		GLUDeserializer.LoadDataFromXMLNode(this, np);
 		GLUDeserializer.InvokeCompleteDeserialization(this, GetType());
 	}
@@ -1297,7 +1295,7 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
 		// A missing file returns null without logging, unlike LoadContent, which logs a warning.
 		if (File.Exists(filename)) doc.Load(filename);
 		else return null;
-		var np = doc.ChildNodes[1];
+		var np = doc.DocumentElement;
 		string ot = GLUDeserializer.GetNodeType(np);
 		System.Type t = GLU.GetType(ot);
 		if (t == null) GLUDebug.LogError("Getting object type Failed. Node name = "+np.Name+", type = "+ot);
