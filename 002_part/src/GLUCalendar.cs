@@ -741,7 +741,7 @@ public class GLUCalendar : GLULayeredControl
 		base.Destroy();
 
 		_culture = null;
-		style = null;
+		_style = null;
 
 		ml.Destroy();
 		ml = null;
@@ -757,6 +757,7 @@ public class GLUCalendar : GLULayeredControl
 		if (style is GLUCalendarStyle) if ((style as GLUCalendarStyle).CheckObject(this, true)) em = false;
 		// With no matching calendar style sheet, the style reference is dropped and every
 		// look-related setting is written inline on the node.
+		GLUStyle savedStyle = _style;
 		if (em) _style = null;
 		XmlNode result = base.SerializeToNode(doc, nodeName);
 
@@ -778,6 +779,7 @@ public class GLUCalendar : GLULayeredControl
 		// date is written whether or not the style is inlined. A null date gives an empty string.
 		result.Attributes.Append(doc.CreateAttribute("date")).Value = date.ToString();
 
+		_style = savedStyle;
 		return result;
 	}
 

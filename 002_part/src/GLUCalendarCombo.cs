@@ -300,6 +300,7 @@ public class GLUCalendarCombo : GLUComboControl, IGLUSerializable, IGLUStyleFact
 		if (_style is GLUCalendarComboStyle)
 			if ((style as GLUCalendarComboStyle).CheckObject(this))
 				createAndIncludeStyle = false;
+		GLUStyle savedStyle = _style;
 		if (createAndIncludeStyle)
 			_style = null;
 		n = base.SerializeToNode(doc, nodeName);
@@ -313,6 +314,7 @@ public class GLUCalendarCombo : GLUComboControl, IGLUSerializable, IGLUStyleFact
 		// A null date is written as an empty string, which fails to parse on reading and leaves
 		// the date as it was.
 		n.Attributes.Append(doc.CreateAttribute("date")).Value = date.ToString();
+		_style = savedStyle;
 		return n;
 	}
 

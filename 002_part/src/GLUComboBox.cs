@@ -247,6 +247,7 @@ public class GLUComboBox : GLUComboControl, IGLUSerializable, IGLUStyleFactory
 		// style is dropped and the full list box with its row count is written.
 		if (_style is GLUComboBoxStyle) if ((style as GLUComboBoxStyle).CheckObject(this)) store = false;
 
+		GLUStyle savedStyle = _style;
 		if (store) _style = null;
 		n = base.SerializeToNode(doc, nodeName);
 
@@ -263,6 +264,7 @@ public class GLUComboBox : GLUComboControl, IGLUSerializable, IGLUStyleFactory
 
 		if (text != null) n.Attributes.Append(doc.CreateAttribute("text")).Value = text;
 
+		_style = savedStyle;
 		return n;
 	}
 

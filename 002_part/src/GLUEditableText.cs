@@ -1318,6 +1318,7 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
             if ((style as GLUEditableTextStyle).CheckObject(this, true))
                 createNew = false;
 
+        GLUStyle savedStyle = _style;
         if (createNew)
             _style = null;
 
@@ -1344,6 +1345,7 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
 
         result.Attributes.Append(doc.CreateAttribute("text")).Value = _text;
 
+        _style = savedStyle;
         return result;
     }
 

@@ -858,12 +858,13 @@ public class GLUForm : GLULayeredTextControl, IGLUPopupContainer {
     /// <summary>
     /// When the form's style already describes this form (CheckObject), only the style reference is
     /// written. Otherwise the style is dropped and the close button and titleHeight are written out
-    /// explicitly. Setting _style to null here is permanent for this instance.
+    /// explicitly. The style is cleared only while the node is written.
     /// </summary>
     public override XmlNode SerializeToNode(XmlDocument doc, string nodeName = "") {
         var neededSerializeStyle = true;
         if (style is GLUFormStyle)
             if ((style as GLUFormStyle).CheckObject(this, true)) neededSerializeStyle = false;
+        GLUStyle savedStyle = _style;
         if (neededSerializeStyle) _style = null;
         XmlNode result = base.SerializeToNode(doc, nodeName);
         if (neededSerializeStyle) {
@@ -882,6 +883,7 @@ public class GLUForm : GLULayeredTextControl, IGLUPopupContainer {
             var childrenNode = result.AppendChild(doc.CreateNode(XmlNodeType.Element, "children", ""));
             foreach (var child in children) childrenNode.AppendChild(child.SerializeToNode(doc));            
         }
+        _style = savedStyle;
         return result;
     }
 

@@ -231,6 +231,7 @@ public class GLUInternalImage : GLUInternalGraphic
             if ((style as GLUInternalImageStyle).CheckObject(this, true))
                 _styleNotSuitable = false;
 
+        GLUStyle savedStyle = _style;
         if (_styleNotSuitable)
             _style = null;
 
@@ -244,6 +245,7 @@ public class GLUInternalImage : GLUInternalGraphic
                 v.Attributes.Append(doc.CreateAttribute("rotation")).Value = rotation.ToString();
         }
 
+        _style = savedStyle;
         return v;
     }
 

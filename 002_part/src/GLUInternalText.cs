@@ -719,6 +719,7 @@ public class GLUInternalText : GLUInternalGraphic
 		
 		// When the style no longer matches the control, the style reference is dropped and the
 		// text properties are written out as attributes instead.
+		GLUStyle savedStyle = _style;
 		if (stylizeProperties) _style = null;
 
 		XmlNode n = base.SerializeToNode(doc, nodeName);
@@ -745,6 +746,7 @@ public class GLUInternalText : GLUInternalGraphic
         // Text is always written, because a style never holds it.
         a4.Value = text;
 	
+		_style = savedStyle;
 		return n;
 	}
 	

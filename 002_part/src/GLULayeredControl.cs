@@ -426,8 +426,9 @@ public class GLULayeredControl : GLUControl, IGLUSerializable, IGLUStyleFactory
 				savingStyle = false;
 
 
-      // When saving inline, the style is cleared so no style reference is written. _style stays
-      // null after this call.
+      // When saving inline, the style is cleared so no style reference is written, and restored
+      // at the end.
+      GLUStyle savedStyle = _style;
       if (savingStyle)	_style = null; 
 
 		XmlNode n = base.SerializeToNode(doc, nodeName);
@@ -441,6 +442,7 @@ public class GLULayeredControl : GLUControl, IGLUSerializable, IGLUStyleFactory
 				foreach (GLUInternalGraphic ig in _layers) layers.AppendChild(ig.SerializeToNode(doc, ""));
 			}
 		}
+		_style = savedStyle;
 		return n;
 	}
 	

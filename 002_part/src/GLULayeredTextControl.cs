@@ -181,6 +181,7 @@ public class GLULayeredTextControl : GLULayeredControl, IGLUTextControl
 			if ((style as GLULayeredControlStyle ).CheckObject(this, true))
 				savingStyle = false;
 		
+		GLUStyle savedStyle = _style;
 		if (savingStyle) _style = null;
 		
 		
@@ -188,6 +189,7 @@ public class GLULayeredTextControl : GLULayeredControl, IGLUTextControl
 			// Text is written only when not empty, whether or not the style is saved.
 			if (text != "") n.Attributes.Append(doc.CreateAttribute("text")).Value = text;
 		
+		_style = savedStyle;
 		return n;
 	}
 	

@@ -548,6 +548,7 @@ public class GLUListBox : GLUScrollView
                 saveStyle = false;
         // When the style does not match this object, the style reference is cleared and the items
         // control is written inline instead.
+        GLUStyle savedStyle = _style;
         if (saveStyle) _style = null;
         XmlNode node = base.SerializeToNode(doc, nodeName);
         if (saveStyle) node.AppendChild(itemsControl.SerializeToNode(doc, false, "itemsControl"));
@@ -562,6 +563,7 @@ public class GLUListBox : GLUScrollView
                 foreach (GLUListItem li in this.items)
                     items.AppendChild(li.SerializeToNode(doc));
             }
+        _style = savedStyle;
         return node;
     }
 

@@ -670,6 +670,7 @@ public class GLUPopupMenu : GLULayeredControl, IGLUPopupMenu
 				ouputStyle = false;
 
 		// Clears the style field, so it is not serialized as a reference.
+		GLUStyle savedStyle = _style;
 		if (ouputStyle)
 			_style = null;
 
@@ -684,6 +685,7 @@ public class GLUPopupMenu : GLULayeredControl, IGLUPopupMenu
 			foreach (GLUListItem li in this.items)
 				items.AppendChild(li.SerializeToNode(doc));
 		}
+		_style = savedStyle;
 		return n;
 	}
 

@@ -310,6 +310,7 @@ public class GLUSceneSelector : GLULayeredControl {
             if ((style as GLUSceneSelectorStyle).CheckObject(this))
                 saveStyle = false;
 
+        GLUStyle savedStyle = _style;
         if (saveStyle) {
             // The style reference is cleared before the base call so the base serializer does not
             // write a style that does not match.
@@ -332,6 +333,7 @@ public class GLUSceneSelector : GLULayeredControl {
             node.Attributes.Append(doc.CreateAttribute("healthBarOffset")).Value = GLUVector2Serializer.Vector2ToString(healthBarOffset);
         }
 
+        _style = savedStyle;
         return node;
     }
 

@@ -525,6 +525,7 @@ public class GLUScrollBar : GLUControl, IGLUSerializable, IGLUStyleFactory, IGLU
 		if (style is GLUScrollBarStyle)
 			if ((style as GLUScrollBarStyle).CheckObject(this))
 				createAndIncludeStyle = false;
+		GLUStyle savedStyle = _style;
 		if (createAndIncludeStyle)
 			_style = null;
 		XmlNode n = base.SerializeToNode(doc, nodeName);
@@ -565,6 +566,7 @@ public class GLUScrollBar : GLUControl, IGLUSerializable, IGLUStyleFactory, IGLU
 			n.Attributes.Append(doc.CreateAttribute("scrollBarPosition")).Value = _scrollBarPosition.ToString();
 		if (!_showButtons)
 			n.Attributes.Append(doc.CreateAttribute("showButtons")).Value = showButtons.ToString();
+		_style = savedStyle;
 		return n;
 	}
 

@@ -1668,6 +1668,7 @@ public class GLUScrollView : GLULayeredControl, IGLUScrollView, IGLUPopupContain
         // A style that no longer matches the control is dropped, and the bar styles and
         // non-default settings are written inline instead. The values 2 are the default offsets
         // and are left out.
+        GLUStyle savedStyle = _style;
         if (copyStyle) _style = null;
 
         XmlNode node = base.SerializeToNode(doc, nodeName);
@@ -1710,6 +1711,7 @@ public class GLUScrollView : GLULayeredControl, IGLUScrollView, IGLUPopupContain
             }
         }
 
+        _style = savedStyle;
         return node;
     }
 

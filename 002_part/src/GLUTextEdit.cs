@@ -523,6 +523,7 @@ public class GLUTextEdit : GLUScrollView, IGLUTextControl
 		if (style is GLUTextEditStyle)
 			if ((style as GLUTextEditStyle).CheckObject(this))
 				writeStyle = false;
+		GLUStyle savedStyle = _style;
 		if (writeStyle) _style = null;
 		XmlNode node = base.SerializeToNode(doc, nodeName);
 		if (writeStyle)
@@ -543,6 +544,7 @@ public class GLUTextEdit : GLUScrollView, IGLUTextControl
 		if (textAlignment != GLUHorizontalAlignment.left)
 			node.Attributes.Append(doc.CreateAttribute("textAlignment")).Value = textAlignment.ToString();
 
+		_style = savedStyle;
 		return node;
 	}
 
