@@ -145,7 +145,7 @@ public class WaveTests
 	[Fact]
 	public void HitsBelowZeroKillAndTheHensBarFollowsHerLife()
 	{
-		Fala(3);
+		Fala(3, 220);
 		Host.Execute("press Zacznij");
 		WrogRuchWalkaProgram zombie = Zombie[0].GetComponent<WrogRuchWalkaProgram>();
 		zombie.zmniejszZycie(5);
@@ -162,10 +162,19 @@ public class WaveTests
 		GameObject linia = Obj("zycieKuryLinia");
 		Assert.Equal(5f / 30, linia.transform.localScale.x, 3);
 		Assert.Equal(Color.red, linia.GetComponent<Image>().color);
+		// A chick that hatched after another egg was laid still runs to the panic point when
+		// the hen dies while that egg rolls.
+		Host.Execute("tap 0 -10");
+		Host.Execute("wait 1.1");
+		Host.Execute("tap 0 10");
+		Host.Execute("wait 3");
 		Kura.zmniejszZycie(6);
 		Host.Execute("wait 0.2");
 		Assert.Equal(0, linia.transform.localScale.x);
 		Assert.True(Ster.agentKury == null);
+		SojuszRuchWalkaProgram piskle = GameObject.FindGameObjectsWithTag("sojusz").Single(o => o.name == "pisklak(Clone)").GetComponent<SojuszRuchWalkaProgram>();
+		Assert.True(piskle.pisklakiDoKury);
+		Assert.Same(Ster.punktPaniki, piskle.kura);
 	}
 
 	[Fact]
