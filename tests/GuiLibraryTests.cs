@@ -90,6 +90,25 @@ public class GuiLibraryTests
 		Assert.Equal("<arial, 12, Bold, (1,1,1,1), False>", button.textStyle.ToString());
 		Assert.Equal(new GLUBorders(5), ((GLUInternalImageStyle)loaded.items["button_normal"]).borders);
 		Assert.Equal(24, ((GLUFormStyle)loaded.items["form"]).titleHeight);
+		// Without its XML declaration the sheet loads the same.
+		string xml = File.ReadAllText(file + ".glustylesheet.xml");
+		File.WriteAllText(file + ".glustylesheet.xml", xml.Substring(xml.IndexOf("?>") + 2));
+		Assert.Equal(new SortedSet<string>(sheet.items.Keys), new SortedSet<string>(GLUDeserializer.Load<GLUStyleSheet>(file + ".glustylesheet.xml").items.Keys));
+
+		// Where the decimal separator is a comma, colours with fractions read back the same.
+		System.Globalization.CultureInfo was = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		System.Globalization.CultureInfo.CurrentCulture = comma;
+		try
+		{
+			sheet.Save(file);
+			loaded = GLUDeserializer.Load<GLUStyleSheet>(file + ".glustylesheet.xml");
+			loaded.CompleteDeserialization();
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = was; }
+		Assert.Equal(1.1f, ((GLUButtonStyle)loaded.items["button"]).disabledColorMultiplier.r);
+		Assert.Equal(0.25f, ((GLUInternalImageStyle)loaded.items["buttonView_hovered"]).material.color.a);
 
 		// A control takes a style by name: its layers are made from the style's layer styles.
 		GLUButton b = new GLUButton(null, "ok", 0, 0, 100, 30, true, "OK", "button");
