@@ -629,7 +629,8 @@ public class GLUForm : GLULayeredTextControl, IGLUPopupContainer {
             }
 
         RenderTexture oldRenderTarget = RenderTexture.active;
-        RenderTexture.active = RenderTexture.GetTemporary((int)width, (int)height, 24, RenderTextureFormat.ARGB32);
+        RenderTexture tempRenderTarget = RenderTexture.GetTemporary((int)width, (int)height, 24, RenderTextureFormat.ARGB32);
+        RenderTexture.active = tempRenderTarget;
 
         Rect oldv = GLU.viewport;
         GLU.viewport = Rect.MinMaxRect(0, 0, (int)width, (int)height);
@@ -647,6 +648,7 @@ public class GLUForm : GLULayeredTextControl, IGLUPopupContainer {
         else _snapshot.texture = snap;
 
         RenderTexture.active = oldRenderTarget;
+        RenderTexture.ReleaseTemporary(tempRenderTarget);
 
         if (t != null)
             if (t.monoBehaviour.camera != null) {
@@ -711,9 +713,7 @@ public class GLUForm : GLULayeredTextControl, IGLUPopupContainer {
         // referenced by the file.
         xdoc.XmlResolver = null;
         if (File.Exists(filename)) xdoc.Load(filename); else return null;
-        // Index 1 skips the first child node, so the file is expected to start with an XML
-        // declaration followed by the form element.
-        var n = xdoc.ChildNodes[1];
+        var n = xdoc.DocumentElement;
         var t = GLUDeserializer.GetNodeType(n);
         Type type = GLU.GetType(t);
         if (type == null) GLUDebug.LogError("Getting object type Failed. Node name = " + n.Name + ", type = " + t);
@@ -858,12 +858,13 @@ public class GLUForm : GLULayeredTextControl, IGLUPopupContainer {
     /// <summary>
     /// When the form's style already describes this form (CheckObject), only the style reference is
     /// written. Otherwise the style is dropped and the close button and titleHeight are written out
-    /// explicitly. Setting _style to null here is permanent for this instance.
+    /// explicitly. The style is cleared only while the node is written.
     /// </summary>
     public override XmlNode SerializeToNode(XmlDocument doc, string nodeName = "") {
         var neededSerializeStyle = true;
         if (style is GLUFormStyle)
             if ((style as GLUFormStyle).CheckObject(this, true)) neededSerializeStyle = false;
+        GLUStyle savedStyle = _style;
         if (neededSerializeStyle) _style = null;
         XmlNode result = base.SerializeToNode(doc, nodeName);
         if (neededSerializeStyle) {
@@ -882,6 +883,7 @@ public class GLUForm : GLULayeredTextControl, IGLUPopupContainer {
             var childrenNode = result.AppendChild(doc.CreateNode(XmlNodeType.Element, "children", ""));
             foreach (var child in children) childrenNode.AppendChild(child.SerializeToNode(doc));            
         }
+        _style = savedStyle;
         return result;
     }
 

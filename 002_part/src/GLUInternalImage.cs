@@ -231,6 +231,7 @@ public class GLUInternalImage : GLUInternalGraphic
             if ((style as GLUInternalImageStyle).CheckObject(this, true))
                 _styleNotSuitable = false;
 
+        GLUStyle savedStyle = _style;
         if (_styleNotSuitable)
             _style = null;
 
@@ -244,6 +245,7 @@ public class GLUInternalImage : GLUInternalGraphic
                 v.Attributes.Append(doc.CreateAttribute("rotation")).Value = rotation.ToString();
         }
 
+        _style = savedStyle;
         return v;
     }
 
@@ -292,7 +294,8 @@ public class GLUInternalImage : GLUInternalGraphic
     {
         base.Assign(ig);
 
-        // Rotation is not copied, so a clone keeps its own rotation.
+        // Rotation is not copied, so an image assigned in place keeps its own rotation; Clone
+        // copies it.
         if (ig is GLUInternalImage)
             borders = (ig as GLUInternalImage).borders;        
     }
@@ -301,6 +304,7 @@ public class GLUInternalImage : GLUInternalGraphic
     {
         GLUInternalImage n = new GLUInternalImage();
         n.Assign(this);
+        n.rotation = rotation;
         return n;
     }
 

@@ -83,7 +83,7 @@ public class GLULayeredControl : GLUControl, IGLUSerializable, IGLUStyleFactory
 			GLUNumber height,
 			GLUPadding padding,
 			bool visible,
-			params GLUInternalGraphic[] layers): base(parent,name,x,y,width,height,padding,true)
+			params GLUInternalGraphic[] layers): base(parent,name,x,y,width,height,padding,visible)
 	{
 		// Suppressed so the bulk add raises no OnChange. Parents are set by hand first because
 		// LayerAdded skips them.
@@ -426,8 +426,9 @@ public class GLULayeredControl : GLUControl, IGLUSerializable, IGLUStyleFactory
 				savingStyle = false;
 
 
-      // When saving inline, the style is cleared so no style reference is written. _style stays
-      // null after this call.
+      // When saving inline, the style is cleared so no style reference is written, and restored
+      // at the end.
+      GLUStyle savedStyle = _style;
       if (savingStyle)	_style = null; 
 
 		XmlNode n = base.SerializeToNode(doc, nodeName);
@@ -441,6 +442,7 @@ public class GLULayeredControl : GLUControl, IGLUSerializable, IGLUStyleFactory
 				foreach (GLUInternalGraphic ig in _layers) layers.AppendChild(ig.SerializeToNode(doc, ""));
 			}
 		}
+		_style = savedStyle;
 		return n;
 	}
 	

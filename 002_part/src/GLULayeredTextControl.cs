@@ -51,8 +51,11 @@ public class GLULayeredTextControl : GLULayeredControl, IGLUTextControl
 				SetTextStyle(value);
 				// Removing first keeps the handler attached once even if the setter runs again for
 				// the same style.
-				_textStyle.OnChange-= TextStyleChanged;
-				_textStyle.OnChange+= TextStyleChanged;
+				if (_textStyle != null)
+				{
+					_textStyle.OnChange-= TextStyleChanged;
+					_textStyle.OnChange+= TextStyleChanged;
+				}
 			}
 		}
 	}
@@ -178,6 +181,7 @@ public class GLULayeredTextControl : GLULayeredControl, IGLUTextControl
 			if ((style as GLULayeredControlStyle ).CheckObject(this, true))
 				savingStyle = false;
 		
+		GLUStyle savedStyle = _style;
 		if (savingStyle) _style = null;
 		
 		
@@ -185,6 +189,7 @@ public class GLULayeredTextControl : GLULayeredControl, IGLUTextControl
 			// Text is written only when not empty, whether or not the style is saved.
 			if (text != "") n.Attributes.Append(doc.CreateAttribute("text")).Value = text;
 		
+		_style = savedStyle;
 		return n;
 	}
 	
