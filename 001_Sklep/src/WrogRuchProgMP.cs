@@ -128,7 +128,7 @@ public class WrogRuchProgMP : Photon.MonoBehaviour {
 			podloga=GameObject.Find("podloga");
 			if(photonView.isMine){
 		
-			domWrog = GameObject.Find("domWrog").transform; //Gameobject
+			domWrog = GameObject.Find("domWrog").transform; //GameObject
 			listaPrzeciwnikow = GameObject.FindGameObjectsWithTag(etykietaPrzeciwnika);
 			// The twin narrowing is sent to Others here, and the non-owner branch below also
 			// narrows locally, so each client applies the 0.3 x shrink once.

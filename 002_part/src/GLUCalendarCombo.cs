@@ -292,7 +292,7 @@ public class GLUCalendarCombo : GLUComboControl, IGLUSerializable, IGLUStyleFact
 	/// </summary>
 	/// <param name="doc">XmlDocument that contains the control</param>
 	/// <param name="nodeName">The name of the node in which the control is stored</param>
-	/// <returns>an Xnlnode containing an XML representation of this control</returns>
+	/// <returns>an XmlNode containing an XML representation of this control</returns>
 	public override XmlNode SerializeToNode(XmlDocument doc, string nodeName = "")
 	{
 		XmlNode n = null;

@@ -315,7 +315,7 @@ public class GLUDeserializer
 			/// 
 			/// but
 			///  if obj is IList member node is NOT list-wrapper node
-			///  if obj is IDictinary member node is NOT list-wrapper node
+			///  if obj is IDictionary member node is NOT list-wrapper node
 			/// 
 			if (isValueNode)
 			{

@@ -516,7 +516,7 @@ public class GLUScrollBar : GLUControl, IGLUSerializable, IGLUStyleFactory, IGLU
 	/// </summary>
 	/// <param name="doc">XmlDocument that contains the control</param>
 	/// <param name="nodeName">The name of the node in which the control is stored</param>
-	/// <returns>an Xnlnode containing an XML representation of this control</returns>
+	/// <returns>an XmlNode containing an XML representation of this control</returns>
 	public override XmlNode SerializeToNode(XmlDocument doc, string nodeName = "")
 	{
 		// When the current style already matches this control, only a reference to it is written;

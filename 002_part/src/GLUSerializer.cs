@@ -18,7 +18,7 @@ public class GLUSerializer {
 	
 	/**
 	 * Returns the xml-data in a string.
-	 * @param xmlDoc XMLDocument containing the XML-tree.
+	 * @param xmlDoc XmlDocument containing the XML-tree.
 	 * @return A string containing the xml-data formatted using \n\r
 	 */
 	public static string AsString(XmlDocument xmlDoc)
