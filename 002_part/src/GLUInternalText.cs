@@ -488,13 +488,13 @@ public class GLUInternalText : GLUInternalGraphic
 		GLUFontUVRect uv;
 		float rw = 0;
 		float calculatedWidth = 0;
-		float letterW;
-		float letterH = 0;
+		float availableWidth;
+		float letterWidth = 0;
 		float lastLetterWidth = 0;
 		float lastLetterRW = 0;
 		int wordsCount = 1;
 		
-		letterW = clientWidth;
+		availableWidth = clientWidth;
 		
 		// Skip spaces before the text
 		while (i < _text.Length && text[i] == ' ') i++;
@@ -520,10 +520,9 @@ public class GLUInternalText : GLUInternalGraphic
 			try 
 			{
 				uv = _textStyle.LetterByName(ch).GetUVRect(_textStyle.fontStyle, _textStyle.underline);
-				// Despite the name, this is the letter's texture width in pixels, used for the
-				// overflow test.
-				letterH = ((uv.uMax - uv.uMin)) * _textStyle.texture.textureWidth;
-				calculatedWidth = rw + letterH;
+				// The letter's texture width in pixels, used for the overflow test.
+				letterWidth = ((uv.uMax - uv.uMin)) * _textStyle.texture.textureWidth;
+				calculatedWidth = rw + letterWidth;
 				// Check if the next line is needed by return char
 				if (ch == GLU.returnChar)
 				{
@@ -531,7 +530,7 @@ public class GLUInternalText : GLUInternalGraphic
 					i++;
 					break;	
 				}
-				else if (calculatedWidth <= letterW)
+				else if (calculatedWidth <= availableWidth)
 				{
 					row.Append(ch);
 				}
@@ -553,7 +552,7 @@ public class GLUInternalText : GLUInternalGraphic
 				i++;
 				rw += uv.rWidth;
 				lastLetterRW = uv.rWidth;
-				lastLetterWidth = letterH;
+				lastLetterWidth = letterWidth;
 			}
 			catch
 			{
@@ -600,7 +599,7 @@ public class GLUInternalText : GLUInternalGraphic
 		GLUFontUVRect uv;
 		int wordsCount = 1;
 		float calculatedWidth = 0;
-		float letterW;
+		float letterWidth;
 		float rw = 0;
 		float lastLetterWidth = 0;
 		float lastLetterRW = 0;
@@ -630,8 +629,8 @@ public class GLUInternalText : GLUInternalGraphic
 			try 
 			{
 				uv = _textStyle.LetterByName(ch).GetUVRect(_textStyle.fontStyle, _textStyle.underline);
-				letterW = ((uv.uMax - uv.uMin)) * _textStyle.texture.textureWidth;
-				calculatedWidth = rw + letterW;
+				letterWidth = ((uv.uMax - uv.uMin)) * _textStyle.texture.textureWidth;
+				calculatedWidth = rw + letterWidth;
 				// Check if the next line is needed by return char
 				if (ch == GLU.returnChar)
 				{
@@ -659,7 +658,7 @@ public class GLUInternalText : GLUInternalGraphic
 				i++;
 				rw += uv.rWidth;
 				lastLetterRW = uv.rWidth;
-				lastLetterWidth = letterW;				
+				lastLetterWidth = letterWidth;				
 			}
 			catch
 			{
