@@ -48,13 +48,13 @@ public class SamoZniszczenieMP : Photon.MonoBehaviour {
 		if(cel != null && rodzic != null)
 		{
 		float target_Distance = Vector3.Distance(transform.position, cel.position);
-		// Range formula d = v²·sin(2θ)/g solved for v², so projectile_Velocity holds a squared
-		// speed. For d = 10, θ = 45°, g = 9.8 it gives 98, a speed of about 9.9.
-		float projectile_Velocity = target_Distance / (Mathf.Sin(2 * katPlucia * Mathf.Deg2Rad) / przyciaganieZiemi);
+		// Range formula d = v²·sin(2θ)/g solved for v². For d = 10, θ = 45°, g = 9.8 it gives 98, a
+		// speed of about 9.9.
+		float projectile_VelocitySquared = target_Distance / (Mathf.Sin(2 * katPlucia * Mathf.Deg2Rad) / przyciaganieZiemi);
 		
 		// Extract the X and Y componenet of the velocity
-		float Vx = Mathf.Sqrt(projectile_Velocity) * Mathf.Cos(katPlucia * Mathf.Deg2Rad);//Czasem tu jest NaN
-		float Vy = Mathf.Sqrt(projectile_Velocity) * Mathf.Sin(katPlucia * Mathf.Deg2Rad);
+		float Vx = Mathf.Sqrt(projectile_VelocitySquared) * Mathf.Cos(katPlucia * Mathf.Deg2Rad);//Czasem tu jest NaN
+		float Vy = Mathf.Sqrt(projectile_VelocitySquared) * Mathf.Sin(katPlucia * Mathf.Deg2Rad);
 		
 		// Horizontal distance over horizontal speed gives the time until the arc lands.
 		float flightDuration = target_Distance / Vx;

@@ -48,10 +48,10 @@ public class samoZniszczenie : MonoBehaviour {
         // This is the squared launch speed, from range = v² sin(2θ) / g. For example, 10 units at
         // 45° with g 9.8 gives v² 98, v ≈ 9.9, Vx = Vy ≈ 7.0 and a flight of about 1.43 s.
         // katPlucia must lie strictly between 0 and 90, and przyciaganieZiemi must be positive.
-        float projectile_Velocity = target_Distance / (Mathf.Sin(2 * katPlucia * Mathf.Deg2Rad) / przyciaganieZiemi);
+        float projectile_VelocitySquared = target_Distance / (Mathf.Sin(2 * katPlucia * Mathf.Deg2Rad) / przyciaganieZiemi);
 
-        float Vx = Mathf.Sqrt(projectile_Velocity) * Mathf.Cos(katPlucia * Mathf.Deg2Rad);
-        float Vy = Mathf.Sqrt(projectile_Velocity) * Mathf.Sin(katPlucia * Mathf.Deg2Rad);
+        float Vx = Mathf.Sqrt(projectile_VelocitySquared) * Mathf.Cos(katPlucia * Mathf.Deg2Rad);
+        float Vy = Mathf.Sqrt(projectile_VelocitySquared) * Mathf.Sin(katPlucia * Mathf.Deg2Rad);
         float flightDuration = target_Distance / Vx;
         float elapse_time = 0;
 
