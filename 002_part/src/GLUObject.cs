@@ -553,9 +553,6 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
         GLUNumber sx = _x, sy = _y;
         float sdw = 1f, sdh = 1f;
 
-        float wsx = _x < 0 ? -1 : 1;
-        float wsy = _y < 0 ? -1 : 1;
-
         if (_autoSize){
             GLURect alb = CalculatePaddedContentBounds(swc, shc, pw, ph);
             sw = alb.width + _padding.left + _padding.right;
@@ -587,27 +584,27 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
             }
             else h = (sy^(int)ph.Value)+(_height^(int)ph.Value);
         }
-        float sx1 = 0f, sx2 = 0f;
+        float offsetX = 0f, offsetY = 0f;
         switch (_alignment) {
-            case GLUHorizontalAlignment.center : sx1 = 0f; break;
+            case GLUHorizontalAlignment.center : offsetX = 0f; break;
             case GLUHorizontalAlignment.client :
                 if (!_autoSize) w = 0; break;
             default: 
                 // Without a given parent width the left edge is w - sw, which is the resolved x
                 // offset because w includes both x and the width.
-                sx1 = !pw.HasValue ? w - sw : (int)(sx^(int)pw);
+                offsetX = !pw.HasValue ? w - sw : (int)(sx^(int)pw);
                 break;
         }
         switch (_verticalAlignment) {
-            case GLUVerticalAlignment.middle : sx2 = 0f; break;
+            case GLUVerticalAlignment.middle : offsetY = 0f; break;
             case GLUVerticalAlignment.client :
                 if (!_autoSize) h = 0; break;
-            default : sx2 = !ph.HasValue ? h - sh : (int)(sy^(int)ph.Value); break;
+            default : offsetY = !ph.HasValue ? h - sh : (int)(sy^(int)ph.Value); break;
         }
 
         lb = new GLURect(
-            Mathf.RoundToInt(sx1),
-            Mathf.RoundToInt(sx2),
+            Mathf.RoundToInt(offsetX),
+            Mathf.RoundToInt(offsetY),
             Mathf.RoundToInt(w),
             Mathf.RoundToInt(h));
 
