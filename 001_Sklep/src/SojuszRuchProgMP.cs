@@ -779,7 +779,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 				
 				if(emp)
 				{					
-					GameObject krzykMPJest = (GameObject)PhotonNetwork.Instantiate("krzykMP", transform.position, Quaternion.Euler(270, 0, 0), 0);
+					GameObject krzykMPJest = PhotonNetwork.Instantiate("krzykMP", transform.position, Quaternion.Euler(270, 0, 0), 0);
 				}
 				
 				foreach(Transform celWZasiegu in listaCelowWZasiegu)
@@ -1045,7 +1045,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 		
 		if(celPlucia != null)
 		{			
-			GameObject slinaJest = (GameObject)PhotonNetwork.Instantiate("slinaMP", transform.position, transform.rotation, 0);
+			GameObject slinaJest = PhotonNetwork.Instantiate("slinaMP", transform.position, transform.rotation, 0);
 			slinaJest.GetComponent<SamoZniszczenieMP>().cel = celPlucia;
 			// The projectile always looks for the "wrog" tag, not etykietaPrzeciwnika. The grenade
 			// version is drawn 0.1 larger on each axis.
@@ -1185,7 +1185,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj1 = maxJaj1-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj1 = maxJaj1;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					// Types 1 and 2 get the "sojusz" tag, while the others copy this object's tag.
 					jajoJest.tag = "sojusz";
@@ -1210,7 +1210,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj2 = maxJaj2-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj2 = maxJaj2;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1234,7 +1234,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj3 = maxJaj3-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj3 = maxJaj3;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1258,7 +1258,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj4 = maxJaj4-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj4 = maxJaj4;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1282,7 +1282,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj5 = maxJaj5-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj5 = maxJaj5;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1306,7 +1306,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj6 = maxJaj6-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj6 = maxJaj6;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1330,7 +1330,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj7 = maxJaj7-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj7 = maxJaj7;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1356,7 +1356,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj8 = maxJaj8-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj8 = maxJaj8;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1374,7 +1374,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj1 = maxJaj1-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj1 = maxJaj1;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1392,7 +1392,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj2 = maxJaj2-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj2 = maxJaj2;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1410,7 +1410,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj3 = maxJaj3-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj3 = maxJaj3;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1428,7 +1428,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj4 = maxJaj4-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj4 = maxJaj4;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1446,7 +1446,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj5 = maxJaj5-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj5 = maxJaj5;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1464,7 +1464,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj6 = maxJaj6-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj6 = maxJaj6;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;
@@ -1482,7 +1482,7 @@ public class SojuszRuchProgMP : Photon.MonoBehaviour
 					maxJaj7 = maxJaj7-1;
 					podloga.GetComponent<SterProgMP>().iloscJaj7 = maxJaj7;
 				
-					GameObject jajoJest = (GameObject)PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
+					GameObject jajoJest = PhotonNetwork.Instantiate("jajoMP", transform.position, transform.rotation, 0);
 					
 					jajoJest.GetComponent<jajoRuchMP>().szybkoscRolo = szybkoscRolowaniaJaj;
 					jajoJest.GetComponent<jajoRuchMP>().celRolowania = hit.point;

@@ -1779,54 +1779,54 @@ public void GenerateBorder(GLUMesh m,Rect rect, float borderWidth)
 		
 		if(name!="")
 		{
-			XmlAttribute nameAtt=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("name"));
+			XmlAttribute nameAtt=result.Attributes.Append(doc.CreateAttribute("name"));
 			nameAtt.Value=name;
 		}
 		if(_hintStyle!=null)
 		{
-			XmlAttribute nameAtt=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("hintStyle"));
+			XmlAttribute nameAtt=result.Attributes.Append(doc.CreateAttribute("hintStyle"));
 			nameAtt.Value=_hintStyle.ToString();	
 		}
 		} else 
 			if((style as GLUControlStyle).controlName!=name)
 			{
-				XmlAttribute nameAtt=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("name"));
+				XmlAttribute nameAtt=result.Attributes.Append(doc.CreateAttribute("name"));
 				nameAtt.Value=name;
 			}
 		if(_hint!="")
 		{
-			XmlAttribute nameAtt=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("hint"));
+			XmlAttribute nameAtt=result.Attributes.Append(doc.CreateAttribute("hint"));
 			nameAtt.Value=_hint;	
 		}
 		if(!enabled){
-			XmlAttribute enabledAtt=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("enabled"));
+			XmlAttribute enabledAtt=result.Attributes.Append(doc.CreateAttribute("enabled"));
 			enabledAtt.Value="false";
 		}
 		if(stayOnTop){
-			XmlAttribute tmp=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("stayOnTop"));
+			XmlAttribute tmp=result.Attributes.Append(doc.CreateAttribute("stayOnTop"));
 			tmp.Value="True";
 		}
 		
 		if(_popup!=null)
 		{
-			XmlAttribute nameAtt=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("popup"));
+			XmlAttribute nameAtt=result.Attributes.Append(doc.CreateAttribute("popup"));
 			nameAtt.Value=_popup.id;	
 		}
 		if(!_visible){
-			XmlAttribute visAtt=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("visible"));
+			XmlAttribute visAtt=result.Attributes.Append(doc.CreateAttribute("visible"));
 			visAtt.Value="false";
 		}
 		if(_inputTransparent){
-			XmlAttribute transparentAtt=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("inputTransparent"));
+			XmlAttribute transparentAtt=result.Attributes.Append(doc.CreateAttribute("inputTransparent"));
 			transparentAtt.Value="true";
 		}
 
-			XmlAttribute disColAtt=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("disabledColor"));
+			XmlAttribute disColAtt=result.Attributes.Append(doc.CreateAttribute("disabledColor"));
 			disColAtt.Value=disabledColorMultiplier.ToString();
 		
 		
 		if(_tabOrder>-1){
-			XmlAttribute visAtt=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("tabOrder"));
+			XmlAttribute visAtt=result.Attributes.Append(doc.CreateAttribute("tabOrder"));
 			visAtt.Value=_tabOrder.ToString();
 		}
 		
@@ -1837,7 +1837,7 @@ public void GenerateBorder(GLUMesh m,Rect rect, float borderWidth)
 				// Every non-internal control gets an id when saved. A missing one is generated, so
 				// that ids such as popup references can be resolved on load.
 				if(id=="") id=Guid.NewGuid().ToString();
-				XmlAttribute tmp=(XmlAttribute) result.Attributes.Append(doc.CreateAttribute("id"));
+				XmlAttribute tmp=result.Attributes.Append(doc.CreateAttribute("id"));
 				tmp.Value=id;
 		}
 			
@@ -1848,30 +1848,29 @@ public void GenerateBorder(GLUMesh m,Rect rect, float borderWidth)
             base.Parse(n);
             // Attribute names read here differ in places from the ones SerializeToNode writes. The
             // hint style is read from "hintTextStyle" but written as "hintStyle".
-            XmlAttribute tmp = n.Attributes["style"]; if (tmp != null) _style = (GLUStyle)((tmp as XmlNode)
-                    .Value);
+            XmlAttribute tmp = n.Attributes["style"]; if (tmp != null) _style = (GLUStyle)tmp.Value;
 			
 
 			//name
-            tmp = n.Attributes["name"]; if (tmp != null) name = ( tmp as XmlNode).Value;
+            tmp = n.Attributes["name"]; if (tmp != null) name = tmp.Value;
                     //enabled
-            tmp = n.Attributes["enabled"]; if (tmp != null) enabled = bool.Parse((tmp as XmlNode).Value);
+            tmp = n.Attributes["enabled"]; if (tmp != null) enabled = bool.Parse(tmp.Value);
                     //inputTransparent
-            tmp = n.Attributes["inputTransparent"]; if (tmp != null) inputTransparent = bool.Parse((tmp as XmlNode).Value);
+            tmp = n.Attributes["inputTransparent"]; if (tmp != null) inputTransparent = bool.Parse(tmp.Value);
                     //stayOnTop
-            tmp = n.Attributes["stayOnTop"]; if (tmp != null) stayOnTop = bool.Parse((tmp as XmlNode).Value);
+            tmp = n.Attributes["stayOnTop"]; if (tmp != null) stayOnTop = bool.Parse(tmp.Value);
                     //Hint
-            tmp = n.Attributes["hint"]; if (tmp != null) _hint = (tmp as XmlNode).Value;
+            tmp = n.Attributes["hint"]; if (tmp != null) _hint = tmp.Value;
 
-            tmp = n.Attributes["hintStyle"]; if (tmp != null) _hintStyle = (GLUHintStyle)(GLUStyle)(tmp as XmlNode).Value;
+            tmp = n.Attributes["hintStyle"]; if (tmp != null) _hintStyle = (GLUHintStyle)(GLUStyle)tmp.Value;
 
-            tmp = n.Attributes["popup"]; if (tmp != null) popupId = (tmp as XmlNode).Value;
+            tmp = n.Attributes["popup"]; if (tmp != null) popupId = tmp.Value;
                     //visible
-            tmp = n.Attributes["visible"]; if (tmp != null) visible = bool.Parse(( tmp as XmlNode).Value);
+            tmp = n.Attributes["visible"]; if (tmp != null) visible = bool.Parse(tmp.Value);
 			// disabledColorMultiplier
-            tmp = n.Attributes["disabledColor"]; if (tmp != null) disabledColorMultiplier = (GLUColorOperand)(tmp as XmlNode).Value;
+            tmp = n.Attributes["disabledColor"]; if (tmp != null) disabledColorMultiplier = (GLUColorOperand)tmp.Value;
             // TabOrder
-            tmp = n.Attributes["tabOrder"]; if (tmp != null) _tabOrder = int.Parse( (tmp as XmlNode).Value);
+            tmp = n.Attributes["tabOrder"]; if (tmp != null) _tabOrder = int.Parse( tmp.Value);
         }
 	#endregion Parsing and serializing functions
 }
