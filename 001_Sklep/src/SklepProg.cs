@@ -362,7 +362,7 @@ public class SklepProg : MonoBehaviour {
             }
             else if (ZapisGry.zapisGry.doswiadczenie >= 22060)
             {
-                eggzDoNastepnego.GetComponent<TextMesh>().text = ("MAX").ToString();
+                eggzDoNastepnego.GetComponent<TextMesh>().text = "MAX";
             }
             zastrzykIlosc.text = ZapisGry.zapisGry.zastrzykiIlosc.ToString();
             // Both snapshots are compared against the current values after this wait.

@@ -428,8 +428,8 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
         {
             row = GetRow(ref i, Mathf.RoundToInt(rows.Count * rowInterval));
             rows.Add(row);
-            if (maxWidth < (int)row.bounds.width)
-                maxWidth = (int)row.bounds.width;
+            if (maxWidth < row.bounds.width)
+                maxWidth = row.bounds.width;
         }
 
         if (row == null)

@@ -124,11 +124,11 @@ public class GLUHScrollBar : GLUScrollBar
 
 		decreaseButton.x = new GLUNumber(0);
 		decreaseButton.y = new GLUNumber(0);
-		decreaseButton.width = new GLUNumber(useButtons ? db_width : (int)clientWidth / 2);
+		decreaseButton.width = new GLUNumber(useButtons ? db_width : clientWidth / 2);
 		decreaseButton.height = new GLUNumber(clientHeight);
 
 		increaseButton.y = new GLUNumber(0);
-		increaseButton.width = new GLUNumber(useButtons ? ib_width : (int)clientWidth / 2);
+		increaseButton.width = new GLUNumber(useButtons ? ib_width : clientWidth / 2);
 		increaseButton.x = new GLUNumber((clientWidth - (int)increaseButton.width));
 		increaseButton.height = new GLUNumber(clientHeight);
 

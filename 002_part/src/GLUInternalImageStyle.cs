@@ -39,8 +39,7 @@ public class GLUInternalImageStyle : GLUInternalGraphicStyle
 
 	public override object CreateObject()
 	{
-		GLUInternalImage igs = new GLUInternalImage(this);	
-		return igs;
+		return new GLUInternalImage(this);
 	}
 
     /// <summary>
@@ -57,9 +56,8 @@ public class GLUInternalImageStyle : GLUInternalGraphicStyle
 			if(obj is GLUInternalImage)
 			{
 				GLUInternalImage igs = obj as GLUInternalImage;
-				// A rotation whose integer value is 0 matches any rotation. Textures are compared
-				// by reference.
-				r = borders == igs.borders  && (rotation == igs.rotation || (int)rotation == 0) && material.mainTexture == igs.material.mainTexture; 
+				// A reserved rotation matches any rotation. Textures are compared by reference.
+				r = borders == igs.borders  && (rotation == igs.rotation || rotation == GLURotation.reserved) && material.mainTexture == igs.material.mainTexture; 
 				
 				if(!r)  if (GLU.debug) GLUDebug.Log("GLUInternalImageStyle r = " + r + " this.borders == ii.borders => " + (borders == igs.borders) + ", this.rotation(" + rotation + ") == (" + igs.rotation + ") = > " + (rotation == igs.rotation));
 				

@@ -319,8 +319,7 @@ public class GLUInternalText : GLUInternalGraphic
 				
 				// Returns the widest row and the summed row heights; three rows 40, 72 and 55 wide
 				// with charHeight 16 give 72x48.
-				GLURect rect = new GLURect(0, 0, Mathf.RoundToInt(maxW), Mathf.RoundToInt(maxH));
-				return rect;
+				return new GLURect(0, 0, Mathf.RoundToInt(maxW), Mathf.RoundToInt(maxH));
 			}
 		}
 		return base.CalculatePaddedContentBounds(wc, hc, pw, ph);
@@ -446,7 +445,7 @@ public class GLUInternalText : GLUInternalGraphic
 				{
 					// justify spreads the free width over the gaps between words: a 60 wide row of
 					// 4 words in a 90 wide block gets 10 extra per gap.
-					offsetDX = (w - row.size.x)/((int)row.wordsCount - 1);
+					offsetDX = (w - row.size.x)/(row.wordsCount - 1);
 				}
 				else 
 				{

@@ -760,13 +760,13 @@ public class GLUVScrollBar : GLUScrollBar
 		int decreaseButtonX = 0;
 		decreaseButton.x = new GLUNumber(decreaseButtonX);
 		decreaseButton.y = new GLUNumber(0);
-		decreaseButton.height = new GLUNumber(useButtons ? db_height : (int)clientHeight / 2);
+		decreaseButton.height = new GLUNumber(useButtons ? db_height : clientHeight / 2);
 		decreaseButton.width = new GLUNumber(clientWidth);
 
 		//setup increase button
 		int increaseButtonX = 0;
 		increaseButton.x = new GLUNumber(increaseButtonX);
-		increaseButton.height = new GLUNumber(useButtons ? ib_height : (int)clientHeight / 2);
+		increaseButton.height = new GLUNumber(useButtons ? ib_height : clientHeight / 2);
 		increaseButton.y = new GLUNumber((clientHeight - (int)increaseButton.height));
 		increaseButton.width = new GLUNumber(clientWidth);
 

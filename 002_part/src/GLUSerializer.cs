@@ -28,8 +28,7 @@ public class GLUSerializer {
 		sw.NewLine = "\n\r";
 		xmlDoc.Save(sw);
 		sw.Flush();
-		string r = sw.ToString();
-		return r;
+		return sw.ToString();
 	}
 
 	public static XmlNode GetXmlNode(XmlDocument doc, string name, object obj, Type t) 

@@ -59,8 +59,7 @@ public class GLUStyleSheet
 	
 	public static GLUStyleSheet Load (string name)
 	{
-		GLUStyleSheet ss = LoadFromResource(name);		
-		return ss;	
+		return LoadFromResource(name);
 	}
 	
 
