@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Globalization;
 using System;
 
 /*
@@ -90,6 +89,6 @@ public struct GLUColor
 
 	public override string ToString()
 	{
-		return string.Format(CultureInfo.InvariantCulture, "({0},{1},{2},{3})", r, g, b, a);
+		return new GLUColorOperand(r, g, b, a).ToString();
 	}
 }
