@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -96,17 +97,17 @@ public class GuiLibraryTests
 		Assert.Equal(new SortedSet<string>(sheet.items.Keys), new SortedSet<string>(GLUDeserializer.Load<GLUStyleSheet>(file + ".glustylesheet.xml").items.Keys));
 
 		// Where the decimal separator is a comma, colours with fractions read back the same.
-		System.Globalization.CultureInfo was = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		CultureInfo was = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
 		comma.NumberFormat.NumberDecimalSeparator = ",";
-		System.Globalization.CultureInfo.CurrentCulture = comma;
+		CultureInfo.CurrentCulture = comma;
 		try
 		{
 			sheet.Save(file);
 			loaded = GLUDeserializer.Load<GLUStyleSheet>(file + ".glustylesheet.xml");
 			loaded.CompleteDeserialization();
 		}
-		finally { System.Globalization.CultureInfo.CurrentCulture = was; }
+		finally { CultureInfo.CurrentCulture = was; }
 		Assert.Equal(1.1f, ((GLUButtonStyle)loaded.items["button"]).disabledColorMultiplier.r);
 		Assert.Equal(0.25f, ((GLUInternalImageStyle)loaded.items["buttonView_hovered"]).material.color.a);
 
