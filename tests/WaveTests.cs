@@ -140,6 +140,15 @@ public class WaveTests
 		Assert.True(Vector3.Distance(piskle.position, najblizszy.transform.position) < 1.5f);
 		Host.Execute("wait 0.2");
 		Assert.True(Vector3.Distance(najblizszy.transform.position, piskle.GetComponent<NavMeshAgent>().destination) < 0.1f);
+
+		// An egg still rolling when the last zombie falls rolls on and hatches its chick.
+		Fala(3, 120);
+		Host.Execute("press Zacznij");
+		Host.Execute("tap 0 0");
+		Host.Execute("wait 0.5");
+		KillZombies();
+		Host.Execute("wait 6");
+		Assert.Single(GameObject.FindGameObjectsWithTag("sojusz"), o => o.name == "pisklak(Clone)");
 	}
 
 	[Fact]

@@ -47,7 +47,7 @@ public class JajoRuchProgram : MonoBehaviour {
 		if(listaPrzeciwnikow.Length>0){	
 			// Rolling stops when jajoStop is set, or when the egg is within 0.5 of its target, 1
 			// of the nearest enemy or 0.8 of the nearest obstacle.
-			while(jajoStop==false && Vector3.Distance(transform.position,celRolowania)>0.5f && Vector3.Distance(transform.position,SzukajNajblizszegoPrzeciwnika(listaPrzeciwnikow).position)>1f && Vector3.Distance(transform.position, SzukajNajblizszaPrzeszkode(listaPrzeszkod).position)>0.8f){
+			while(jajoStop==false && Vector3.Distance(transform.position,celRolowania)>0.5f && Odleglosc(SzukajNajblizszegoPrzeciwnika(listaPrzeciwnikow))>1f && Odleglosc(SzukajNajblizszaPrzeszkode(listaPrzeszkod))>0.8f){
 			// Each step moves at most szybkoscRolo. With 0.1 and 0.03 s steps, that is about 3.3
 			// units per second.
 			transform.position=Vector3.MoveTowards(transform.position,celRolowania,szybkoscRolo);
@@ -59,7 +59,7 @@ public class JajoRuchProgram : MonoBehaviour {
 			transform.eulerAngles = new Vector3(0,transform.eulerAngles.y,360);
 			yield return new WaitForSeconds(0.03f);}
 		}else{
-			while(jajoStop==false && Vector3.Distance(transform.position,celRolowania)>0.5f && Vector3.Distance(transform.position, SzukajNajblizszaPrzeszkode(listaPrzeszkod).position)>0.8f){
+			while(jajoStop==false && Vector3.Distance(transform.position,celRolowania)>0.5f && Odleglosc(SzukajNajblizszaPrzeszkode(listaPrzeszkod))>0.8f){
 			transform.position=Vector3.MoveTowards(transform.position,celRolowania,szybkoscRolo);
 			transform.position=new Vector3(transform.position.x,1,transform.position.z);
 			Vector3 targetDir = celRolowania - transform.position;
@@ -160,6 +160,9 @@ public class JajoRuchProgram : MonoBehaviour {
     
     return tMin;
 }
+	// The distance to what a search found; with nothing found, nothing is near.
+	float Odleglosc(Transform najblizszy){
+		return najblizszy==null ? Mathf.Infinity : Vector3.Distance(transform.position,najblizszy.position);}
 	IEnumerator Zniszcz(){
 		
 		yield return new WaitForSeconds(15);

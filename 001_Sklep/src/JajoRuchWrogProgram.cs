@@ -46,7 +46,7 @@ public class JajoRuchWrogProgram : MonoBehaviour {
 	IEnumerator RolujJajo(){
 		// Unlike the allied egg, the nearest allied check always runs here, at 0.03 s per step.
 		// Rolling stops within 0.5 of the target, 1 of an allied fighter or 0.8 of an obstacle.
-		while(jajoStop==false && Vector3.Distance(transform.position,celRolowania)>0.5f && Vector3.Distance(transform.position,SzukajNajblizszegoPrzeciwnika(listaPrzeciwnikow).position)>1f && Vector3.Distance(transform.position, SzukajNajblizszaPrzeszkode(listaPrzeszkod).position)>0.8f){
+		while(jajoStop==false && Vector3.Distance(transform.position,celRolowania)>0.5f && Odleglosc(SzukajNajblizszegoPrzeciwnika(listaPrzeciwnikow))>1f && Odleglosc(SzukajNajblizszaPrzeszkode(listaPrzeszkod))>0.8f){
 			transform.position=Vector3.MoveTowards(transform.position,celRolowania,szybkoscRolo);
 			transform.position=new Vector3(transform.position.x,1,transform.position.z);
 			Vector3 targetDir = celRolowania - transform.position;
@@ -185,6 +185,9 @@ public class JajoRuchWrogProgram : MonoBehaviour {
     
     return tMin;
 }
+	// The distance to what a search found; with nothing found, nothing is near.
+	float Odleglosc(Transform najblizszy){
+		return najblizszy==null ? Mathf.Infinity : Vector3.Distance(transform.position,najblizszy.position);}
 	IEnumerator Zniszcz(){
 		
 		yield return new WaitForSeconds(15);

@@ -85,9 +85,9 @@ public class jajoRuchMP : Photon.MonoBehaviour
 				if (listaPrzeciwnikow.Length > 0) {
 						// Rolling stops on any of: jajoStop set from outside, within 0.5 of the
 						// target, within 1.0 of the nearest opponent, or within 0.8 of the nearest
-						// obstacle. Both searches run on every step, and an empty list gives a
-						// null Transform.
-						while (!jajoStop && Vector3.Distance (transform.position, celRolowania) > 0.5f && Vector3.Distance (transform.position, SzukajNajblizszegoPrzeciwnika (listaPrzeciwnikow).position) > 1.0f && Vector3.Distance (transform.position, SzukajNajblizszaPrzeszkode (listaPrzeszkod).position) > 0.8f) {
+						// obstacle. Both searches run on every step; one that finds nothing stops
+						// nothing.
+						while (!jajoStop && Vector3.Distance (transform.position, celRolowania) > 0.5f && Odleglosc (SzukajNajblizszegoPrzeciwnika (listaPrzeciwnikow)) > 1.0f && Odleglosc (SzukajNajblizszaPrzeszkode (listaPrzeszkod)) > 0.8f) {
 								// szybkoscRolo is the distance per step, not per second. Steps
 								// come about every 0.03 s, so 0.1 gives roughly 3.3 units per
 								// second.
@@ -112,7 +112,7 @@ public class jajoRuchMP : Photon.MonoBehaviour
 				} else {
 						// Same roll as above, used when no opponents exist, so only the target and
 						// obstacles can stop it.
-						while (!jajoStop && Vector3.Distance (transform.position, celRolowania) > 0.5f && Vector3.Distance (transform.position, SzukajNajblizszaPrzeszkode (listaPrzeszkod).position) > 0.8f) {
+						while (!jajoStop && Vector3.Distance (transform.position, celRolowania) > 0.5f && Odleglosc (SzukajNajblizszaPrzeszkode (listaPrzeszkod)) > 0.8f) {
 								transform.position = Vector3.MoveTowards (transform.position, celRolowania, szybkoscRolo);
 								transform.position = new Vector3 (transform.position.x, 1, transform.position.z);
 			
@@ -324,6 +324,14 @@ public class jajoRuchMP : Photon.MonoBehaviour
 				}
 		
 				return sledzony;
+		}
+
+		/// <summary>
+		/// The distance to what a search found; with nothing found, nothing is near.
+		/// </summary>
+		float Odleglosc (Transform najblizszy)
+		{
+				return najblizszy == null ? Mathf.Infinity : Vector3.Distance (transform.position, najblizszy.position);
 		}
 
 		[PunRPC]
