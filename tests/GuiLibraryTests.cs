@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Xml;
 using UnityEngine;
 using Xunit;
 
@@ -48,7 +49,13 @@ public class GuiLibraryTests
 		form.AddChild(new GLUCalendar(form, "day", 10, 200, true, new DateTime(2024, 5, 17)));
 		string file = TempFile("order.xml");
 		string layout = Layout(form);
-		form.Save(file);
+		// Saved where dates are written day first, the date reads back the same.
+		CultureInfo was = CultureInfo.CurrentCulture;
+		CultureInfo dayFirst = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		dayFirst.DateTimeFormat.ShortDatePattern = "dd.MM.yyyy";
+		CultureInfo.CurrentCulture = dayFirst;
+		try { form.Save(file); }
+		finally { CultureInfo.CurrentCulture = was; }
 		// Saving gives every control an id (a new one where it had none).
 		string[] ids = Array.ConvertAll(Names(form), n => form.ControlByName(n, false).id);
 		form.Close();
@@ -335,6 +342,78 @@ public class GuiLibraryTests
 		Assert.Equal("quarter 97 26 80 30", Layout(form));
 		form.width = 500;
 		Assert.Equal("quarter 97 26 80 30", Layout(form));
+	}
+
+	/// <summary>A label's rows: spaces at the end take no room and cut no letter, and a first
+	/// letter that the font lacks is skipped. A text layer's clone keeps its text, and a style that
+	/// it has left no longer colours it.</summary>
+	[Fact]
+	public void LabelRowsAndTextStyles()
+	{
+		Screen();
+		GLULabel hello = Fit("Hello"), spaced = Fit("Hello   "), snowman = Fit("\u2603Hello");
+		Assert.Equal((int)hello.width, (int)spaced.width);
+		Assert.Equal(hello.textLayer.mesh.vertexCount, snowman.textLayer.mesh.vertexCount);
+		// Wrapped after the spaces, the first row keeps all its letters.
+		GLULabel one = new GLULabel(null, "one", 0, 0, (int)hello.width + 8, 40, true, "Hello world");
+		GLULabel three = new GLULabel(null, "three", 0, 0, (int)hello.width + 8, 40, true, "Hello   world");
+		Assert.Equal(one.textLayer.mesh.vertexCount, three.textLayer.mesh.vertexCount);
+
+		GLUInternalText text = hello.textLayer;
+		Assert.Equal("Hello", ((GLUInternalText)text.Clone()).text);
+		GLUTextStyle black = new GLUTextStyle("arial", 12, FontStyle.Normal, new GLUColor(0, 1), false);
+		text.textStyle = black;
+		text.textStyle = new GLUTextStyle("arial", 12, FontStyle.Normal, new GLUColor(1, 0, 0, 1), false);
+		black.textColor = new GLUColor(0, 1, 0, 1);
+		Assert.Equal(new GLUColor(1, 0, 0, 1), text.material.color);
+		Assert.NotNull(GLUTextStyle.CreateNamed("", GLUFont.GetFont("arial"), 12, FontStyle.Normal, new GLUColor(0, 1), false));
+	}
+
+	/// <summary>An editable text: a letter that the font lacks keeps its place, so a text
+	/// position finds its own letter; with no text style it refreshes to nothing; a single-line
+	/// text is single-line again once saved and loaded.</summary>
+	[Fact]
+	public void EditableTextPlacesItsLettersAndKeepsItsMode()
+	{
+		Screen();
+		GLUEditableText line = new GLUEditableText(null, "line", 0, 0, true, "a\u2603b");
+		Assert.Equal('b', line.GetCharacterByTextPosition(2).character);
+		XmlNode saved = line.SerializeToNode(new XmlDocument());
+		GLUObject.Destroy(line);
+		GLUEditableText back = new GLUEditableText();
+		back.Parse(saved);
+		Assert.False(back.multiLine);
+		new GLUEditableText(null, "plain", 0, 0, true, "").SetTextStyle(null);
+	}
+
+	static GLULabel Fit(string text)
+	{
+		GLULabel label = new GLULabel(null, "fit", 0, 0, 10, 10, true, text);
+		label.autoSize = true;
+		label.Refresh();
+		return label;
+	}
+
+	/// <summary>When the form shrinks to half, autosized controls placed with no anchor move to
+	/// half their place.</summary>
+	[Fact]
+	public void AutosizedControlsWithNoAnchorScaleTheirPlace()
+	{
+		if (GuiInputTests.RunFresh(typeof(GuiLibraryTests))) return;
+		Host.Start("gui");
+		GLUForm form = new GLUForm("half", 0, 0, 400, 300, true, "Half");
+		GLUControl[] controls = {
+			new GLULabel(form, "label", 200, 10, 10, 10, true, "Eggs"),
+			new GLUButtonsView(form, "view", 200, 60, 100, 40, true, null, new GLUListItem("white", null)),
+			new GLUButtonsList(form, "list", 200, 110, 100, 40, true, null, new GLUListItem("brown", null)) };
+		foreach (GLUControl c in controls)
+		{
+			form.AddChild(c);
+			c.autoSize = true;
+			c.anchors = new GLUAnchors(false, false, false, false);
+		}
+		form.width = 206; // the client area from 388 to 194
+		Assert.Equal(new[] { 100, 100, 100 }, Array.ConvertAll(controls, c => (int)c.bounds.xMin));
 	}
 
 	/// <summary>Each child's name and bounds in the parent, as "name x y w h".</summary>

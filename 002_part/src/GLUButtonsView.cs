@@ -124,10 +124,10 @@ public class GLUButtonsView : GLUControlsList<GLUButton> {
 		// and the ratio scales unanchored absolute positions, with a zero previous size treated as
 		// ratio 1.
 		int opw2 = parentWidth - opw;
-		int rcw = opw == 0 ? 1 : (parentWidth / opw);
+		float rcw = opw == 0 ? 1 : ((float)parentWidth / opw);
 
 		int oph2 = parentHeight - oph;
-		int rch = oph == 0 ? 1 : (parentHeight / oph);
+		float rch = oph == 0 ? 1 : ((float)parentHeight / oph);
 
 		GLUConstraints tempWidth = _widthConstraints, tempHeight = _heightConstraints;
 

@@ -728,7 +728,7 @@ public class GLUCalendar : GLULayeredControl
 
 	public override void DefaultDraw(Vector3 offset, Vector3 scale, int minX, int minY, int maxX, int maxY)
 	{
-		base.DefaultDraw(offset, scale);
+		base.DefaultDraw(offset, scale, minX, minY, maxX, maxY);
 		Vector3 ofs = new Vector3(offset.x + clientOffset.x, offset.y - clientOffset.y);
 		foreach (KeyValuePair<GLUMaterial, GLUMesh> km in ml.meshes) km.Value.Draw(ofs, scale);
 		if (hoveredDayImage.visible) hoveredDayImage.Draw(ofs, Quaternion.identity, scale, pivot);
@@ -776,8 +776,9 @@ public class GLUCalendar : GLULayeredControl
 
 			result.Attributes.Append(doc.CreateAttribute("culture")).Value = cultureName;
 		}
-		// date is written whether or not the style is inlined. A null date gives an empty string.
-		result.Attributes.Append(doc.CreateAttribute("date")).Value = date.ToString();
+		// date is written whether or not the style is inlined, in the invariant culture so that it
+		// reads back the same on any machine. A null date gives an empty string.
+		result.Attributes.Append(doc.CreateAttribute("date")).Value = date.HasValue ? date.Value.ToString(CultureInfo.InvariantCulture) : "";
 
 		_style = savedStyle;
 		return result;
@@ -827,7 +828,7 @@ public class GLUCalendar : GLULayeredControl
 		a = n.Attributes["date"];
 		// The date is set straight on the field, so neither currentMonth nor OnChange is updated
 		// here.
-		if (a != null && a.Value != "") _date = DateTime.Parse(a.Value);
+		if (a != null && a.Value != "") _date = DateTime.Parse(a.Value, CultureInfo.InvariantCulture);
 	}
 
 	public static GLUCalendar Deserialize(XmlNode n)

@@ -313,7 +313,7 @@ public class GLUCalendarCombo : GLUComboControl, IGLUSerializable, IGLUStyleFact
 			n.Attributes.Append(doc.CreateAttribute("culture")).Value = _culture.Name;
 		// A null date is written as an empty string, which fails to parse on reading and leaves
 		// the date as it was.
-		n.Attributes.Append(doc.CreateAttribute("date")).Value = date.ToString();
+		n.Attributes.Append(doc.CreateAttribute("date")).Value = date.HasValue ? date.Value.ToString(CultureInfo.InvariantCulture) : "";
 		_style = savedStyle;
 		return n;
 	}
@@ -338,8 +338,8 @@ public class GLUCalendarCombo : GLUComboControl, IGLUSerializable, IGLUStyleFact
 			dateFormat = att.Value;
 		att = n.Attributes["date"];
 		DateTime d;
-		// Parsed with the current thread culture rather than the control's culture.
-		if (att != null && DateTime.TryParse(att.Value, out d))
+		// Parsed in the invariant culture, as it is written.
+		if (att != null && DateTime.TryParse(att.Value, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
 			date = d;
 	}
 

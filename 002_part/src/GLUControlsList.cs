@@ -308,9 +308,7 @@ public class GLUControlsList<T> : GLUControl, IGLUControlsList, IGLUSerializable
 			ic.height &= clientHeight;
 			ic.width = new GLUNumber(itemWidth,false,1f);
 			ic.heightConstraints = new GLUConstraints(clientHeight,clientHeight);
-			// Both bounds of the width constraint come from itemWidth and itemHeight, so they
-			// match only when the two are equal.
-			ic.widthConstraints = new GLUConstraints(itemWidth,itemHeight);
+			ic.widthConstraints = new GLUConstraints(itemWidth,itemWidth);
 			}
 		ic.disableVisualUpdates = false;
 		ic.Refresh();
@@ -487,9 +485,9 @@ public class GLUControlsList<T> : GLUControl, IGLUControlsList, IGLUSerializable
 		int dx=parentWidth-opw;
 		// Scale factors for the parent's size change; a zero previous size gives factor 1 so
 		// nothing is divided by zero.
-		int xn=opw==0?1:(parentWidth/opw);
+		float xn=opw==0?1:((float)parentWidth/opw);
 		int dy=parentHeight-oph;
-		int yn=oph==0?1:(parentHeight/oph);
+		float yn=oph==0?1:((float)parentHeight/oph);
 		GLUConstraints wc0;
 		GLUConstraints wc;
 		GLUConstraints hc0;
@@ -545,7 +543,7 @@ public class GLUControlsList<T> : GLUControl, IGLUControlsList, IGLUSerializable
 			if(_autoSize)  _height&=lb.yMax;
 			}
 		// Anchored sides keep relative coordinates in step with the new parent size; unanchored
-		// absolute coordinates scale by the whole-number factor.
+		// absolute coordinates scale by the factor.
 		if(anchors.left)
 			{
 			if(_x.relative) _x.value = (float)_x.result/(float)parentWidth;

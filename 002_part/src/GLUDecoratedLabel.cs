@@ -138,7 +138,7 @@ public class GLUDecoratedLabel : GLULayeredControl, IGLUSerializable {
 
         if (CheckPopped(offset, scale)) return;
 
-        base.DefaultDraw(offset, scale);
+        base.DefaultDraw(offset, scale, minX, minY, maxX, maxY);
 
         Vector3 curOffset = offset + clientDrawOffset;
 

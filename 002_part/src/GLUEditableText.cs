@@ -367,10 +367,11 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
             }
             catch
             {
+                // A letter the font lacks stays in the row with no width, so each character's
+                // place in the row still follows its text position.
+                row.characters.Add(new GLUTextCharacter(c, new Rect(x, 0, 0, wI), i, row, q));
             }
 
-            // q and i advance even when the letter lookup throws. The letter is then left out of
-            // the row, but later characters keep their text positions.
             q++;
             i++;
         }
@@ -403,6 +404,8 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
         if (parent is IGLUScrollView)
             layoutWidth =(parent as GLUScrollView).viewport.width;
         ClearSelection();
+        if (textStyle == null)
+            return;
         int wordInterval = textStyle.charHeight;
         // rowIntervalDelta shrinks or grows the line spacing relative to the font height. With
         // charHeight 20 and the default -0.15, the interval is 20 + round(-3) = 17.
@@ -411,9 +414,6 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
         int x = 0;
         int i = 0;
         GLUTextRow row = null;
-
-        if (textStyle == null)
-            return;
 
         if (textMesh == null)
             textMesh = new GLUMesh(new Mesh(), textStyle.GetMaterial());
@@ -1332,8 +1332,8 @@ public class GLUEditableText : GLULayeredTextControl, IGLUEditableText, IGLUText
 
         // Only values that differ from the defaults are written, so a missing attribute means the
         // default.
-        if (multiLine)
-            result.Attributes.Append(doc.CreateAttribute("multiLine")).Value = "true";
+        if (!multiLine)
+            result.Attributes.Append(doc.CreateAttribute("multiLine")).Value = "false";
         if (!allowDragSelection)
             result.Attributes.Append(doc.CreateAttribute("allowDragSelection")).Value = "false";
         if (!allowSelection)

@@ -107,6 +107,8 @@ public class GLUInternalText : GLUInternalGraphic
 		{
 			if (_textStyle!=value)
 			{
+				// The old style no longer refreshes this text.
+				if (_textStyle!=null) _textStyle.OnChange -= TextStyleChanged;
 				_textStyle = value; 
 				
 				if (_textStyle!=null)
@@ -501,7 +503,8 @@ public class GLUInternalText : GLUInternalGraphic
 		if (i < _text.Length)
 		{
 			ch = _text[i];
-			if (ch!=GLU.returnChar)
+			// A letter that the font lacks is left to the loop below, which skips it.
+			if (ch!=GLU.returnChar && _textStyle.LetterByName(ch)!=null)
 			{
 				uv = _textStyle.LetterByName(ch).GetUVRect(_textStyle.fontStyle, _textStyle.underline);
 				row.Append(ch);
@@ -568,10 +571,11 @@ public class GLUInternalText : GLUInternalGraphic
 		uv = _textStyle.LetterByName(' ').GetUVRect(_textStyle.fontStyle, _textStyle.underline);
 		while (end > 0 && end < text.Length && text[end] == ' ')
 		{
-			rw -= uv.rWidth;
 			end--;
 			skipCount++;
 		}
+		// A run of spaces stands in the row as one space.
+		if (skipCount > 0) rw -= uv.rWidth;
 		
 		string r = row.ToString(); 
 		// cut string if there are spaces
@@ -581,7 +585,7 @@ public class GLUInternalText : GLUInternalGraphic
 			uv = _textStyle.LetterByName(ch).GetUVRect(_textStyle.fontStyle, _textStyle.underline);
 			lastLetterWidth = ((uv.uMax - uv.uMin)) * _textStyle.texture.textureWidth;
 			lastLetterRW = uv.rWidth;
-			if (r.Length >= skipCount) r = r.Substring(0, r.Length - skipCount);
+			r = r.TrimEnd(' ');
 		}
 		
 		// Recalc rw;
@@ -613,7 +617,8 @@ public class GLUInternalText : GLUInternalGraphic
 		if (i < _text.Length)
 		{
 			ch = _text[i];
-			if (ch!=GLU.returnChar)
+			// A letter that the font lacks is left to the loop below, which skips it.
+			if (ch!=GLU.returnChar && _textStyle.LetterByName(ch)!=null)
 			{
 				uv = _textStyle.LetterByName(ch).GetUVRect(_textStyle.fontStyle, _textStyle.underline);
 				rw = (((uv.uMax - uv.uMin)) * _textStyle.texture.textureWidth - uv.rWidth)/2;
@@ -672,10 +677,11 @@ public class GLUInternalText : GLUInternalGraphic
 		uv = _textStyle.LetterByName(' ').GetUVRect(_textStyle.fontStyle, _textStyle.underline);
 		while (end > 0 && end < text.Length && text[end] == ' ')
 		{
-			rw -= uv.rWidth;
 			end--;
 			skipCount++;
 		}
+		// A run of spaces stands in the row as one space.
+		if (skipCount > 0) rw -= uv.rWidth;
 		
 		// cut string if there are spaces
 		if ((skipCount > 0) && (i > 1))
@@ -701,6 +707,7 @@ public class GLUInternalText : GLUInternalGraphic
 		// them alive.
 		GLUMesh.Destroy(mesh, true);
 		_text = null;
+		if (_textStyle!=null) _textStyle.OnChange -= TextStyleChanged;
 		_textStyle = null;
 	}
 	
@@ -819,10 +826,11 @@ public class GLUInternalText : GLUInternalGraphic
 	// Create a full clone of the graphic
 	public override GLUInternalGraphic Clone()
 	{
-		// Clone copies style and alignment through Assign; the text itself is not copied by this
-		// class.
+		// Clone copies style and alignment through Assign, and the text here, as Assign in place
+		// leaves a layer's text alone.
 		GLUInternalText g = new GLUInternalText();
 		g.Assign(this);
+		g.text = text;
 		return g;
 	}
 	

@@ -520,8 +520,8 @@ public class GLUMesh
 		{
 			v = m.MultiplyPoint(vertices[i]);
 			u = uvs[i];
-			GL.Vertex3(v.x, v.y, 0);
 			GL.TexCoord2(u.x, u.y);
+			GL.Vertex3(v.x, v.y, 0);
 		}
 
 		GL.End();

@@ -315,9 +315,9 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
 	protected virtual void UpdateAutosizeLayout()
 	{
 		int dw = parentWidth - opw;
-		int kw = opw == 0 ? 1 : parentWidth / opw;
+		float kw = opw == 0 ? 1 : (float)parentWidth / opw;
 		int dh = parentHeight - oph;
-		int kh = oph == 0 ? 1 : parentHeight / oph;
+		float kh = oph == 0 ? 1 : (float)parentHeight / oph;
 
 		{
 			GLUConstraints wc = _widthConstraints;
@@ -672,9 +672,7 @@ public class GLUObject : IGLUAnimateable, IGLUTransformable, IGLUObject, IGLUMem
                 _pivot = new Vector3((int)width / 2f, -(int)height / 2f, 0f);
                 break;
             case GLUPivotType.parent :
-                // A parent pivot requires the parent to be a GLUGraphicObject; any other parent
-                // type gives a null from the cast.
-                if (parent != null) _pivot = (parent as GLUGraphicObject).pivot;
+                if (parent != null) _pivot = parent.pivot;
                 break;
         }
     }

@@ -362,7 +362,7 @@ public class GLUTextStyle
 	{
 		// An already registered name returns the stored instance itself, not a copy, and the other
 		// arguments are ignored.
-		if (styles.ContainsKey(name) || name=="")
+		if (styles.ContainsKey(name))
 		{
 			return styles[name];
 		}
